@@ -1,0 +1,9 @@
+/// <summary>
+/// Values are explicit, so reordering members does not change their stored numbers.
+/// </summary>
+public enum AN_PlusBtnSize {
+	SIZE_SMALL    = 0,
+	SIZE_MEDIUM   = 1,
+	SIZE_TALL     = 2,
+	SIZE_STANDARD = 3
+}

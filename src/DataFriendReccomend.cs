@@ -1,0 +1,63 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// フレンドリスト取得
+/// </summary>
+public class DataFriendReccomend : DataCommon
+{
+	/// <summary>
+	/// レスポンス
+	/// </summary>
+	public List<DataFriendReccomend_Response> response;
+}
+
+/// <summary>
+/// Recommended user; entries carry an app_id and user_id instead of a friend id.
+/// </summary>
+public class DataFriendReccomend_Response
+{
+    /// <summary>
+    /// ユーザーのアプリID
+    /// </summary>
+    public string app_id;
+    /// <summary>
+    /// フレンドの名前
+    /// </summary>
+    public string name;
+    /// <summary>
+    /// レベル
+    /// </summary>
+    public int level;
+    /// <summary>
+    /// へんしんid
+    /// </summary>
+    public int change_id;
+    /// <summary>
+    /// 前回ログイン時刻
+    /// </summary>
+    public string login_time;
+    /// <summary>
+    /// ひとこと
+    /// </summary>
+    public string comment;
+    /// <summary>
+    /// へんしんレアリティ
+    /// </summary>
+    public int star;
+    /// <summary>
+    /// へんしん累計回数
+    /// </summary>
+    public int chenge_count;
+    /// <summary>
+    /// ユーザーのサーバーID
+    /// </summary>
+    public int user_id;
+    /// <summary>
+    ///「スキルレベルパーセンテージ」
+    /// </summary>
+    public string change_skill_lv;
+    /// <summary>
+    ///「レベル表記」
+    /// </summary>
+    public string change_lv;
+}

@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public class DataGiftAll_Response
+{
+	public List<DataGiftAll_Response_Change> contents;
+}

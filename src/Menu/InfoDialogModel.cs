@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+using DialogCreator;
+using BaseDialog;
+
+namespace Menu{
+	public class InfoDialogModel : BaseDialogModel {
+		public List<InfoDialogItem.Data> itemDataList;
+
+		#region static
+		/// <summary>
+		/// Model with an empty list; confirm clears blur and dismisses.
+		/// </summary>
+		public static InfoDialogModel NormalModel() {
+			var model = new InfoDialogModel();
+
+			model.positiveClick.AddListener( () => {
+				ComUtil.SetBlur(false);
+				DialogController.Instance.Dismiss();
+			});
+			model.itemDataList = new List<InfoDialogItem.Data>();
+			
+			return model;
+		}
+		#endregion
+	}
+
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+using DialogCreator;
+using BaseDialog;
+
+namespace Menu{
+	public class TermDialogModel : BaseDialogModel {
+		public static TermDialogModel Create() {
+			var model = new TermDialogModel();
+			
+			model.positiveClick.AddListener( () => {
+				DialogController.Instance.Dismiss();
+				// Blur is turned back on after dismissing.
+				ComUtil.SetBlur(true);
+			});
+			return model;
+		}
+	}
+
+}

@@ -1,0 +1,6 @@
+namespace PuzzleGame
+{
+public class ContinueGemDialogModel : BaseDialogModel
+{
+}
+}

@@ -1,0 +1,6 @@
+namespace PuzzleGame
+{
+public class ContinueReplayDialogModel : BaseDialogModel
+{
+}
+}

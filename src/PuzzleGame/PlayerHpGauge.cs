@@ -1,0 +1,17 @@
+using UnityEngine;
+namespace PuzzleGame
+{
+	/// <summary>
+	/// Damage is sent to the animator as a negative change.
+	/// </summary>
+	public class PlayerHpGauge : GaugeController {
+		public override void CountUp(int value){
+			anim.UpdateGauge(value);
+		}
+
+		public override void CountDown(int value){
+			int num = -1 * value;
+			anim.UpdateGauge(num);
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace PuzzleGame
+{
+	/**
+	 * スキルUP演出のデータ
+	*/
+	public class ResultSkillUpData : CommonResultData<ResultSkillUpData>
+	{
+	}
+}

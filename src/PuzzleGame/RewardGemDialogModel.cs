@@ -1,0 +1,9 @@
+namespace PuzzleGame
+{
+public class RewardGemDialogModel : BaseDialogModel
+{
+    public string title;
+
+    public int count;
+}
+}

@@ -1,0 +1,9 @@
+namespace PuzzleGame
+{
+public class RewardHapperDialogModel : BaseDialogModel
+{
+    public string title;
+
+    public int count;
+}
+}

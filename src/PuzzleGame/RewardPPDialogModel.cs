@@ -1,0 +1,9 @@
+namespace PuzzleGame
+{
+public class RewardPPDialogModel : BaseDialogModel
+{
+    public string title;
+
+    public int count;
+}
+}

@@ -1,0 +1,7 @@
+namespace PuzzleGame
+{
+public class RewardSkillHapperDialogModel : BaseDialogModel
+{
+    public int happer;
+}
+}
