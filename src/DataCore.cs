@@ -191,7 +191,7 @@ public void UpdateVersionCheck(DataCommon data)
         string enev = data.enemy_version;
         string quev = data.quest_version;
         // Sets the flag when the app needs an update, but never clears it here.
-        if (AppVersionCheck(appv, Api.Api.DEF_APP_VERSION, appver))
+        if (AppVersionCheck(appv, Api.DEF_APP_VERSION, appver))
         {
             version_app_check = true;
         }

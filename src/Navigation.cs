@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Api;
-using Api.Da;
+using static Api;
 using System.Linq;
 
 /// <summary>

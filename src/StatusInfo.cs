@@ -2,8 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using Datas;
-using Character;
 
 public class StatusInfo : MonoBehaviour 
 {

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using Scene.Home;
-using Common;
-using Api;
+using static Api;
 using UnityEngine.SceneManagement;
 
 public class Tutorial : MonoBehaviour

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
-using Common;
 
 public class TutorialPuzzle : TutrialBase
 {

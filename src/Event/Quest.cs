@@ -11,7 +11,6 @@ using UnityEngine.SceneManagement;
 
 using DialogCreator;
 using Shop;
-using GuildDialog;
 
 namespace Event {
 	/// <summary>

@@ -6,9 +6,8 @@ using System.Text;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using Api;
+using static Api;
 using DialogCreator;
-using Dialog;
 
 namespace Friend
 {

@@ -5,8 +5,7 @@ using System.Text;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using Api;
-using Dialog;
+using static Api;
 using DialogCreator;
 
 namespace Friend

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections;
 using System.Text;
-using Api;
+using static Api;
 
 namespace Home
 {

@@ -1,5 +1,5 @@
 using System;
-using Api;
+using static Api;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

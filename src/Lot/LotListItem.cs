@@ -1,4 +1,4 @@
-using Api;
+using static Api;
 using DialogCreator;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Api;
+using static Api;
 
 namespace Lot
 {

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using Api;
+using static Api;
 using DialogCreator;
 
 namespace Lot

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Api;
+using static Api;
 
 namespace Menu
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using DialogCreator;
 using UnityEngine.UI;
-using Api;
+using static Api;
 
 namespace Menu
 {

@@ -1,5 +1,4 @@
 using DialogCreator;
-using BaseDialog;
 
 namespace Menu{
 	public class InfoDetailDialogModel : BaseDialogModel {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DialogCreator;
-using BaseDialog;
 
 namespace Menu{
 	public class InfoDialogModel : BaseDialogModel {

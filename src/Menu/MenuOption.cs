@@ -1,4 +1,4 @@
-using Api;
+using static Api;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -180,7 +180,7 @@ namespace Menu
 
         private void OnError(string key, WebConnect web)
         {
-            Api.DialogError.Show(Reque.GetErrorString(key, false), Reque.GetErrorCode(false, false).ToString(), false);
+            DialogError.Show(Reque.GetErrorString(key, false), Reque.GetErrorCode(false, false).ToString(), false);
         }
     }
 }

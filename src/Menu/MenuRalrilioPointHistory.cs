@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using System.Collections;
-using Api;
+using static Api;
 using System.Collections.Generic;
 
 namespace Menu

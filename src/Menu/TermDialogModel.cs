@@ -1,6 +1,5 @@
 using UnityEngine;
 using DialogCreator;
-using BaseDialog;
 
 namespace Menu{
 	public class TermDialogModel : BaseDialogModel {

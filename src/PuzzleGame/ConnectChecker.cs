@@ -3,16 +3,6 @@ using System.Collections.Generic;
 
 namespace PuzzleGame
 {
-	/// <summary>
-	/// Only CONNECTED is set after a search; a cell stays UNCHECKED otherwise.
-	/// </summary>
-	public enum ConnectCheckStatus
-	{
-	    UNCHECKED,
-	    CONNECTED,
-	    MAX
-	}
-
 	public class ConnectChecker {
 
 		private StackBlock[,] blocks;

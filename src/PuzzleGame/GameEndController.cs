@@ -1,5 +1,5 @@
 using System.Collections;
-using Api;
+using static Api;
 using DialogCreator;
 using DialogCreator.ExDialogModel;
 using UnityEngine;
@@ -224,7 +224,7 @@ namespace PuzzleGame
         {
             // On failure the error dialog shows empty text and code, and the local gem count is
             // left unchanged.
-            Api.DialogError.Show(string.Empty, string.Empty, false);
+            DialogError.Show(string.Empty, string.Empty, false);
         }
     }
 }

@@ -2,7 +2,6 @@ using System.Text;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using Datas;
 
 namespace Shop
 {

@@ -6,8 +6,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
-using Api;
-using Datas;
+using static Api;
 
 namespace Shop
 {

@@ -2,8 +2,7 @@ using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using Api;
-using Datas;
+using static Api;
 
 namespace Shop
 {

@@ -2,8 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Text;
 using UnityEngine.UI;
-using Api;
-using Common;
+using static Api;
 using Home;
 
 namespace Title
