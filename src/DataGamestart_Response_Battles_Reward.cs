@@ -5,4 +5,11 @@ public class DataGamestart_Response_Battles_Reward {
     /// Three ints on one line, each still a separate public field.
     /// </summary>
     public int type, count, change_id;
+
+    /// <summary>報酬種別. 1から4はハッパー、ジェム、へんしん、ポイント.</summary>
+    public enum RewardType
+    {
+        ORB = 5,
+        GUILD_ORB = 6,
+    }
 }

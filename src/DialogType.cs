@@ -7,4 +7,10 @@ public enum DialogType {
 		CONTINUE_RETIRE = 1,
 		CONTINUE_GEM = 2,
 		CONTINUE_REPLAY = 3,
+		// 各シーンの DialogController でのダイアログ番号
+		TopPanel = 0,
+		CloseIcon = 1,
+		RotateIcon = 0,
+		CenterIcon = 1,
+		PPIcon = 2,
 }

@@ -36,7 +36,7 @@ namespace Event
 
                     if (TapTimer.CanTap)
                     {
-                        model.positiveClick();
+                        model.positiveClick.Invoke();
                     }
                 });
 
@@ -47,7 +47,7 @@ namespace Event
 
                     if (TapTimer.CanTap)
                     {
-                        model.negativeClick();
+                        model.negativeClick.Invoke();
                     }
                 });
             }

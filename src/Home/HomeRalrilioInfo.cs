@@ -364,7 +364,7 @@ namespace Home
             var errorCode = Reque.GetErrorCode(false, false);
 
             DialogError.instance.AddFinishClose(() => { Interactable(true); }, true);
-            DialogError.Show(errorString, errorCode.ToString(), btnTouchClose: false);
+            DialogError.Show(errorString, errorCode.ToString(), false);
         }
 
         private void Interactable(bool interactable)

@@ -30,7 +30,7 @@ namespace Menu
 			{ 
 				SoundManager.PlaySE(SE.UI_TAP);
 				if( TapTimer.CanTap ){
-					model.positiveClick();
+					model.positiveClick.Invoke();
 				}
 			});
 		}

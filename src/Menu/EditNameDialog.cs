@@ -33,7 +33,7 @@ namespace Menu
 				SoundManager.PlaySE(SE.UI_TAP);
 				if( TapTimer.CanTap )
                 {
-					model.okClick(InputName.text);
+					model.okClick.Invoke(InputName.text);
                 }
 			});
 			BtnClose.onClick.AddListener(() => 
@@ -41,7 +41,7 @@ namespace Menu
 				SoundManager.PlaySE(SE.UI_TAP);
 				if( TapTimer.CanTap )
                 {
-					model.negativeClick();
+					model.negativeClick.Invoke();
                 }
 				});
 		}

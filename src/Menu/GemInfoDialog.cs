@@ -43,7 +43,7 @@ namespace Menu
 					if(model == null){
 						DialogController.Instance.Dismiss();
 					}else{
-						model.negativeClick();
+						model.negativeClick.Invoke();
 					}
 				}
 			});

@@ -36,7 +36,7 @@ namespace Menu
 				if( TapTimer.CanTap ){
 					// negativeClick is optional; when null the top dialog is dismissed instead.
 					if(model.negativeClick != null){
-						model.negativeClick();	
+						model.negativeClick.Invoke();	
 					}else{
 						DialogCreator.DialogController.Instance.Dismiss();
 					}

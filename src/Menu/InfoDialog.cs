@@ -44,7 +44,7 @@ namespace Menu
 			BtnClose.onClick.AddListener(()=>{ 
 				SoundManager.PlaySE(SE.UI_TAP);
 				if( TapTimer.CanTap ){
-					model.negativeClick();
+					model.negativeClick.Invoke();
 				}
 			});
 		}

@@ -26,7 +26,7 @@ namespace Menu
 				SoundManager.PlaySE(SE.UI_TAP);
 				if( TapTimer.CanTap ){
 					// The id passed to releaseClick comes from the model, not from user input.
-					model.releaseClick(model.ralrilioId);
+					model.releaseClick.Invoke(model.ralrilioId);
 				}
 			});
 
@@ -35,7 +35,7 @@ namespace Menu
 			{ 
 				SoundManager.PlaySE(SE.UI_TAP);
 				if( TapTimer.CanTap ){
-					model.negativeClick();
+					model.negativeClick.Invoke();
 				}
 			});
 		}

@@ -75,7 +75,7 @@ namespace Menu
 				SoundManager.PlaySE(SE.UI_TAP);
 				if (TapTimer.CanTap)
 				{
-					model.settingClick(InputRalrilioId.text);
+					model.settingClick.Invoke(InputRalrilioId.text);
 				}
 			});
 			BtnClose4Regist.onClick.AddListener(() =>
@@ -83,7 +83,7 @@ namespace Menu
 				SoundManager.PlaySE(SE.UI_TAP);
 				if (TapTimer.CanTap)
 				{
-					model.negativeClick();
+					model.negativeClick.Invoke();
 				}
 			});
 		}
@@ -121,7 +121,7 @@ namespace Menu
 				{
 					// Cancel also calls settingClick, passing the current id rather than input
 					// text.
-					model.settingClick(model.ralrilioId);
+					model.settingClick.Invoke(model.ralrilioId);
 				}
 			});
 			BtnClose4Cancel.onClick.AddListener(() =>
@@ -129,7 +129,7 @@ namespace Menu
 				SoundManager.PlaySE(SE.UI_TAP);
 				if (TapTimer.CanTap)
 				{
-					model.negativeClick();
+					model.negativeClick.Invoke();
 				}
 			});
 		}

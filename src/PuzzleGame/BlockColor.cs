@@ -13,6 +13,9 @@ namespace PuzzleGame
 		YELLOW = 3,
 		PURPLE = 4,
 		PINK   = 5,
+		// 通常色の数. これ未満が攻撃できる色
+		NUM    = 6,
+		ATK    = 6,
 		
 		// 通れないブロック
 		JAMMER  = 6,

@@ -7,5 +7,6 @@ namespace PuzzleGame {
 		NORMAL     = 0, // 正常
 		POISON,         // 毒状態
 		FREEZ,          // 氷結状態
+		SEALED = FREEZ, // これ以上は消せない
 	}
 }

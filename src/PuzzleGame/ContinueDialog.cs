@@ -41,7 +41,7 @@ public class ContinueDialog : BaseDialog
                 SoundManager.PlaySE(SE.UI_TAP);
                 if (TapTimer.CanTap)
                 {
-                    model.negativeClick();
+                    model.negativeClick.Invoke();
                 }
             });
 
@@ -51,7 +51,7 @@ public class ContinueDialog : BaseDialog
                 SoundManager.PlaySE(SE.PUZZLE_CONTINUE_RETRY);
                 if (TapTimer.CanTap)
                 {
-                    model.positiveClick();
+                    model.positiveClick.Invoke();
                 }
             });
         }

@@ -26,7 +26,7 @@ public class ContinueGemDialog : BaseDialog
                 SoundManager.PlaySE(SE.UI_TAP);
                 if (TapTimer.CanTap)
                 {
-                    model.negativeClick();
+                    model.negativeClick.Invoke();
                 }
             });
 
@@ -36,7 +36,7 @@ public class ContinueGemDialog : BaseDialog
                 SoundManager.PlaySE(SE.UI_TAP);
                 if (TapTimer.CanTap)
                 {
-                    model.positiveClick();
+                    model.positiveClick.Invoke();
                 }
             });
         }

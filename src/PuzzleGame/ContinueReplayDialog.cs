@@ -23,7 +23,7 @@ public class ContinueReplayDialog : BaseDialog
                 SoundManager.PlaySE(SE.UI_TAP);
                 if (TapTimer.CanTap)
                 {
-                    model.positiveClick();
+                    model.positiveClick.Invoke();
                 }
             });
         }

@@ -12,6 +12,10 @@ namespace PuzzleGame
     /// </summary>
     public class PuzzleManager : MonoSingleton<PuzzleManager>
     {
+        /// <summary>盤面の列数と表示行数. 行はその倍を持ち、下半分が在庫.</summary>
+        public const int FIELD_SIZE_X = 6;
+        public const int FIELD_SIZE_Y = 6;
+
         public GameObject puzzleBlock;
         public PuzzlePreData PreData;
         public ProgressionPuzzleData PuzzleData;

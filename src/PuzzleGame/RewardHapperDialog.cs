@@ -30,7 +30,7 @@ public class RewardHapperDialog : BaseDialog
                 SoundManager.PlaySE(SE.UI_TAP);
                 if (TapTimer.CanTap)
                 {
-                    model.positiveClick();
+                    model.positiveClick.Invoke();
                 }
             });
         }

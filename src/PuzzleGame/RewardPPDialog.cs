@@ -51,7 +51,7 @@ public class RewardPPDialog : BaseDialog
                 SoundManager.PlaySE(SE.UI_TAP);
                 if (TapTimer.CanTap)
                 {
-                    model.positiveClick();
+                    model.positiveClick.Invoke();
                 }
             });
         }

@@ -95,7 +95,7 @@ namespace PuzzleGame
 				yield return new WaitForSeconds(0.05f);
 			}
 		
-			destroyList.ForEach(Destroy);
+			destroyList.ForEach(Object.Destroy);
 		}
 
 		private BlockStatus GetBlockStatus(BlockColor color)

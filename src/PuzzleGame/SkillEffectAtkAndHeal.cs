@@ -16,7 +16,7 @@ public class SkillEffectAtkAndHeal : SkillEffect
 		callback();
 		yield return new WaitForSeconds(1f);
 		EffectArray.ForEach(Destroy);
-		onFinish(gameObject);
+		onFinish.Invoke(gameObject);
 	}
 
 	override protected IEnumerator Animation()

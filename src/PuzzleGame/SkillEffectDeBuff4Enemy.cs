@@ -15,7 +15,7 @@ namespace PuzzleGame
 			callback();
 			yield return new WaitForSeconds(1f);
 			EffectArray.ForEach(Destroy);
-			onFinish(gameObject);
+			onFinish.Invoke(gameObject);
 		}
 
 		override protected IEnumerator Animation()

@@ -18,7 +18,7 @@ namespace PuzzleGame
 			// The callback runs before onFinish, so the caller sees the skill finish before this
 			// object is handed back.
 			callback();
-			onFinish(gameObject);
+			onFinish.Invoke(gameObject);
 		}
 
 		protected override IEnumerator Animation()

@@ -52,6 +52,11 @@ namespace UnityEngine
 			for (int i = 0; i < maxFrames; i++) { if (condition()) return true; Frame(); }
 			return condition();
 		}
+		/// <summary>The player is closing: every behaviour gets OnApplicationQuit.</summary>
+		public static void Quit()
+		{
+			foreach (var mb in behaviours.ToList()) if (!mb.destroyed) Call(mb, "OnApplicationQuit");
+		}
 		internal static void Later(int frames, Action a) { laterQueue.Add(new KeyValuePair<int, Action>(frame + frames, a)); }
 
 		static IEnumerable<MonoBehaviour> Running()

@@ -101,6 +101,8 @@ namespace UnityEngine
 		public static bool fullScreen = true;
 	}
 
+	public static class SystemInfo { public static string deviceUniqueIdentifier { get { return "0123456789abcdef0123456789abcdef"; } } public static string deviceModel { get { return "Stand-in"; } } }
+
 	public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
 
 	public static class QualitySettings { public static int vSyncCount; public static int antiAliasing; }
@@ -154,6 +156,8 @@ namespace UnityEngine
 		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 		static Dictionary<string, Type> scriptables;
 		internal static void Clear() { loaded.Clear(); }
+		/// <summary>Called with each blank asset when first made: the host fills in what the asset would hold (prefab data).</summary>
+		public static Action<string, Object> assetMade;
 
 		static Type ScriptableNamed(string name)
 		{
@@ -187,6 +191,7 @@ namespace UnityEngine
 				else o = Blank.Asset(type, last);
 				o.name = last;
 				loaded[key] = o;
+				assetMade?.Invoke(path, o);
 			}
 			if (component && o is GameObject go) return go.GetComponent(type);
 			return o;

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Ranking
+{
+	[RequireComponent(typeof(ScrollRectInfiniteSupport))]
+	public class RankingScrollController : InfiniteScrollController<RankingItemData>
+	{
+	}
+}

@@ -1,0 +1,7 @@
+namespace Player
+{
+	static partial class SceneTable
+	{
+		static void Story() { Add<global::Story>(); }
+	}
+}
