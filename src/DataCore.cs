@@ -294,19 +294,19 @@ public void UpdateVersionCheck(DataCommon data)
 				nowI[1] = int.Parse(nowA[1]);
 				nowI[2] = int.Parse(nowA[2]);
 
-				// True when the device version is newer than the server version, e.g. device
-				// "1.3.0" against server "1.2.9".
-				if (maxI[0] < nowI[0])
+				// True when the server version is newer than the device version, e.g. server
+				// "1.3.0" against device "1.2.9".
+				if (maxI[0] > nowI[0])
 				{
 					return true;
 				}
 
-				else if (maxI[0] == nowI[0] && maxI[1] < nowI[1])
+				else if (maxI[0] == nowI[0] && maxI[1] > nowI[1])
 				{
 					return true;
 				}
 
-				else if (maxI[0] == nowI[0] && maxI[1] == nowI[1] && maxI[2] < nowI[2])
+				else if (maxI[0] == nowI[0] && maxI[1] == nowI[1] && maxI[2] > nowI[2])
 				{
 					return true;
 				}
@@ -499,6 +499,7 @@ public void UpdateVersionCheck(DataCommon data)
             string takeover = AESUtil.Encryipt(json);
             PlayerPrefs.SetString("VER_TAKE_OVER", takeover);
             PlayerPrefs.Save();
+            LoadTakeOver();
         }
     }
 }

@@ -6,7 +6,7 @@ public class DataGamestart_Response_Battles_Reward {
     /// </summary>
     public int type, count, change_id;
 
-    /// <summary>報酬種別. 1から4はハッパー、ジェム、へんしん、ポイント.</summary>
+    /// <summary>報酬種別. ORB はハッパー、GUILD_ORB はポイント (2 はジェム、3 はへんしん).</summary>
     public enum RewardType
     {
         ORB = 5,

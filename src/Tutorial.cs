@@ -323,7 +323,7 @@ public class Tutorial : MonoBehaviour
                 break;
 
             case "FriendList":
-                retVal = TutorialType.TUTORIAL_HENSHIN_LIST;
+                retVal = TutorialType.TUTORIAL_FRIEND_LIST;
 
                 Msg = DEF_TEXT_FRILST + DEF_TEXT_FRILST2;
                 break;

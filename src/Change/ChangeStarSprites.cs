@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 namespace Change
@@ -5,7 +6,8 @@ namespace Change
 	/// <summary>
 	/// レア度の星画像.
 	/// </summary>
-	public class ChangeStarSprites : ScriptableObject
+	[Serializable]
+	public class ChangeStarSprites
 	{
 		public Sprite StarOn;
 		public Sprite StarOff;

@@ -179,8 +179,8 @@ namespace PuzzleGame
         }
 
         /// <summary>
-        /// Buffs add and debuffs subtract; the effective value is floored at 1, and the GetExt
-        /// methods below follow the same rule.
+        /// Buffs and debuffs are stored as signed differences and both add; the effective value is
+        /// floored at 1, and the GetExt methods below follow the same rule.
         /// </summary>
         public static int GetExtAtk(PlayerStatusData player)
         {
@@ -188,7 +188,7 @@ namespace PuzzleGame
             var buffAtk = buffValue_atk.Sum();
             var debuffValue_atk = player.debuff.Select(data => data.atk);
             var debuffAtk = debuffValue_atk.Sum();
-            var atk = Mathf.Max(1, player.atk + buffAtk - debuffAtk);
+            var atk = Mathf.Max(1, player.atk + buffAtk + debuffAtk);
             return atk;
         }
 
@@ -198,7 +198,7 @@ namespace PuzzleGame
             var buffDef = buffValue_def.Sum();
             var debuffValue_def = player.debuff.Select(data => data.def);
             var debuffDef = debuffValue_def.Sum();
-            var def = Mathf.Max(1, player.def + buffDef - debuffDef);
+            var def = Mathf.Max(1, player.def + buffDef + debuffDef);
             return def;
         }
 
@@ -208,7 +208,7 @@ namespace PuzzleGame
             var buffHeal = buffValue_heal.Sum();
             var debuffValue_Heal = player.debuff.Select(data => data.heal);
             var debuffHeal = debuffValue_Heal.Sum();
-            var heal = Mathf.Max(1, player.heal + buffHeal - debuffHeal);
+            var heal = Mathf.Max(1, player.heal + buffHeal + debuffHeal);
             return heal;
         }
         public static int GetExtAtk4Enemy(EnemyStatusData enemy)
@@ -217,7 +217,7 @@ namespace PuzzleGame
             var buffAtk = buffValue_atk.Sum();
             var debuffValue_atk = enemy.debuff.Select(data => data.atk);
             var debuffAtk = debuffValue_atk.Sum();
-            var atk = Mathf.Max(1, enemy.atk + buffAtk - debuffAtk);
+            var atk = Mathf.Max(1, enemy.atk + buffAtk + debuffAtk);
             return atk;
         }
 
@@ -227,7 +227,7 @@ namespace PuzzleGame
             var buffDef = buffValue_def.Sum();
             var debuffValue_def = enemy.debuff.Select(data => data.def);
             var debuffDef = debuffValue_def.Sum();
-            var def = Mathf.Max(1, enemy.def + buffDef - debuffDef);
+            var def = Mathf.Max(1, enemy.def + buffDef + debuffDef);
             return def;
         }
 
@@ -237,7 +237,7 @@ namespace PuzzleGame
             var buffHeal = buffValue_heal.Sum();
             var debuffValue_Heal = enemy.debuff.Select(data => data.heal);
             var debuffHeal = debuffValue_Heal.Sum();
-            var heal = Mathf.Max(1, enemy.heal + buffHeal - debuffHeal);
+            var heal = Mathf.Max(1, enemy.heal + buffHeal + debuffHeal);
             return heal;
         }
 

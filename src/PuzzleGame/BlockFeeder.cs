@@ -170,11 +170,11 @@ namespace PuzzleGame {
 				// 色の選択深度の指定
 				int roop = 0;
 				int selectRatioIndex = 0;
-				// Each try draws 0 to 99 and maps it to a colour, and the last matching try wins.
+				// Each try draws 1 to 100 and maps it to a colour, and the last matching try wins.
 				// A colour that is not a candidate leaves the previous pick, which starts at 0.
 				while (roop < ratioData.attemptLimit) {
 					// 出力の比率の指定
-					int ratio = rand.NextInt(100);
+					int ratio = rand.NextInt(100) + 1;
 
 					BlockColor ratioHit = HitColor(ratio);
 
@@ -195,8 +195,8 @@ namespace PuzzleGame {
 		}
 
 		private BlockColor HitColor(int ratio) {
-			// The ranges add up: with red 20 and blue 30, a draw of 0 to 20 is red and 21 to 50 is
-			// blue. The red range also holds 0, so it gets one value more.
+			// The ranges add up: with red 20 and blue 30, a draw of 1 to 20 is red and 21 to 50 is
+			// blue.
 			if (ratio <= ratioData.red) {
 				return BlockColor.RED;
 			} 

@@ -7,6 +7,6 @@ namespace PuzzleGame {
 		NORMAL     = 0, // 正常
 		POISON,         // 毒状態
 		FREEZ,          // 氷結状態
-		SEALED = FREEZ, // これ以上は消せない
+		SEALED = POISON, // これ以上は消去演出を待たない
 	}
 }

@@ -92,6 +92,7 @@ namespace Player
 		{
 			var go = Find(name, out var error);
 			if (go == null) return error;
+			go = Under(go, from);
 			var data = new PointerEventData(EventSystem.current) { position = from, pressPosition = from, pointerPress = go, pointerDrag = go };
 			data.pointerCurrentRaycast = new RaycastResult { gameObject = go };
 			ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown((PointerEventData)d));
@@ -108,6 +109,15 @@ namespace Player
 			ExecuteEvents.ExecuteHierarchy<IEndDragHandler>(go, data, (h, d) => h.OnEndDrag((PointerEventData)d));
 			ExecuteEvents.ExecuteHierarchy<IPointerUpHandler>(go, data, (h, d) => h.OnPointerUp((PointerEventData)d));
 			return null;
+		}
+
+		/// <summary>A touch area with no pointer handlers of its own: the press lands on the enabled handler under the point, as a raycast would.</summary>
+		static GameObject Under(GameObject area, Vector2 screen)
+		{
+			if (ExecuteEvents.GetEventHandler<IPointerDownHandler>(area) != null || ExecuteEvents.GetEventHandler<IBeginDragHandler>(area) != null) return area;
+			var hit = area.GetComponentsInChildren<IPointerDownHandler>().OfType<Behaviour>().Where(b => b.isActiveAndEnabled)
+				.OrderBy(b => Vector2.Distance(Camera.main.WorldToScreenPoint(b.transform.position), screen)).FirstOrDefault();
+			return hit != null ? hit.gameObject : area;
 		}
 
 		/// <summary>The scene's name, then each active Text and Button.</summary>

@@ -68,5 +68,13 @@ namespace Player
 			prefab.GetComponent(type);
 			return prefab;
 		}
+
+		/// <summary>The scene's DialogController with its dialog prefabs by index (a null type leaves that index empty).</summary>
+		static DialogCreator.DialogController Dialogs(params Type[] dialogs)
+		{
+			var controller = Add<DialogCreator.DialogController>();
+			controller.Dialogs = dialogs.Select(t => t == null ? null : Prefab(t)).ToArray();
+			return controller;
+		}
 	}
 }

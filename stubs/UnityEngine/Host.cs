@@ -168,7 +168,7 @@ namespace UnityEngine
 		{
 			if (type == typeof(GameObject)) return SceneObjects().Where(g => g.activeInHierarchy);
 			return SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components)
-				.Where(c => !c.destroyed && type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabledValue));
+				.Where(c => !c.destroyed && type.IsInstanceOfType(c));
 		}
 		/// <summary>Active objects by name, topmost (last drawn) first: what a tap on that name reaches.</summary>
 		public static GameObject FindActive(string name)

@@ -200,12 +200,14 @@ namespace UnityEngine
 		public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 		public static Object[] LoadAll(string path, Type type)
 		{
-			var list = new Object[LoadAllCount];
+			var list = new Object[folderSizes.TryGetValue(path, out var n) ? n : LoadAllCount];
 			for (int i = 0; i < list.Length; i++) list[i] = Load(path + "/" + i, type);
 			return list;
 		}
 		/// <summary>How many blank items LoadAll returns: enough for the indexes callers read.</summary>
 		public static int LoadAllCount = 64;
+		/// <summary>How many items a folder holds, where the host says (code that copies LoadAll into a fixed array needs the art's count).</summary>
+		public static readonly Dictionary<string, int> folderSizes = new Dictionary<string, int>();
 		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
 		public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
 		public static void UnloadUnusedAssets() { }

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.UI: the components keep their values as plain fields and raise their
 // events; nothing is drawn. Button clicks and pointer handlers are what the Player's `tap` reaches.
 using System;
+using System.Linq;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -181,7 +182,17 @@ namespace UnityEngine.UI
 		public ScrollRectEvent onValueChanged = new ScrollRectEvent();
 		Vector2 position = new Vector2(0, 1);
 		public Vector2 normalizedPosition { get { return position; } set { if (position == value) return; position = value; onValueChanged.Invoke(value); } }
-		public float horizontalNormalizedPosition { get { return position.x; } set { normalizedPosition = new Vector2(value, position.y); } }
+		/// <summary>Also moves the content as Unity does: its left edge to -value × (content width - viewport width).</summary>
+		public float horizontalNormalizedPosition
+		{
+			get { return position.x; }
+			set
+			{
+				normalizedPosition = new Vector2(value, position.y);
+				float x = content.sizeDelta.x * content.pivot.x - value * (content.sizeDelta.x - viewport.sizeDelta.x);
+				if (Mathf.Abs(content.anchoredPosition.x - x) > 0.01f) content.anchoredPosition = new Vector2(x, content.anchoredPosition.y);
+			}
+		}
 		public float verticalNormalizedPosition { get { return position.y; } set { normalizedPosition = new Vector2(position.x, value); } }
 		public void StopMovement() { velocity = Vector2.zero; }
 		public virtual void OnBeginDrag(PointerEventData eventData) { }
@@ -214,7 +225,19 @@ namespace UnityEngine
 		public RenderMode renderMode;
 		public Camera worldCamera;
 		public float scaleFactor = 1f;
-		public static void ForceUpdateCanvases() { }
+		/// <summary>The one layout src waits for: a ContentSizeFitter beside a HorizontalLayoutGroup takes its active children's width.</summary>
+		public static void ForceUpdateCanvases()
+		{
+			foreach (UI.ContentSizeFitter fitter in FindObjectsOfType(typeof(UI.ContentSizeFitter)))
+			{
+				var group = fitter.GetComponents<UI.HorizontalLayoutGroup>().FirstOrDefault();
+				if (group == null) continue;
+				var rt = (RectTransform)fitter.transform;
+				var kids = rt.children.Where(c => c.gameObject.activeSelf).Cast<RectTransform>().ToList();
+				float width = group.padding.left + group.padding.right + kids.Sum(c => c.sizeDelta.x) + group.spacing * Mathf.Max(0, kids.Count - 1);
+				rt.sizeDelta = new Vector2(width, rt.sizeDelta.y);
+			}
+		}
 	}
 	public sealed class CanvasGroup : Behaviour
 	{

@@ -1,0 +1,76 @@
+using Friend;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Player
+{
+	static partial class SceneTable
+	{
+		/// <summary>The hub: its four buttons call Friend.OnClick with their order.</summary>
+		static void Friend()
+		{
+			Bars();
+			var hub = Add<global::Friend.Friend>();
+			string[] buttons = { "BtnFriendList", "BtnFriendSearch", "BtnFriendApprove", "BtnFriendComment" };
+			for (int i = 0; i < buttons.Length; i++)
+			{
+				int type = i;
+				Add<Button>("Friend/" + buttons[i]).onClick.AddListener(() => hub.OnClick(type));
+			}
+		}
+
+		static void FriendList()
+		{
+			Bars();
+			Add<global::Friend.FriendList>();
+			Row("FriendList");
+			Titles(Dialogs(typeof(FriendDetailDialog), typeof(FriendExpelDialog)));
+		}
+
+		static void FriendSearch()
+		{
+			Bars();
+			Add<global::Friend.FriendSearch>();
+			Row("FriendSearch");
+			Titles(Dialogs(typeof(FriendRequestDialog)));
+		}
+
+		static void FriendApprove()
+		{
+			Bars();
+			Add<global::Friend.FriendApprove>();
+			Row("FriendApprove");
+			Titles(Dialogs(typeof(FriendApproveDialog)));
+		}
+
+		static void FriendComment()
+		{
+			Bars();
+			var screen = Add<global::Friend.FriendComment>();
+			Add<Button>("FriendComment/BtnSend").onClick.AddListener(screen.OnClick);
+		}
+
+		/// <summary>Each Friend screen has the system panels and the navigation and status bars, before its own back button target is set.</summary>
+		static void Bars()
+		{
+			SystemObjects();
+			NavigationAndStatus();
+		}
+
+		/// <summary>The list's row template and the format texts it holds.</summary>
+		static void Row(string screen)
+		{
+			var item = Add<FriendItem>(screen + "/ItemList/Item").transform;
+			item.Find("PlayerName").GetComponent<Text>().text = "{0}";
+			item.Find("PlayerLv").GetComponent<Text>().text = "Lv.{0}";
+			item.Find("Comment").GetComponent<Text>().text = "{0}";
+		}
+
+		/// <summary>The dialogs' titles hold the player's name as their format.</summary>
+		static void Titles(DialogCreator.DialogController dialogs)
+		{
+			foreach (var d in dialogs.Dialogs)
+				d.transform.Find(d.name == "FriendExpelDialog" ? "PlayerName" : "Title").GetComponent<Text>().text = "{0}";
+		}
+	}
+}

@@ -1,0 +1,61 @@
+using PuzzleGame;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Player
+{
+	static partial class SceneTable
+	{
+		/// <summary>
+		/// The battle: the board area and enemy area under Game, the status UI on GameUICanvas with five
+		/// battle icons, the loading, dialog, menu and game-over layers under FrontCanvas, the continue
+		/// dialogs (0 continue, 1 retire, 2 gem, 3 retry), the gem shop, and PuzzleManager holding the
+		/// block prefab and the Puzzle/Data assets that Event and the restart dialog fill.
+		/// </summary>
+		static void Puzzle()
+		{
+			foreach (var folder in new[] { "blocks 9", "combo_number 10", "score_number 10", "puzzle_text 7", "puzzle_time 7", "puzzle_battle_status 3" })
+				Resources.folderSizes["Puzzle/Tps/" + folder.Split(' ')[0]] = int.Parse(folder.Split(' ')[1]);
+			SystemObjects();
+			Hidden("CanvasBaseFront/PanelBackBlack");
+			Add<Shop.ShopGemBuy>("CanvasBaseFront/ShopGemBuy");
+
+			Add<VanishBlockScore>("Game/PuzzleArea");
+			Obj("Game/EnemyArea");
+			Add<PuzzleUIController>("GameUICanvas");
+			Add<PlayerStatus>("GameUICanvas");
+			var enemy = Add<EnemyStatus>("GameUICanvas");
+			enemy.EnemyPrefab = Prefab<EnemyAction>("Enemy");
+			enemy.drop = Prefab<DropItemAnim>("DropItem");
+			for (int i = 1; i <= 5; i++) Obj("GameUICanvas/BattleCounter/Battle" + i);
+			Obj("FrontCanvas/Dialog");
+
+			var dialogs = Dialogs(typeof(ContinueDialog), typeof(ContinueRetireDialog), typeof(ContinueGemDialog), typeof(ContinueReplayDialog));
+			foreach (var count in new[] { "UseCount", "HaveCount" }) dialogs.Dialogs[0].transform.Find(count).GetComponent<Text>().text = "{0}";
+
+			var manager = Add<PuzzleManager>();
+			manager.puzzleBlock = Prefab<StackBlock>("PuzzleBlock");
+			manager.PreData = Resources.Load<PuzzlePreData>("Puzzle/Data/PuzzlePreData");
+			manager.PuzzleData = Resources.Load<ProgressionPuzzleData>("Puzzle/Data/ProgressionPuzzleData");
+			manager.PuzzleOnlyData = Resources.Load<PuzzleData>("Puzzle/Data/PuzzleData");
+			manager.Result = Resources.Load<PuzzleResultData>("Puzzle/Data/PuzzleResultData");
+		}
+	}
+
+	static partial class PrefabTable
+	{
+		/// <summary>The status assets hold empty buff and debuff lists, as Unity's serializer keeps them.</summary>
+		static readonly bool playerStatus = Register("Puzzle/Data/PlayerStatusData", asset =>
+		{
+			var data = (PlayerStatusData)asset;
+			data.buff = new System.Collections.Generic.List<BuffStatusData>();
+			data.debuff = new System.Collections.Generic.List<DeBuffStatusData>();
+		});
+		static readonly bool enemyStatus = Register("Puzzle/Data/EnemyStatusData", asset =>
+		{
+			var data = (EnemyStatusData)asset;
+			data.buff = new System.Collections.Generic.List<BuffStatusData>();
+			data.debuff = new System.Collections.Generic.List<DeBuffStatusData>();
+		});
+	}
+}
