@@ -9,7 +9,7 @@ public class DataGamestart_Response_Battles_Reward {
     /// <summary>報酬種別. ORB はハッパー、GUILD_ORB はポイント (2 はジェム、3 はへんしん).</summary>
     public enum RewardType
     {
-        ORB = 5,
-        GUILD_ORB = 6,
+        ORB = 1,
+        GUILD_ORB = 4,
     }
 }

@@ -18,7 +18,7 @@ namespace Game.Tests
 
 		static string Player(int id, string name, int sent = 0, string comment = "よろしく")
 		{
-			return "{\"id\":" + id + ",\"app_id\":\"" + id + id + id + "\",\"name\":\"" + name + "\",\"level\":12,\"change_id\":2,\"comment\":\"" + comment + "\",\"sent\":" + sent + "}";
+			return "{\"id\":" + id + ",\"name\":\"" + name + "\",\"level\":12,\"change_id\":2,\"comment\":\"" + comment + "\",\"sent\":" + sent + "}";
 		}
 		static void Friends(params string[] friends)
 		{

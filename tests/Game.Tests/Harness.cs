@@ -87,7 +87,7 @@ namespace Game.Tests
 		/// <summary>The server stand-in answers this API with the given body during this test.</summary>
 		protected static void Respond(Api.API api, string json)
 		{
-			var file = Path.Combine(overrides, Api.GetApiName(api).Trim('/') + ".json");
+			var file = Path.Combine(overrides, Api.GetApiName(api).Split('/')[0] + ".json");
 			Directory.CreateDirectory(Path.GetDirectoryName(file));
 			File.WriteAllText(file, json);
 		}

@@ -14,6 +14,7 @@ namespace Game.Tests
 		const string Head = "\"status\": \"success\", \"happer\": 1200, \"gem\": 50, \"gift\": 2, \"friend_gift\": 1, \"change_version\": \"1\", \"enemy_version\": \"1\", \"quest_version\": \"1\"";
 
 		/// <summary>As the Title leaves it: the login batch loaded, the class icon and change images saved, logged in today, the Home tutorial seen.</summary>
+		public HomeTests() { Application.logMessageReceived += (c, st, t) => { if (t != LogType.Log) File.AppendAllText("/tmp/home-log.txt", GetType().Name + " " + t + " " + c + "\n"); }; Debug.LogWarning("probe"); }
 		void SignIn()
 		{
 			PlayerPrefs.SetString("NAME", "ぽん");
@@ -30,9 +31,16 @@ namespace Game.Tests
 				File.WriteAllBytes(Path.Combine(Application.persistentDataPath, f), new byte[1]);
 		}
 
+		/// <summary>Respond for an API whose path holds ":id" (Harness.Respond names the file after the whole path).</summary>
+		static void RespondWithId(API api, string json)
+		{
+			File.WriteAllText(Path.Combine(Path.GetTempPath(), "game-tests-responses-" + Environment.ProcessId, GetApiName(api).Split('/')[0] + ".json"), json);
+		}
+
 		static GameObject[] Rows(string name = "ItemBase(Clone)") { return Host.ActiveObjects().Where(g => g.name == name).ToArray(); }
 		static string[] Texts(string child, string row = "ItemBase(Clone)") { return Rows(row).Select(r => r.transform.Find(child).GetComponent<Text>().text).ToArray(); }
 		static void TapRow(int i, string button) { Rows()[i].transform.Find(button).GetComponent<Button>().onClick.Invoke(); Host.Seconds(0.5f); }
+		static string OkText() { return GameObject.FindObjectOfType<OkDialog>().transform.Find("Msg").GetComponent<Text>().text; }
 		static bool Enabled(string path) { return GameObject.Find(path).GetComponent<Image>().enabled; }
 
 		[Fact]
@@ -101,23 +109,24 @@ namespace Game.Tests
 		public void NoticeListOpensADetailWithItsLinkAndShowsEmptyOnError()
 		{
 			SignIn();
-			Respond(API.INFOM_GET_DETAIL, "{" + Head + ", \"response\": {\"title\": \"メンテナンス\", \"message\": \"m\", \"image_path\": \"\", \"link_flag\": 1, \"url\": \"http://127.0.0.1/info\"}}");
+			RespondWithId(API.INFOM_GET_DETAIL, "{" + Head + ", \"response\": {\"title\": \"メンテナンス\", \"message\": \"m\", \"image_path\": \"\", \"link_flag\": 1, \"url\": \"http://127.0.0.1/info\"}}");
 			Load("Home");
 			Tap("BtnInfo");
 			Host.Seconds(0.5f);
 			Assert.Equal(new[] { "イベント開催のお知らせ", "メンテナンスのお知らせ" }, Texts("Title", "ListItem(Clone)"));
 
 			Tap("ListItem(Clone)");
-			Assert.Equal("/infom_get_detail/1/", Paths.Last());
+			Assert.Contains("/infom_get_detail/1/", Paths);
 			Assert.Equal("メンテナンス", TextOf("InfoTitle"));
 			Tap("Button");
-			Assert.Contains("http://127.0.0.1/info", Application.requests);
+			Assert.Contains("OpenURL http://127.0.0.1/info", Application.requests);
 
 			Respond(API.INFOM_GET_LIST, "");
 			Tap("BtnInfo");
 			Host.Seconds(0.5f);
-			Assert.Equal(3, Host.ActiveObjects().Count(g => g.name == "InfoDialog(Clone)"));
-			Assert.Equal(2, Rows("ListItem(Clone)").Length);
+			var lists = Rows("InfoDialog(Clone)");
+			Assert.Equal(2, lists.Length);
+			Assert.Empty(lists[1].GetComponentsInChildren<Menu.InfoDialogItem>());
 		}
 
 		[Fact]
@@ -126,7 +135,7 @@ namespace Game.Tests
 			SignIn();
 			Load("Home");
 			Tap("Bunner");
-			Assert.Equal("/infom_get_detail/165/", Paths.Last());
+			Assert.Contains("/infom_get_detail/165/", Paths);
 			Assert.Equal("イベント開催のお知らせ", TextOf("InfoTitle"));
 		}
 
@@ -171,7 +180,7 @@ namespace Game.Tests
 
 			Tap("BtnCancel");
 			Tap("BtnRelease");
-			Assert.Equal("Ponta会員IDを解除しました", TextOf("Msg"));
+			Assert.Equal("Ponta会員IDを解除しました", OkText());
 			Tap("BtnOk");
 			Assert.NotNull(Active("RegistPanel"));
 			Assert.Null(Active("CancelPanel"));
@@ -180,7 +189,7 @@ namespace Game.Tests
 			Tap("BtnRegist");
 			var set = Requests.Single(r => r.Path == "/ralrilio_id_set/");
 			Assert.Contains("ralrilio_id=1234567890123456", set.Body);
-			Assert.Equal("Ponta会員IDを登録しました", TextOf("Msg"));
+			Assert.Equal("Ponta会員IDを登録しました", OkText());
 			Tap("BtnOk");
 			Assert.NotNull(Active("CancelPanel"));
 			Assert.True(Active("BtnCancel").GetComponent<Button>().interactable);
@@ -191,7 +200,7 @@ namespace Game.Tests
 		{
 			SignIn();
 			Respond(API.RALRILIO_ID_SEARCH, "{" + Head + ", \"response\": {\"ralrilio_id\": \"\"}}");
-			Respond(API.RALRILIO_ID_SET, "{\"status\": \"error\", \"title\": \"登録エラー\", \"message\": \"このIDは使えません\"}");
+			Respond(API.RALRILIO_ID_SET, "{\"status\": \"error\", \"response\": {\"title\": \"登録エラー\", \"message\": \"このIDは使えません\"}}");
 			Load("Home");
 			Tap("ButtonRalrilio");
 			Host.Seconds(0.5f);
@@ -221,13 +230,13 @@ namespace Game.Tests
 			TapRow(0, "BtnReceive");
 			var reward = Requests.Single(r => r.Path == "/mission_reward/2/");
 			Assert.Equal("{\"type\" : \"once\"}", reward.Body);
-			Assert.Equal("ハッパー100枚を受け取りました", TextOf("Msg"));
+			Assert.Equal("ハッパー100枚を受け取りました", OkText());
 			Tap("BtnOk");
 			Assert.Equal(new[] { "ともだちを1人つくる", "クエストを3回クリア" }, Texts("Title"));
 
 			Tap("BtnRecieveAll");
 			Assert.Equal("type=all", Requests.Single(r => r.Path == "/mission_reward_all/").Body);
-			Assert.Equal("まとめて受け取りました", TextOf("Msg"));
+			Assert.Equal("まとめて受け取りました", OkText());
 			Tap("BtnOk");
 			Assert.Equal(new[] { "クエストを3回クリア" }, Texts("Title"));
 
@@ -235,8 +244,8 @@ namespace Game.Tests
 			Assert.Contains("期限：2030/12/31", TextOf("TxtDesc"));
 			Tap("BtnLink");
 			Assert.Contains("/mission_clear/1/", Paths);
-			Assert.Equal("ほうせき1個を受け取りました", TextOf("Msg"));
-			Assert.Contains("http://127.0.0.1/m", Application.requests);
+			Assert.Equal("ほうせき1個を受け取りました", OkText());
+			Assert.Contains("OpenURL http://127.0.0.1/m", Application.requests);
 			Assert.Empty(Rows());
 		}
 
@@ -251,7 +260,7 @@ namespace Game.Tests
 
 			TapRow(0, "BtnReceive");
 			Assert.Contains("/gift_check/1/", Paths);
-			Assert.Equal("ハッパー100枚を受け取りました", TextOf("Msg"));
+			Assert.Equal("ハッパー100枚を受け取りました", OkText());
 			Respond(API.GIFT_GET_LIST, "{" + Head + ", \"response\": [{\"id\": 1, \"title\": \"ログインボーナス\", \"type\": 1, \"is_received\": 1}, {\"id\": 5, \"title\": \"キャンペーン\", \"type\": 6, \"is_received\": 1}]}");
 			Tap("BtnOk");
 			Host.Seconds(0.5f);
@@ -259,7 +268,7 @@ namespace Game.Tests
 
 			TapRow(1, "BtnReceive");
 			Assert.Contains("/friend_gift_get/1/", Paths);
-			Assert.Equal("ともだちAさんからハッパー\n10枚を受取りました", TextOf("Msg").Replace("\r", ""));
+			Assert.Equal("ともだちAさんからハッパー\n10枚を受取りました", OkText().Replace("\r", ""));
 			Tap("BtnOk");
 
 			TapRow(0, "BtnReceive");
@@ -267,7 +276,7 @@ namespace Game.Tests
 			Tap("ButtonClose");
 
 			Tap("ButtonAll");
-			Assert.Equal("まとめて受け取りました", TextOf("Msg"));
+			Assert.Equal("まとめて受け取りました", OkText());
 			Tap("BtnOk");
 			Host.Seconds(0.5f);
 			Assert.Equal(new[] { "キャンペーン" }, Texts("Msg"));

@@ -18,9 +18,8 @@ namespace Player
 			object Get(object o, string f) { return o.GetType().GetField(f, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o); }
 			void Set(object o, string f, object v) { o.GetType().GetField(f, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, v); }
 
+			SystemObjects();
 			var front = Obj("CanvasBaseFront").transform;
-			Hidden("CanvasBaseFront/PanelBackBlack");
-			Add<DialogError>("CanvasBaseFront/DialogError");
 			Add<Shop.ShopGemBuy>("CanvasBaseFront/ShopGemBuy");
 			Dialogs(typeof(StaminaAlertDialog), typeof(StaminaAlertGemBuyDialog))
 				.Dialogs[0].transform.Find("HaveCount").GetComponent<Text>().text = "{0}";
@@ -39,8 +38,7 @@ namespace Player
 			}
 			Set(Get(quest, "Chapter"), "Param", Get(quest, "Param"));
 
-			var chapter = Hidden("Quest/Snap/Viewport/Content/Chapter/ChapterCtrl/ItemBase");
-			chapter.AddComponent<ChapterItem>();
+			Hidden("Quest/Snap/Viewport/Content/Chapter/ChapterCtrl/ItemBase").AddComponent<ChapterItem>();
 			var stage = Hidden("Quest/Snap/Viewport/Content/Stage/StageCtrl/ItemBase").AddComponent<StageItem>();
 			Set(stage, "StarSprites", new[] { new Sprite { name = "StarOff" }, new Sprite { name = "StarOn" } });
 			Set(stage, "Stars", new[] { "Star1", "Star2", "Star3" }.Select(s => stage.transform.Find(s).GetComponent<Image>()).ToArray());
