@@ -101,7 +101,6 @@ namespace Lot
 		void OnError(string key, WebConnect web)
 		{
 			Interactable(true);
-			ComUtil.SetBlur(false);
 			DialogError.Show(Reque.GetErrorString(key, false), Reque.GetErrorCode(false, false) + "", false);
 		}
 	}

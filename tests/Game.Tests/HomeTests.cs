@@ -14,9 +14,10 @@ namespace Game.Tests
 		const string Head = "\"status\": \"success\", \"happer\": 1200, \"gem\": 50, \"gift\": 2, \"friend_gift\": 1, \"change_version\": \"1\", \"enemy_version\": \"1\", \"quest_version\": \"1\"";
 
 		/// <summary>As the Title leaves it: the login batch loaded, the class icon and change images saved, logged in today, the Home tutorial seen.</summary>
-		public HomeTests() { Application.logMessageReceived += (c, st, t) => { if (t != LogType.Log) File.AppendAllText("/tmp/home-log.txt", GetType().Name + " " + t + " " + c + "\n"); }; Debug.LogWarning("probe"); }
-		void SignIn()
-		{
+		static string current; static bool hooked;
+		public HomeTests() { if (!hooked) { hooked = true; Application.logMessageReceived += (c, st, t) => { if (t != LogType.Log) File.AppendAllText("/tmp/home-log.txt", current + " " + t + " " + c + "\n"); }; } Debug.LogWarning("probe"); }
+		void SignIn([System.Runtime.CompilerServices.CallerMemberName] string caller = "")
+		{ current = caller;
 			PlayerPrefs.SetString("NAME", "ぽん");
 			PlayerPrefs.SetInt("TUTORIAL_HOME", 1);
 			DataManager.Init();

@@ -76,18 +76,18 @@ namespace Game.Tests
 			Assert.Null(Active("BtnPlay"));
 			Assert.All(Items(), i => Assert.True(i.BtnOne.interactable && i.BtnTen.interactable));
 
-			var owned = DataManager.mDataUserChange.response;
 			foreach (var (item, ten, path) in new[] { (0, false, "/lot_nm_1/"), (0, true, "/lot_nm_10/"), (1, false, "/lot_sp_1/"), (1, true, "/lot_sp_10/") })
 			{
 				if (Scene != "Lot") OpenList(free: 1);
 				Click(ten ? Items()[item].BtnTen : Items()[item].BtnOne);
 				if (path == "/lot_nm_1/") Assert.Equal("<color=\"#52A752\">1日1回無料！</color>", TextOf("Count"));
+				var owned = DataManager.mDataUserChange.response;
 				Tap("BtnPlay");
 				Assert.True(Until(() => Scene == "LotPlay"));
 				Assert.Equal(new[] { path, "/change_have_list/" }, Paths.TakeLast(2));
+				Assert.Same(owned, Result.oldList);
 			}
 			Assert.True(Result.isGem);
-			Assert.Same(owned, Result.oldList);
 			Assert.Equal(new[] { 3, 2 }, Result.dataList.Select(d => d.change_id));
 		}
 

@@ -29,11 +29,12 @@ namespace Player
 		static void ChangeTraining()
 		{
 			SystemObjects();
-			Add<global::Change.ChangeTraining>().Selected = Resources.Load<global::Change.SelectedChangeData>("Change/SelectedChangeData");
 			Add<InputField>("PanelSet/InputField").textComponent = Add<Text>("PanelSet/InputField/TextHapperNum");
 			Obj("PanelSet/ButtonTraining");
 			Obj("PanelSet/ButtonNextLevel");
 			Obj("PanelUp/ButtonOk");
+			// Last, so that its Awake hides PanelUp after the panels are switched on.
+			Add<global::Change.ChangeTraining>().Selected = Resources.Load<global::Change.SelectedChangeData>("Change/SelectedChangeData");
 		}
 	}
 }
