@@ -1,4 +1,4 @@
-// The Player's commands, one a line: tap NAME, type NAME TEXT, slide NAME VALUE,
+// The Player's commands, one a line: tap NAME, hold NAME SECONDS, type NAME TEXT, slide NAME VALUE,
 // drag NAME X1 Y1 X2 Y2, wait SECONDS, show, quit. Each command is followed by one second of frames.
 using System;
 using System.Globalization;
@@ -24,6 +24,7 @@ namespace Player
 				switch (parts[0])
 				{
 					case "tap": output = Tap(parts[1]); break;
+					case "hold": output = Hold(parts[1], Number(parts[2])); break;
 					case "type": output = Type(parts[1], parts.Length > 2 ? parts[2] : ""); break;
 					case "slide": output = Slide(parts[1], Number(parts[2])); break;
 					case "drag":
@@ -65,6 +66,19 @@ namespace Player
 			ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown((PointerEventData)d));
 			ExecuteEvents.ExecuteHierarchy<IPointerUpHandler>(go, data, (h, d) => h.OnPointerUp((PointerEventData)d));
 			if (button == null) ExecuteEvents.ExecuteHierarchy<IPointerClickHandler>(go, data, (h, d) => h.OnPointerClick((PointerEventData)d));
+			return null;
+		}
+
+		/// <summary>A long press: pointer down, frames for the given seconds, pointer up.</summary>
+		public static string Hold(string name, float seconds)
+		{
+			var go = Find(name, out var error);
+			if (go == null) return error;
+			var data = new PointerEventData(EventSystem.current) { pointerPress = go };
+			data.pointerCurrentRaycast = new RaycastResult { gameObject = go };
+			ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown((PointerEventData)d));
+			Host.Seconds(seconds);
+			ExecuteEvents.ExecuteHierarchy<IPointerUpHandler>(go, data, (h, d) => h.OnPointerUp((PointerEventData)d));
 			return null;
 		}
 

@@ -172,11 +172,11 @@ namespace Game.Tests
 			Assert.Equal(12, DataManager.mDataCore.user_change_status.id);
 			Assert.Equal("みず", DataManager.mDataCore.user_change_status.name);
 
-			Respond(Api.API.CHANGE_EQUIP, "{\"status\":\"error\"}");
+			Respond(Api.API.CHANGE_EQUIP, "{\"status\":\"error\",\"response\":{\"title\":\"装備できません\",\"message\":\"m\"}}");
 			Tap("Slot00");
 			Tap("BtnSetting");
 			Host.Seconds(2f);
-			Assert.NotNull(Active("DialogError"));
+			Assert.Equal("装備できません", TextOf("TextTitle"));
 			Assert.Equal(12, DataManager.mDataCore.user_change_status.id);
 		}
 
