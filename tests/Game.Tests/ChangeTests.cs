@@ -76,7 +76,7 @@ namespace Game.Tests
 			// Equipped 11 is marked though seen; its seen twin 13 is not; unseen 12 is new; the missing one has none.
 			Assert.Equal(new[] { true, false, true, false }, Slots().Take(4).Select(s => Marked(s, "Status")));
 			Assert.Equal(new[] { false, false, true, false }, Slots().Take(4).Select(s => Marked(s, "Favorite")));
-			Assert.Equal("1", TextOf("Page"));
+			Assert.Equal("1", TextOf("TxtPage"));
 		}
 
 		[Fact]
@@ -86,6 +86,7 @@ namespace Game.Tests
 			Tap("Slot02");
 			Assert.Null(Active("ChangeItemDialog(Clone)"));
 			Tap("Slot01");
+			Assert.NotNull(Active("ChangeItemDialog(Clone)"));
 			Assert.Equal("みず", TextOf("ChangeName"));
 			Assert.Equal("Lv.1", TextOf("ChangeLv"));
 			Assert.Equal("10%", TextOf("SkillLv"));
@@ -147,12 +148,12 @@ namespace Game.Tests
 				Type("InputNum", ask.Item1);
 				Tap("BtnSet");
 				Host.Seconds(3f);
-				Assert.Equal(ask.Item2, TextOf("Page"));
+				Assert.Equal(ask.Item2, TextOf("TxtPage"));
 			}
 			Tap("BtnPage");
 			Tap("BtnLast");
 			Host.Seconds(3f);
-			Assert.Equal("3", TextOf("Page"));
+			Assert.Equal("3", TextOf("TxtPage"));
 		}
 
 		[Fact]

@@ -7,14 +7,20 @@ namespace Player
 	static partial class SceneTable
 	{
 		/// <summary>
-		/// Change: the paged list, its slide on its scroll view with the pages laid side by side (each
-		/// one viewport wide), and the scrolled list.
+		/// Change: the paged list, its slide on its scroll view (turned by the list's page buttons and
+		/// showing the page in its TxtPage) with the pages laid side by side, each one viewport wide;
+		/// and the scrolled list.
 		/// </summary>
 		static void Change()
 		{
 			SystemObjects();
 			NavigationAndStatus();
-			Link(Add<global::Change.ChangePager>(), "Slide", Add<HorizontalSlide>("ChangePager/Scroll"));
+			var pager = Add<global::Change.ChangePager>();
+			var slide = Add<HorizontalSlide>("ChangePager/Scroll");
+			Link(pager, "Slide", slide);
+			Link(slide, "Next", Obj("ChangePager/BtnNext").GetComponent<Button>());
+			Link(slide, "Prev", Obj("ChangePager/BtnPrev").GetComponent<Button>());
+			Link(slide, "Page", Obj("ChangePager/TxtPage").GetComponent<Text>());
 			var content = (RectTransform)Obj("ChangePager/Scroll").GetComponent<ScrollRect>().content;
 			content.pivot = new Vector2(0, 1);
 			content.gameObject.AddComponent<HorizontalLayoutGroup>();
