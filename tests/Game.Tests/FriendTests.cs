@@ -198,14 +198,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void FriendListPlaysTheFriendListTutorial()
+		public void FriendListPlaysAndMarksTheFriendListTutorial()
 		{
 			PlayerPrefs.SetInt("TUTORIAL_FRIEND_LIST", 0);
-			PlayerPrefs.SetInt("TUTORIAL_HENSHIN_LIST", 1);
 			Friends(Player(1, "A"));
 			Open("BtnFriendList", "FriendList");
-			Assert.True(Tutorial.IsActive());
 			Assert.Empty(Rows());
+			Assert.True(Until(() => Active("ScreenOverlay").GetComponent<Button>().interactable));
+			Tap("ScreenOverlay");
+			Assert.True(Until(() => Rows().Length == 1));
+			Assert.Equal(1, PlayerPrefs.GetInt("TUTORIAL_FRIEND_LIST"));
+			Assert.Equal(0, PlayerPrefs.GetInt("TUTORIAL_HENSHIN_LIST"));
 		}
 	}
 }
