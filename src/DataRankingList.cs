@@ -44,7 +44,7 @@ public class DataRankingList_Response_Ranking_Information
 public class DataRankingList_Response_Ranking_Player
 {
 	public int rank;
-	public string user_id;
+	public int user_id;
 	public string name;
 	public int score;
 	public int change_id;

@@ -12,7 +12,7 @@ namespace Menu{
 		public static InfoDetailDialogModel DebugModel() {
 			var model = new InfoDetailDialogModel();
 
-			model.positiveClick.AddListener( () => {
+			model.negativeClick.AddListener( () => {
 				DialogController.Instance.Dismiss();
 			});
 

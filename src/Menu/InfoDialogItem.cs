@@ -60,9 +60,8 @@ namespace Menu {
 
 		private void ShowDetailDialog() {
             SoundManager.PlaySE(SE.UI_TAP);
-			// Disabled before the tap check, so it stays disabled even when the tap is ignored.
-			Dialog.BtnClose.interactable = false;
 			if (TapTimer.CanTap) {
+				Dialog.BtnClose.interactable = false;
 				WebConnect web = WebConnect.Create (Api.API.INFOM_GET_DETAIL, WebConnect.Type.GET);
                 web.success.AddListener(OnInfoSuccess);
                 web.error.AddListener(OnInfoError);
@@ -71,6 +70,7 @@ namespace Menu {
 		}
 
         private void OnInfoSuccess( string key, object data ) {
+			Dialog.BtnClose.interactable = true;
         	// Remembers the highest entry id opened; opening an older entry leaves it unchanged.
         	int latestId = PlayerPrefs.GetInt("LATEST_INFO_ID", 0);
 			if( latestId < ItemData.id ) {
@@ -100,6 +100,7 @@ namespace Menu {
 		}
 
         private void OnInfoError( string key, WebConnect web ) {
+			Dialog.BtnClose.interactable = true;
 			Transform parentTransform = GameObject.Find("CanvasBaseFront").transform;
 			// On failure an empty model is shown, and the stored latest id is not updated.
 			DialogCreator.DialogController.Instance.ShowModal<InfoDetailDialogModel>( 1, parentTransform, InfoDetailDialogModel.DebugModel() );

@@ -630,6 +630,8 @@ namespace PuzzleGame
                 block.SetColor(this.feeder.GetNextColorStart(place.x, place.y));
                 block.SetVisible(true);
             }
+            // 以降の補充は補充配置の比率で行う
+            data.Convert(preData.drop);
         }
 
         /// <summary>

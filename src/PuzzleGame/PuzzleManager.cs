@@ -12,7 +12,7 @@ namespace PuzzleGame
     /// </summary>
     public class PuzzleManager : MonoSingleton<PuzzleManager>
     {
-        /// <summary>盤面の列数と表示行数. 行はその倍を持ち、下半分が在庫.</summary>
+        /// <summary>盤面の列数と表示行数. 行はその倍を持ち、添字の小さい半分が在庫.</summary>
         public const int FIELD_SIZE_X = 6;
         public const int FIELD_SIZE_Y = 6;
 

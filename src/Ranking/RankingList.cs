@@ -13,7 +13,7 @@ namespace Ranking
 		/// <summary>お知らせがあるか</summary>
 		protected bool ExistInfo
 		{
-			get { return Data.information != null && !string.IsNullOrEmpty(Data.information.title); }
+			get { return Data.information != null; }
 		}
 
 		public void SetUp(DataRankingList_Response_Ranking data)

@@ -1,7 +1,8 @@
 // The scene table: what each scene that src loads holds, since the scenes themselves are engine
 // data that is not here. Each scene is a method of this class named like the scene (one file per
-// area in Scenes/). Objects are made inactive, given their components, then switched on in order,
-// so every object of the scene exists before the first Awake, as when Unity loads a scene.
+// area in Scenes/). Objects are made and given their components first, then switched on in order
+// (Host.Build), so every object of the scene exists before the first Awake, as when Unity loads a
+// scene.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -20,10 +21,8 @@ namespace Player
 			var method = typeof(SceneTable).GetMethod(scene, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public, null, Type.EmptyTypes, null);
 			if (method == null) { Console.WriteLine("no scene " + scene); return; }
 			building.Clear();
-			method.Invoke(null, null);
-			var roots = building.ToList();
+			Host.Build(() => method.Invoke(null, null));
 			building.Clear();
-			foreach (var r in roots) r.SetActive(true);
 		}
 
 		/// <summary>The object at a path ("Canvas/Panel/Button"), made while the scene builds.</summary>
@@ -34,7 +33,6 @@ namespace Player
 			if (root == null)
 			{
 				root = new GameObject(parts[0]);
-				root.SetActive(false);
 				building.Add(root);
 			}
 			return parts.Length == 1 ? root : root.transform.Find(parts[1]).gameObject;
@@ -50,7 +48,6 @@ namespace Player
 		static GameObject Hidden(string path)
 		{
 			var go = Obj(path);
-			if (go.transform.parent == null) throw new ArgumentException("a root is switched on at the end: hide a child");
 			go.SetActive(false);
 			return go;
 		}

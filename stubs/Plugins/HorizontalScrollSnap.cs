@@ -1,9 +1,9 @@
 // Stand-in for the Unity UI Extensions asset's HorizontalScrollSnap: pages are the children of its
-// ScrollRect's content; the current page moves at once.
+// ScrollRect's content; the current page moves at once, by call or by a swipe.
 namespace UnityEngine.UI.Extensions
 {
 	[RequireComponent(typeof(ScrollRect))]
-	public class HorizontalScrollSnap : MonoBehaviour
+	public class HorizontalScrollSnap : MonoBehaviour, EventSystems.IEndDragHandler
 	{
 		int current;
 
@@ -12,6 +12,8 @@ namespace UnityEngine.UI.Extensions
 		public int CurrentScreen() { return current; }
 		public void NextScreen() { GoToScreen(current + 1); }
 		public void PreviousScreen() { GoToScreen(current - 1); }
+		/// <summary>A swipe to the left shows the next page, to the right the previous one.</summary>
+		public void OnEndDrag(EventSystems.PointerEventData data) { GoToScreen(current + (data.position.x < data.pressPosition.x ? 1 : -1)); }
 
 		void GoToScreen(int page)
 		{

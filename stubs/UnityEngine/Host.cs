@@ -79,11 +79,22 @@ namespace UnityEngine
 			}
 		}
 
+		static bool building;
+		/// <summary>Builds a scene: objects made in build get no lifecycle messages until it returns;
+		/// then each root is switched on in order, so every object exists before the first Awake.</summary>
+		public static void Build(Action build)
+		{
+			building = true;
+			try { build(); }
+			finally { building = false; }
+			foreach (var r in roots.ToList()) if (r.gameObject.Live) Activate(r);
+		}
+
 		// ---- lifecycle ----
 		internal static void Awaken(Component c)
 		{
 			var mb = c as MonoBehaviour;
-			if (mb == null || mb.awoken) return;
+			if (mb == null || mb.awoken || building) return;
 			mb.awoken = true;
 			behaviours.Add(mb);
 			Call(mb, "Awake");
@@ -91,6 +102,7 @@ namespace UnityEngine
 		}
 		internal static void Enable(MonoBehaviour mb)
 		{
+			if (building) return;
 			if (!mb.awoken) { Awaken(mb); return; }
 			if (mb.onEnabled) return;
 			mb.onEnabled = true;
@@ -104,6 +116,7 @@ namespace UnityEngine
 		}
 		internal static void Activate(Transform t)
 		{
+			if (building) return;
 			foreach (var x in t.SelfAndDescendants().ToList())
 			{
 				if (!x.gameObject.Live) continue;

@@ -14,10 +14,8 @@ namespace Game.Tests
 		const string Head = "\"status\": \"success\", \"happer\": 1200, \"gem\": 50, \"gift\": 2, \"friend_gift\": 1, \"change_version\": \"1\", \"enemy_version\": \"1\", \"quest_version\": \"1\"";
 
 		/// <summary>As the Title leaves it: the login batch loaded, the class icon and change images saved, logged in today, the Home tutorial seen.</summary>
-		static string current; static bool hooked;
-		public HomeTests() { if (!hooked) { hooked = true; Application.logMessageReceived += (c, st, t) => { if (t != LogType.Log) File.AppendAllText("/tmp/home-log.txt", current + " " + t + " " + c + "\n"); }; } Debug.LogWarning("probe"); }
-		void SignIn([System.Runtime.CompilerServices.CallerMemberName] string caller = "")
-		{ current = caller;
+		void SignIn()
+		{
 			PlayerPrefs.SetString("NAME", "ぽん");
 			PlayerPrefs.SetInt("TUTORIAL_HOME", 1);
 			DataManager.Init();
@@ -42,7 +40,7 @@ namespace Game.Tests
 		static string[] Texts(string child, string row = "ItemBase(Clone)") { return Rows(row).Select(r => r.transform.Find(child).GetComponent<Text>().text).ToArray(); }
 		static void TapRow(int i, string button) { Rows()[i].transform.Find(button).GetComponent<Button>().onClick.Invoke(); Host.Seconds(0.5f); }
 		static string OkText() { return GameObject.FindObjectOfType<OkDialog>().transform.Find("Msg").GetComponent<Text>().text; }
-		static bool Enabled(string path) { return GameObject.Find(path).GetComponent<Image>().enabled; }
+		static bool IsNew(string button) { return GameObject.Find(button).transform.Find("New").GetComponent<Image>().enabled; }
 
 		[Fact]
 		public void StartShowsTodaysNoticesOnceThenEachLoginBonusInTurn()
@@ -51,8 +49,13 @@ namespace Game.Tests
 				+ "\"gifts\": [{\"type\": 1, \"count\": 1234}, {\"type\": 2, \"count\": 5}, {\"type\": 4, \"count\": 37}, {\"type\": 3, \"change_id\": 1}]}}");
 			SignIn();
 			Resources.Load<HomeInformation>("Home/HomeInformation").open = true;
+			PlayerPrefs.SetInt("TUTORIAL_HOME", 0);
 			Load("Home");
+			Assert.True(Until(() => Active("ScreenOverlay").GetComponent<Button>().interactable));
+			Assert.Null(Active("InfoDialog(Clone)"));
+			Tap("ScreenOverlay");
 			Host.Seconds(1f);
+			Assert.Equal(1, PlayerPrefs.GetInt("TUTORIAL_HOME"));
 			Assert.Equal(new[] { "おしらせ" }, Texts("Title", "ListItem(Clone)"));
 			Assert.Null(Active("HomeLoginBonus"));
 			Assert.Equal(DateTime.Now.ToString("yyyy/MM/dd"), PlayerPrefs.GetString("info_date"));
@@ -104,6 +107,7 @@ namespace Game.Tests
 			Host.Frame();
 			Assert.Null(Active("PresentBadge"));
 			Assert.Null(Active("MissionBadge"));
+			Assert.NotNull(Active("BtnMission"));
 		}
 
 		[Fact]
@@ -145,10 +149,11 @@ namespace Game.Tests
 		{
 			SignIn();
 			Load("Home");
+			Assert.Null(Active("PanelQc"));
 			Tap("ButtonEvent");
 			Assert.Equal("/user_quest/", Paths.Last());
-			Assert.True(Enabled("PanelQc/ButtonQcEvent/New"));
-			Assert.False(Enabled("PanelQc/ButtonQcRanking/New"));
+			Assert.True(IsNew("ButtonQcEvent"));
+			Assert.False(IsNew("ButtonQcRanking"));
 			Tap("ButtonQcClose");
 			Assert.Null(Active("PanelQc"));
 
@@ -172,6 +177,8 @@ namespace Game.Tests
 			Assert.Equal("みならい", TextOf("TxtRalrilioClass"));
 			Assert.Equal("ほのお", TextOf("TxtChangeName"));
 			Assert.Equal("1.2", TextOf("TxtAtk"));
+			Assert.Equal("b", Active("ImgRankAtk").GetComponent<Image>().sprite.name);
+			Assert.Equal(0.2f, Active("ImgExpGauge").GetComponent<Image>().fillAmount, 3);
 			var id = DESUtil.Decrypt("A2BSDcTNQHXJndeskLiBIBc6WiAZQqa3");
 			Assert.Equal(" " + id.Substring(0, 4) + " " + id.Substring(4, 4) + " " + id.Substring(8, 4) + " " + id.Substring(12), TextOf("TxtRalrilioId"));
 			Tap("BtnHelp");

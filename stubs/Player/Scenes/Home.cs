@@ -20,8 +20,8 @@ namespace Player
 			home.HomeInfo = Resources.Load<HomeInformation>("Home/HomeInformation");
 			Into("Home/AllGiftCount", "Home/PresentBadge");
 			Into("Home/MissionCount", "Home/BtnMission/MissionBadge");
-			foreach (var b in new[] { "ButtonQcEvent", "ButtonQcNormal", "ButtonQcRanking" }) Add<Image>("PanelQc/" + b + "/New").enabled = false;
-			Obj("PanelQc/ButtonQcClose");
+			foreach (var b in new[] { "ButtonQcEvent", "ButtonQcNormal", "ButtonQcRanking" }) Add<Image>("CanvasBase/PanelQc/" + b + "/New").enabled = false;
+			Obj("CanvasBase/PanelQc/ButtonQcClose");
 			Add<HomeLoginBonus>("CanvasBaseFront/HomeLoginBonus");
 			const string info = "CanvasBaseFront/HomeRalrilioInfo/";
 			Add<HomeRalrilioInfo>(info.TrimEnd('/'));
@@ -31,7 +31,7 @@ namespace Player
 			Dialogs(typeof(InfoDialog), typeof(InfoDetailDialog));
 		}
 
-		/// <summary>HomeWork: its dialogs open on CanvasBaseFront; the list shows eight rows.</summary>
+		/// <summary>HomeWork: its dialogs open on CanvasBaseFront; the list view holds nine rows.</summary>
 		static void HomeWork()
 		{
 			SystemObjects();
@@ -40,7 +40,7 @@ namespace Player
 			((RectTransform)Obj("HomeWork/ScrollController").transform).sizeDelta = new Vector2(640, 800);
 		}
 
-		/// <summary>HomePresent: the row template knows the screen and CanvasBaseFront; the list shows eight rows.</summary>
+		/// <summary>HomePresent: the row template knows the screen and CanvasBaseFront; the list view holds nine rows.</summary>
 		static void HomePresent()
 		{
 			SystemObjects();

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using PuzzleGame;
 using UnityEngine;
 using UnityEngine.UI;
@@ -14,8 +15,9 @@ namespace Player
 		/// </summary>
 		static void Puzzle()
 		{
-			foreach (var folder in new[] { "blocks 9", "combo_number 10", "score_number 10", "puzzle_text 7", "puzzle_time 7", "puzzle_battle_status 3" })
-				Resources.folderSizes["Puzzle/Tps/" + folder.Split(' ')[0]] = int.Parse(folder.Split(' ')[1]);
+			// The sprite sheets that PuzzleResourceManager copies into its fixed arrays.
+			foreach (var (sheet, count) in new[] { ("blocks", 9), ("combo_number", 10), ("score_number", 10), ("puzzle_text", 7), ("puzzle_time", 7), ("puzzle_battle_status", 3) })
+				Resources.folderSizes["Puzzle/Tps/" + sheet] = count;
 			SystemObjects();
 			Hidden("CanvasBaseFront/PanelBackBlack");
 			Add<Shop.ShopGemBuy>("CanvasBaseFront/ShopGemBuy");
@@ -28,7 +30,6 @@ namespace Player
 			enemy.EnemyPrefab = Prefab<EnemyAction>("Enemy");
 			enemy.drop = Prefab<DropItemAnim>("DropItem");
 			for (int i = 1; i <= 5; i++) Obj("GameUICanvas/BattleCounter/Battle" + i);
-			Obj("FrontCanvas/Dialog");
 
 			var dialogs = Dialogs(typeof(ContinueDialog), typeof(ContinueRetireDialog), typeof(ContinueGemDialog), typeof(ContinueReplayDialog));
 			foreach (var count in new[] { "UseCount", "HaveCount" }) dialogs.Dialogs[0].transform.Find(count).GetComponent<Text>().text = "{0}";
@@ -48,14 +49,14 @@ namespace Player
 		static readonly bool playerStatus = Register("Puzzle/Data/PlayerStatusData", asset =>
 		{
 			var data = (PlayerStatusData)asset;
-			data.buff = new System.Collections.Generic.List<BuffStatusData>();
-			data.debuff = new System.Collections.Generic.List<DeBuffStatusData>();
+			data.buff = new List<BuffStatusData>();
+			data.debuff = new List<DeBuffStatusData>();
 		});
 		static readonly bool enemyStatus = Register("Puzzle/Data/EnemyStatusData", asset =>
 		{
 			var data = (EnemyStatusData)asset;
-			data.buff = new System.Collections.Generic.List<BuffStatusData>();
-			data.debuff = new System.Collections.Generic.List<DeBuffStatusData>();
+			data.buff = new List<BuffStatusData>();
+			data.debuff = new List<DeBuffStatusData>();
 		});
 	}
 }
