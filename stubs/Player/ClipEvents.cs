@@ -1,5 +1,6 @@
 // The events the missing animation clips would fire, as data: each line of ClipEvents/*.txt is
-// "State Method" or "ComponentType.State Method" (see UnityEngine.Animator.clipEvents).
+// "State Method..." or "ComponentType.State Method...", the methods in the order the clip calls
+// them (see UnityEngine.Animator.clipEvents).
 using System;
 using System.IO;
 using UnityEngine;
@@ -17,7 +18,7 @@ namespace Player
 					var line = raw.Trim();
 					if (line.Length == 0 || line.StartsWith("#")) continue;
 					var parts = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
-					Animator.clipEvents[parts[0]] = parts[1];
+					Animator.clipEvents[parts[0]] = string.Join(" ", parts, 1, parts.Length - 1);
 				}
 		}
 	}

@@ -17,8 +17,8 @@ namespace UnityEngine
 	}
 
 	/// <summary>Clips are art, so every state ends at once (normalizedTime 1). The events the missing clips
-	/// would fire come from <see cref="clipEvents"/>: "State" or "ComponentType.State" to a method name,
-	/// called one frame after the state starts.</summary>
+	/// would fire come from <see cref="clipEvents"/>: "State" or "ComponentType.State" to the names of the
+	/// methods (space-separated, in order), called one frame after the state starts.</summary>
 	public sealed class Animator : Behaviour
 	{
 		public static readonly Dictionary<string, string> clipEvents = new Dictionary<string, string>();
@@ -47,7 +47,8 @@ namespace UnityEngine
 			Host.Later(1, () =>
 			{
 				foreach (var e in events)
-					if (e.Key && state == stateName && go.activeInHierarchy) Host.CallByName(e.Key, e.Value, null);
+					foreach (var name in e.Value.Split(' '))
+						if (e.Key && state == stateName && go.activeInHierarchy) Host.CallByName(e.Key, name, null);
 			});
 		}
 		public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }

@@ -33,7 +33,8 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Gives each null serialized field of an engine type a blank value, as a scene would have held one.</summary>
+	/// <summary>Gives each null serialized field of an engine type a blank value, as a scene would have held one
+/// (and, as Unity's serializer does, an empty List and a new [Serializable] object).</summary>
 	internal static class Filler
 	{
 		static readonly List<Type> filling = new List<Type>();
@@ -69,6 +70,7 @@ namespace UnityEngine
 			}
 			if (typeof(ScriptableObject).IsAssignableFrom(t)) return t.IsAbstract || filling.Contains(t) ? null : ScriptableObject.CreateInstance(t);
 			if (typeof(Object).IsAssignableFrom(t)) return t.IsAbstract && t != typeof(Texture) ? null : UnityEngine.Blank.Asset(t, name);
+			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
 			if (Serialized.PlainSerializable(t) && !filling.Contains(t))
 			{
 				var o = Activator.CreateInstance(t, true);
@@ -97,6 +99,8 @@ namespace UnityEngine
 			}
 			var copy = original.ShallowCopy();
 			copy.destroyed = false;
+			var none = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+			foreach (var f in Serialized.Fields(copy.GetType())) if (Copyable(f.FieldType)) f.SetValue(copy, Map(f.GetValue(original), none, 0));
 			return copy;
 		}
 

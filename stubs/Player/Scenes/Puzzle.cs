@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using PuzzleGame;
 using UnityEngine;
 using UnityEngine.UI;
@@ -41,22 +40,5 @@ namespace Player
 			manager.PuzzleOnlyData = Resources.Load<PuzzleData>("Puzzle/Data/PuzzleData");
 			manager.Result = Resources.Load<PuzzleResultData>("Puzzle/Data/PuzzleResultData");
 		}
-	}
-
-	static partial class PrefabTable
-	{
-		/// <summary>The status assets hold empty buff and debuff lists, as Unity's serializer keeps them.</summary>
-		static readonly bool playerStatus = Register("Puzzle/Data/PlayerStatusData", asset =>
-		{
-			var data = (PlayerStatusData)asset;
-			data.buff = new List<BuffStatusData>();
-			data.debuff = new List<DeBuffStatusData>();
-		});
-		static readonly bool enemyStatus = Register("Puzzle/Data/EnemyStatusData", asset =>
-		{
-			var data = (EnemyStatusData)asset;
-			data.buff = new List<BuffStatusData>();
-			data.debuff = new List<DeBuffStatusData>();
-		});
 	}
 }
