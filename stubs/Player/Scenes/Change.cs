@@ -1,3 +1,4 @@
+// Stand-in for the Unity scenes' contents: the scene-table entries for the Change screens (Change, ChangeTraining).
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;

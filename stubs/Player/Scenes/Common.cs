@@ -1,3 +1,4 @@
+// Stand-in for the Unity scenes' contents: the scene-table entries for what every screen scene shares (system panels, navigation and status bar) and the sound prefab.
 using UnityEngine;
 
 namespace Player

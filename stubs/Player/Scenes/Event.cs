@@ -1,3 +1,4 @@
+// Stand-in for the Unity scenes' contents: the scene-table entries for the Event screen.
 using System.Linq;
 using System.Reflection;
 using Event;

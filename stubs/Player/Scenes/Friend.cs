@@ -1,3 +1,4 @@
+// Stand-in for the Unity scenes' contents: the scene-table entries for the Friend screens.
 using Friend;
 using UnityEngine;
 using UnityEngine.UI;

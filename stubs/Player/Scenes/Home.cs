@@ -1,3 +1,4 @@
+// Stand-in for the Unity scenes' contents: the scene-table entries for the Home screens (Home, HomeWork, HomePresent).
 using System.Reflection;
 using Home;
 using Menu;

@@ -1,3 +1,4 @@
+// Stand-in for the Unity scenes' contents: the scene-table entries for the Lot screens (Lot, LotPlay, LotResult).
 using Lot;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,3 +1,4 @@
+// Stand-in for the Unity scenes' contents: the scene-table entries for the Menu screen, its sub-screens and the tutorial prefab.
 using Menu;
 using UnityEngine;
 using UnityEngine.UI;

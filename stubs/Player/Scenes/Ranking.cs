@@ -1,3 +1,4 @@
+// Stand-in for the Unity scenes' contents: the scene-table entries for the Ranking screen.
 using System.Reflection;
 using Ranking;
 using UnityEngine;

@@ -1,3 +1,4 @@
+// Stand-in for the Unity scenes' contents: the scene-table entries for the Title screen.
 using UnityEngine.UI;
 
 namespace Player
