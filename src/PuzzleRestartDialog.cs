@@ -12,9 +12,11 @@ public class PuzzleRestartDialog : BaseDialog
 
     bool IsYes { get; set; }
 
+    Action Callback { get; set; }
+
     /// <summary>
     /// Shows the resume prompt only when saved puzzle progress exists; otherwise the callback runs
-    /// at once and no dialog is created.
+    /// at once and no dialog is created. With the prompt, the callback runs after No.
     /// </summary>
     public static void ShowDialog(Transform parent, Action callback)
     {
@@ -28,6 +30,7 @@ public class PuzzleRestartDialog : BaseDialog
             g.transform.localScale = Vector3.one;
             g.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
             PuzzleRestartDialog dialog = g.GetComponent<PuzzleRestartDialog>();
+            dialog.Callback = callback;
 
             dialog.StartCoroutine(dialog.Show());
         }
@@ -119,6 +122,9 @@ public class PuzzleRestartDialog : BaseDialog
 
             // ダイアログの破棄
             DestroyDialog();
+
+            if (Callback != null)
+                Callback();
         }
         yield break;
     }

@@ -94,6 +94,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void DecliningTheSavedPuzzleDeletesItAndTheStartUpGoesOn()
+		{
+			Respond(API.LOGIN, "{" + Head + ", \"response\": {\"ralrilio_class\": 2, \"gifts\": [{\"type\": 1, \"count\": 1234}]}}");
+			SignIn();
+			PlayerPrefs.SetString("ppdsco", "save");
+			File.WriteAllBytes(Path.Combine(Application.persistentDataPath, "save"), new byte[1]);
+			Load("Home");
+			Host.Seconds(1f);
+			Assert.Null(Active("HomeLoginBonus"));
+			Tap("BtnNo");
+			Host.Seconds(1f);
+			Assert.False(Resources.Load<PuzzleGame.ProgressionPuzzleData>("Puzzle/Data/ProgressionPuzzleData").Exist());
+			Assert.Contains("ハッパー 1,234枚", TextOf("TextPointGet"));
+		}
+
+		[Fact]
 		public void BadgesCountUnreadGiftsAndClearedMissionsAndHideAtZero()
 		{
 			SignIn();
