@@ -147,9 +147,9 @@ namespace PuzzleGame
                         .AddParam("combo", PuzzleData.combo)
                         .AddParam("erase", PuzzleData.blocks);
                 }
-                // The ranking flag rides on the request and comes back as the data argument of
+                // The failed flag rides on the request and comes back as the data argument of
                 // OnSuccess.
-                web.Data = PuzzleData.isRanking;
+                web.Data = PuzzleData.isFaild;
                 web.success.AddListener(OnSuccess);
                 web.error.AddListener(OnError);
                 Webs.Add(web);
@@ -185,7 +185,7 @@ namespace PuzzleGame
             PlayerPrefs.SetInt("FIRSTBATTLEFINISH", battleFinishCount);
             PlayerPrefs.Save();
 
-            // This is the isRanking value attached in SendResult, parsed back from its string
+            // This is the isFaild value attached in SendResult, parsed back from its string
             // form.
             bool isFaild = bool.Parse(data.ToString());
             if (isFaild)

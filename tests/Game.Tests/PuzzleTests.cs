@@ -19,18 +19,18 @@ namespace Game.Tests
 		static readonly BlockColor[] Base = { BlockColor.BLUE, BlockColor.YELLOW, BlockColor.PURPLE };
 		const BlockColor R = BlockColor.RED, G = BlockColor.GREEN, P = BlockColor.PINK;
 
-		static PuzzleManager Manager { get { return Object.FindObjectOfType<PuzzleManager>(); } }
-		static PuzzleController Ctrl { get { return (PuzzleController)typeof(PuzzleManager).GetField("PuzzleCtr", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Manager); } }
+		internal static PuzzleManager Manager { get { return Object.FindObjectOfType<PuzzleManager>(); } }
+		internal static PuzzleController Ctrl { get { return (PuzzleController)typeof(PuzzleManager).GetField("PuzzleCtr", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Manager); } }
 		static ProgressionPuzzleData Save { get { return Resources.Load<ProgressionPuzzleData>("Puzzle/Data/ProgressionPuzzleData"); } }
-		static T UI<T>() { return GameObject.Find("GameUICanvas").GetComponent<T>(); }
+		internal static T UI<T>() { return GameObject.Find("GameUICanvas").GetComponent<T>(); }
 
-		static string Enemy(int id, int hp, int atk, string skills = "")
+		internal static string Enemy(int id, int hp, int atk, string skills = "")
 		{
 			return "{\"id\":" + id + ",\"path\":\"enemy/" + id + ".png\",\"element_id\":3,\"hp\":" + hp + ",\"attack\":" + atk + ",\"defense\":20,\"skills\":[" + skills + "]}";
 		}
 
 		/// <summary>The masters as Title keeps them, PuzzlePreData filled as Quest does from GAME_START, then the scene up to the first enemy.</summary>
-		static void Start(string enemies, int[] init, int[] drop, params int[] ids)
+		internal static void Start(string enemies, int[] init, int[] drop, params int[] ids)
 		{
 			DataManager.Init();
 			foreach (var api in new[] { Api.API.CHANGE_GET_LIST, Api.API.CHANGE_HAVE_LIST })
@@ -49,10 +49,10 @@ namespace Game.Tests
 			Load("Puzzle");
 			Assert.True(Until(() => Manager.IsAcive && Manager.Enemy != null && Manager.CanTouchPuzzle));
 		}
-		static void Start(string enemies, params int[] ids) { Start(enemies, new[] { 20, 20, 20, 20, 10, 10 }, new[] { 20, 20, 20, 20, 10, 10 }, ids); }
+		internal static void Start(string enemies, params int[] ids) { Start(enemies, new[] { 20, 20, 20, 20, 10, 10 }, new[] { 20, 20, 20, 20, 10, 10 }, ids); }
 
 		/// <summary>Repaints the whole board with three colours in diagonals (no three in a line, also after columns fall), then the given cells.</summary>
-		static void Paint(params (int x, int y, BlockColor c)[] cells)
+		internal static void Paint(params (int x, int y, BlockColor c)[] cells)
 		{
 			for (int x = 0; x < 6; x++)
 				for (int y = 0; y < 12; y++) Ctrl.blocks[x, y].SetColorAndStatus(Base[(x + y) % 3], BlockStatus.NORMAL);
@@ -72,14 +72,14 @@ namespace Game.Tests
 		}
 
 		/// <summary>A drag on the touch area from one block to another, as the Player's drag command does it.</summary>
-		static void Drag(int x1, int y1, int x2, int y2)
+		internal static void Drag(int x1, int y1, int x2, int y2)
 		{
 			Vector2 At(int x, int y) { return Camera.main.WorldToScreenPoint(Ctrl.blocks[x, y].transform.position); }
 			Assert.Null(Player.Commands.Drag("PuzzleArea", At(x1, y1), At(x2, y2)));
 			Host.Seconds(0.5f);
 		}
 		/// <summary>The timer runs out and the turn (vanish, chains, attacks) resolves.</summary>
-		static void Turn()
+		internal static void Turn()
 		{
 			Assert.True(Until(() => Ctrl.IsEndAction));
 			Assert.True(Until(() => !Ctrl.IsEndAction));

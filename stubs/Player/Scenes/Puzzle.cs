@@ -1,3 +1,5 @@
+// Stand-in for the Unity scenes' contents: the scene-table entry for the Puzzle battle.
+using System.Linq;
 using PuzzleGame;
 using UnityEngine;
 using UnityEngine.UI;
@@ -9,7 +11,7 @@ namespace Player
 		/// <summary>
 		/// The battle: the board area and enemy area under Game, the status UI on GameUICanvas with five
 		/// battle icons, the loading, dialog, menu and game-over layers under FrontCanvas, the continue
-		/// dialogs (0 continue, 1 retire, 2 gem, 3 retry), the gem shop, and PuzzleManager holding the
+		/// dialogs (0 continue, 1 retire, 2 gem, 3 retry), the gem shop, the skill effects, and PuzzleManager holding the
 		/// block prefab and the Puzzle/Data assets that Event and the restart dialog fill.
 		/// </summary>
 		static void Puzzle()
@@ -32,6 +34,11 @@ namespace Player
 
 			var dialogs = Dialogs(typeof(ContinueDialog), typeof(ContinueRetireDialog), typeof(ContinueGemDialog), typeof(ContinueReplayDialog));
 			foreach (var count in new[] { "UseCount", "HaveCount" }) dialogs.Dialogs[0].transform.Find(count).GetComponent<Text>().text = "{0}";
+
+			// The skill effects: the player's by SkillEffectType - 1, the enemy's by SkillEffectType (NONE: the double attack).
+			var skills = Add<SkillController>();
+			skills.effects = new[] { typeof(SkillEffectAtk), typeof(SkillEffectHeal), typeof(SkillEffectAtkAndHeal), typeof(SkillEffectBlock), typeof(SkillEffectBuff4Player), typeof(SkillEffectDeBuff4Enemy), typeof(SkillEffectTime) }.Select(Prefab).ToArray();
+			skills.enemyEffects = new[] { typeof(SkillEffectDoubleAtk4Enemy), typeof(SkillEffectAtk), typeof(SkillEffectHeal4Enemy), null, typeof(SkillEffectBlock4Enemy), typeof(SkillEffectBuff4Enemy), typeof(SkillEffectDeBuff4Player) }.Select(t => t == null ? null : Prefab(t)).ToArray();
 
 			var manager = Add<PuzzleManager>();
 			manager.puzzleBlock = Prefab<StackBlock>("PuzzleBlock");
