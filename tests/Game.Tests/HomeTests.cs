@@ -30,12 +30,6 @@ namespace Game.Tests
 				File.WriteAllBytes(Path.Combine(Application.persistentDataPath, f), new byte[1]);
 		}
 
-		/// <summary>Respond for an API whose path holds ":id" (Harness.Respond names the file after the whole path).</summary>
-		static void RespondWithId(API api, string json)
-		{
-			File.WriteAllText(Path.Combine(Path.GetTempPath(), "game-tests-responses-" + Environment.ProcessId, GetApiName(api).Split('/')[0] + ".json"), json);
-		}
-
 		static GameObject[] Rows(string name = "ItemBase(Clone)") { return Host.ActiveObjects().Where(g => g.name == name).ToArray(); }
 		static string[] Texts(string child, string row = "ItemBase(Clone)") { return Rows(row).Select(r => r.transform.Find(child).GetComponent<Text>().text).ToArray(); }
 		static void TapRow(int i, string button) { Rows()[i].transform.Find(button).GetComponent<Button>().onClick.Invoke(); Host.Seconds(0.5f); }
@@ -130,7 +124,7 @@ namespace Game.Tests
 		public void NoticeListOpensADetailWithItsLinkAndShowsEmptyOnError()
 		{
 			SignIn();
-			RespondWithId(API.INFOM_GET_DETAIL, "{" + Head + ", \"response\": {\"title\": \"メンテナンス\", \"message\": \"m\", \"image_path\": \"\", \"link_flag\": 1, \"url\": \"http://127.0.0.1/info\"}}");
+			Respond(API.INFOM_GET_DETAIL, "{" + Head + ", \"response\": {\"title\": \"メンテナンス\", \"message\": \"m\", \"image_path\": \"\", \"link_flag\": 1, \"url\": \"http://127.0.0.1/info\"}}");
 			Load("Home");
 			Tap("BtnInfo");
 			Host.Seconds(0.5f);
