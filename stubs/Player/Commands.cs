@@ -55,17 +55,16 @@ namespace Player
 		{
 			var go = Find(name, out var error);
 			if (go == null) return error;
-			var data = new PointerEventData(EventSystem.current) { pointerPress = go };
-			data.pointerCurrentRaycast = new RaycastResult { gameObject = go };
+			var data = Pointer(go);
 			var button = go.GetComponents<Button>().FirstOrDefault();
 			if (button != null && button.IsInteractable())
 			{
 				button.onClick.Invoke();
 				return null;
 			}
-			ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown((PointerEventData)d));
-			ExecuteEvents.ExecuteHierarchy<IPointerUpHandler>(go, data, (h, d) => h.OnPointerUp((PointerEventData)d));
-			if (button == null) ExecuteEvents.ExecuteHierarchy<IPointerClickHandler>(go, data, (h, d) => h.OnPointerClick((PointerEventData)d));
+			Send<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown(d));
+			Send<IPointerUpHandler>(go, data, (h, d) => h.OnPointerUp(d));
+			if (button == null) Send<IPointerClickHandler>(go, data, (h, d) => h.OnPointerClick(d));
 			return null;
 		}
 
@@ -74,11 +73,10 @@ namespace Player
 		{
 			var go = Find(name, out var error);
 			if (go == null) return error;
-			var data = new PointerEventData(EventSystem.current) { pointerPress = go };
-			data.pointerCurrentRaycast = new RaycastResult { gameObject = go };
-			ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown((PointerEventData)d));
+			var data = Pointer(go);
+			Send<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown(d));
 			Host.Seconds(seconds);
-			ExecuteEvents.ExecuteHierarchy<IPointerUpHandler>(go, data, (h, d) => h.OnPointerUp((PointerEventData)d));
+			Send<IPointerUpHandler>(go, data, (h, d) => h.OnPointerUp(d));
 			return null;
 		}
 
@@ -107,22 +105,34 @@ namespace Player
 			var go = Find(name, out var error);
 			if (go == null) return error;
 			go = Under(go, from);
-			var data = new PointerEventData(EventSystem.current) { position = from, pressPosition = from, pointerPress = go, pointerDrag = go };
-			data.pointerCurrentRaycast = new RaycastResult { gameObject = go };
-			ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown((PointerEventData)d));
-			ExecuteEvents.ExecuteHierarchy<IBeginDragHandler>(go, data, (h, d) => h.OnBeginDrag((PointerEventData)d));
+			var data = Pointer(go);
+			data.position = data.pressPosition = from;
+			data.pointerDrag = go;
+			Send<IPointerDownHandler>(go, data, (h, d) => h.OnPointerDown(d));
+			Send<IBeginDragHandler>(go, data, (h, d) => h.OnBeginDrag(d));
 			for (int i = 1; i <= steps; i++)
 			{
 				var next = Vector2.Lerp(from, to, (float)i / steps);
 				data.delta = next - data.position;
 				data.position = next;
 				data.dragging = true;
-				ExecuteEvents.ExecuteHierarchy<IDragHandler>(go, data, (h, d) => h.OnDrag((PointerEventData)d));
+				Send<IDragHandler>(go, data, (h, d) => h.OnDrag(d));
 				Host.Frame();
 			}
-			ExecuteEvents.ExecuteHierarchy<IEndDragHandler>(go, data, (h, d) => h.OnEndDrag((PointerEventData)d));
-			ExecuteEvents.ExecuteHierarchy<IPointerUpHandler>(go, data, (h, d) => h.OnPointerUp((PointerEventData)d));
+			Send<IEndDragHandler>(go, data, (h, d) => h.OnEndDrag(d));
+			Send<IPointerUpHandler>(go, data, (h, d) => h.OnPointerUp(d));
 			return null;
+		}
+
+		static PointerEventData Pointer(GameObject go)
+		{
+			return new PointerEventData(EventSystem.current) { pointerPress = go, pointerCurrentRaycast = new RaycastResult { gameObject = go } };
+		}
+
+		/// <summary>Sends a pointer event to the nearest object up the hierarchy that handles it.</summary>
+		static void Send<T>(GameObject go, PointerEventData data, Action<T, PointerEventData> call) where T : IEventSystemHandler
+		{
+			ExecuteEvents.ExecuteHierarchy<T>(go, data, (h, d) => call(h, (PointerEventData)d));
 		}
 
 		/// <summary>A touch area with no pointer handlers of its own: the press lands on the enabled handler under the point, as a raycast would.</summary>
