@@ -61,6 +61,8 @@ namespace Change
 
         private IEnumerator Start()
         {
+            Tutorial.Play();
+
             // The table must exist before Divide below and before Update shows the count.
             SetChangeTable();
 

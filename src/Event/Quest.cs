@@ -99,6 +99,8 @@ namespace Event {
 		// Use this for initialization
 		void Start () 
 		{
+			Tutorial.Play();
+
 						//NOTE: 的に飛ぶ偉業のため、イベントパラメータをシーン切り替え時に取得します
 			Param.etype = (EventParam.EventType) PlayerPrefs.GetInt(EVENT_PARAM, 1);
 

@@ -7,12 +7,12 @@ namespace Menu{
 
 		#region static
 		/// <summary>
-		/// Model with an empty list; confirm clears blur and dismisses.
+		/// Model with an empty list; close clears blur and dismisses.
 		/// </summary>
 		public static InfoDialogModel NormalModel() {
 			var model = new InfoDialogModel();
 
-			model.positiveClick.AddListener( () => {
+			model.negativeClick.AddListener( () => {
 				ComUtil.SetBlur(false);
 				DialogController.Instance.Dismiss();
 			});

@@ -184,5 +184,22 @@ namespace Game.Tests
 			Assert.True(Until(() => Scene == "Ranking"));
 			Assert.Contains("/ranking/", Paths);
 		}
+
+		[Fact]
+		public void EventAndChangePlayTheirTutorialOnTheFirstVisitOnly()
+		{
+			Enter(1);
+			foreach (var (scene, flag) in new[] { ("Event", "TUTORIAL_QUEST"), ("Change", "TUTORIAL_HENSHIN_LIST") })
+			{
+				if (Scene != scene) Load(scene);
+				Assert.True(Until(() => Active("ScreenOverlay")?.GetComponent<Button>().interactable == true));
+				Tap("ScreenOverlay");
+				Assert.True(Until(() => !Tutorial.IsActive()));
+				Assert.Equal(1, PlayerPrefs.GetInt(flag));
+				Load(scene);
+				Host.Seconds(1f);
+				Assert.Null(Active("ScreenOverlay"));
+			}
+		}
 	}
 }

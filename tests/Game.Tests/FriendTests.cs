@@ -98,6 +98,8 @@ namespace Game.Tests
 			Assert.True(Enabled("BtnSendAll"));
 			Click("A");
 			Assert.Equal("A", TextOf("Title"));
+			var status = UnityEngine.Object.FindObjectOfType<FriendStatus>().transform;
+			Assert.Equal(new[] { "A", "Lv.12" }, new[] { "PlayerName", "PlayerLv" }.Select(t => status.Find(t).GetComponent<Text>().text));
 			Tap("BtnSendHapper");
 			Assert.StartsWith("ともだちにハッパーを送りました", Message());
 			Assert.Equal("/friend_gift_send/1/", Paths.Last());

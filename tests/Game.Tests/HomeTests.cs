@@ -142,6 +142,8 @@ namespace Game.Tests
 			var lists = Rows("InfoDialog(Clone)");
 			Assert.Equal(2, lists.Length);
 			Assert.Empty(lists[1].GetComponentsInChildren<Menu.InfoDialogItem>());
+			Tap("BtnClose");
+			Assert.Single(Rows("InfoDialog(Clone)"));
 		}
 
 		[Fact]

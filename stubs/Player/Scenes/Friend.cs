@@ -1,4 +1,5 @@
 // Stand-in for the Unity scenes' contents: the scene-table entries for the Friend screens.
+using System.Reflection;
 using Friend;
 using UnityEngine;
 using UnityEngine.UI;
@@ -65,13 +66,29 @@ namespace Player
 			item.Find("PlayerName").GetComponent<Text>().text = "{0}";
 			item.Find("PlayerLv").GetComponent<Text>().text = "Lv.{0}";
 			item.Find("Comment").GetComponent<Text>().text = "{0}";
+			Sprites(item.GetComponent<FriendItem>(), "Frames");
+			Sprites(item.GetComponent<FriendItem>(), "BtnImages");
 		}
 
-		/// <summary>The dialogs' titles hold the player's name as their format.</summary>
+		/// <summary>The dialogs' titles hold the player's name as their format; the FriendStatus of the others holds its texts' formats and its frames.</summary>
 		static void Titles(DialogCreator.DialogController dialogs)
 		{
 			foreach (var d in dialogs.Dialogs)
+			{
 				d.transform.Find(d.name == "FriendExpelDialog" ? "PlayerName" : "Title").GetComponent<Text>().text = "{0}";
+				if (d.name == "FriendExpelDialog") continue;
+				var status = d.transform.Find("Status");
+				foreach (var (text, format) in new[] { ("PlayerName", "{0}"), ("PlayerLv", "Lv.{0}"), ("StarCount", "{0}"), ("ChangeCount", "{0}") })
+					status.Find(text).GetComponent<Text>().text = format;
+				Sprites(status.GetComponent<FriendStatus>(), "Frames");
+			}
+		}
+
+		/// <summary>Fills a serialized sprite array with blank sprites named after the field, as the art would.</summary>
+		static void Sprites(Component component, string field)
+		{
+			var sprites = (Sprite[])component.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(component);
+			for (int i = 0; i < sprites.Length; i++) sprites[i] = new Sprite { name = field + i };
 		}
 	}
 }
