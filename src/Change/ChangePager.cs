@@ -163,15 +163,15 @@ namespace Change
                     break;
 
                 case SortType.LV: // Lv順
-                    // changeLv and skillLv are strings, so they compare as text. Unowned rows hold
-                    // an empty string and sort last in descending order.
-                    Table = Table.OrderByDescending(data => data.changeLv)
+                    // changeLv and skillLv are strings ("Lv.10", "40%"), so they compare by their
+                    // numbers. Unowned rows hold an empty string and sort last in descending order.
+                    Table = Table.OrderByDescending(data => LvNumber(data.changeLv))
                                    .ThenBy(data => data.changeNum)
                                    .ToList();
                     break;
 
                 case SortType.SKILL_LV: // スキルLv順
-                    Table = Table.OrderByDescending(data => data.skillLv)
+                    Table = Table.OrderByDescending(data => LvNumber(data.skillLv))
                                    .ThenBy(data => data.changeNum)
                                    .ToList();
                     break;
@@ -214,6 +214,15 @@ namespace Change
             });
          }
 
+
+        /// <summary>
+        /// 表記の数字（"Lv.10" なら 10）。未所持の空文字は -1
+        /// </summary>
+        private static int LvNumber(string text)
+        {
+            var number = System.Text.RegularExpressions.Regex.Match(text, "[0-9]+");
+            return number.Success ? int.Parse(number.Value) : -1;
+        }
 
         /// <summary>
         /// 任意のページへ移動

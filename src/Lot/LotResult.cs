@@ -150,7 +150,7 @@ namespace Lot
                 HenshinNow.ShowIcon();
             }
             // Passing a fresh enumerator here matches no running coroutine; what ends the loop in
-            // StartAnimation is that the queue is emptied below.
+            // StartAnimation is isSkip, after the current reveal.
             StopCoroutine(StartAnimation());
 	        while (HenshinQueue.Count > 0)
 	        {
@@ -214,7 +214,7 @@ namespace Lot
 		                Debug.Log("======================> START");
 		                HenshinNow.GetComponent<ParticleSystem>().Play();
 		            }
-		        } while (HenshinQueue.Count > 0);
+		        } while (HenshinQueue.Count > 0 && !isSkip);
 		    }
 		    else
 		    {

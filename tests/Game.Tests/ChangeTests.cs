@@ -125,7 +125,7 @@ namespace Game.Tests
 			Respond(Api.API.CHANGE_GET_LIST, Masters(4, i => new[] { 2, 4, 1, 3 }[i - 1], i => new[] { 3, 0, 2, 1 }[i - 1], i => names[i - 1]));
 			Respond(Api.API.CHANGE_HAVE_LIST, Entries(Api.API.CHANGE_HAVE_LIST, 3, (c, i) =>
 			{
-				c["id"] = 10 + i; c["change_id"] = i; c["change_lv"] = "Lv." + new[] { 2, 4, 1 }[i - 1]; c["change_skill_lv"] = new[] { 2, 1, 3 }[i - 1] + "0%";
+				c["id"] = 10 + i; c["change_id"] = i; c["change_lv"] = "Lv." + new[] { 2, 10, 1 }[i - 1]; c["change_skill_lv"] = new[] { 20, 5, 40 }[i - 1] + "%";
 			}));
 			Open();
 			foreach (var sort in new[] { ("BtnLv", "2134"), ("BtnSkillLv", "3124"), ("BtnAttr", "2431"), ("BtnRare", "2413"), ("BtnName", "4231"), ("BtnNo", "1234") })

@@ -127,18 +127,19 @@ namespace Game.Tests
 		[Fact]
 		public void ResultsPutNewFirstMarkSkillUpOrExchangeSkipRevealsAllLongPressOpensDetailAndOkReturns()
 		{
-			Drawn((1, 11, 0), (3, 20, 0), (2, 12, 30));
+			Drawn((1, 11, 0), (3, 20, 0), (1, 21, 0), (2, 12, 30));
 			Load("LotResult");
 			Assert.True(Until(() => Active("BtnGachaEnd") != null));
 			Tap("BtnSkip");
 			Tap("BtnGachaEnd");
-			Assert.True(Until(() => Active("BtnOk") != null));
+			Assert.True(Until(() => Active("BtnOk") != null, 3f));
 			Host.Seconds(1.5f);
 			Assert.Null(Active("BtnSkip"));
 			var slots = Object.FindObjectsOfType<LotHenshin>();
-			Assert.Equal(3, slots[0].HenshinData.id);
-			var badges = slots.ToDictionary(s => s.HenshinData.id, s => new[] { "New", "SkillUp", "Exchange" }.Single(b => Part<Image>(s, b).enabled));
-			Assert.Equal("New SkillUp Exchange", string.Join(" ", new[] { 3, 1, 2 }.Select(id => badges[id])));
+			Assert.All(slots, s => Assert.Equal(Color.gray, Part<Image>(s, "Icon").color));
+			var badges = slots.Select(s => s.HenshinData.id + new[] { "New", "SkillUp", "Exchange" }.Single(b => Part<Image>(s, b).enabled)).ToArray();
+			Assert.Equal(new[] { "1New", "3New" }, badges.Take(2).OrderBy(b => b));
+			Assert.Equal(new[] { "1SkillUp", "2Exchange" }, badges.Skip(2).OrderBy(b => b));
 
 			Part<LongPress>(slots.First(s => s.HenshinData.id == 1), "Icon").OnPointerDown(null);
 			Host.Seconds(0.6f);
