@@ -128,6 +128,7 @@ namespace PuzzleGame
 		{
 			Add = time;
 			Turn = turn;
+			Now = Max;
 
 			// Flashes the gauge twice, over about 2 s, before keeping the extended look.
 			float count = 2f;

@@ -33,8 +33,6 @@ namespace PuzzleGame
 			Enemy.StartEmotion();
 			rate = Player.Skill.healRate / 100.0f;
 			var heal = Mathf.Max(1, Mathf.CeilToInt(Player.StatusData.hpMax * rate));
-			// Player.Heal runs twice with the same amount, so the player gains 2 * heal in total.
-			Player.Heal(heal);
 			Player.Heal(heal);
 			// Ranking counts the damage only, not the heal.
 			PuzzleCtrl.CalcRanking(damage, 1);

@@ -84,7 +84,7 @@ namespace Game.Tests
 			Assert.True(Until(() => Ctrl.IsEndAction));
 			Assert.True(Until(() => !Ctrl.IsEndAction));
 		}
-		static float Gauge { get { return GameObject.Find("GameUICanvas/TimeCounter/Gauge").GetComponent<Image>().fillAmount; } }
+		internal static float Gauge { get { return GameObject.Find("GameUICanvas/TimeCounter/Gauge").GetComponent<Image>().fillAmount; } }
 
 		[Fact]
 		public void StartDealsTheBoardTakesTheCharactersHpShowsTheIconsAndSaves()

@@ -74,11 +74,11 @@ namespace Game.Tests
 			Assert.Equal(845 - 100, Manager.Enemy.hp);
 			Fire(6, 3, "\"damage_value_rate\":\"0.5\",\"recovery_value_rate\":\"0.05\"");
 			Assert.Equal(745 - 30, Manager.Enemy.hp);
-			Assert.Equal(20 + 6 + 6, Manager.Player.hp);
+			Assert.Equal(20 + 6, Manager.Player.hp);
 			Fire(4, 2, "\"recovery_value_rate\":\"0.25\"");
-			Assert.Equal(32 + 30, Manager.Player.hp);
+			Assert.Equal(26 + 30, Manager.Player.hp);
 			Fire(5, 2, "\"recovery_value_number\":15");
-			Assert.Equal(62 + 15, Manager.Player.hp);
+			Assert.Equal(56 + 15, Manager.Player.hp);
 		}
 
 		[Fact]
@@ -139,6 +139,8 @@ namespace Game.Tests
 			Assert.True(GameObject.Find("GameUICanvas/EnemySkillAilment/StatusIcon03").activeSelf);
 			Paint();
 			Drag(0, 6, 0, 6);
+			Host.Seconds(5f);
+			Assert.True(Gauge > 0f);
 			Turn();
 			Assert.Equal(0, Count(BlockColor.JAMMER));
 			Assert.Equal(120 - 30, Manager.Player.hp);
