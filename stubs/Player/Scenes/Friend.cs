@@ -62,12 +62,13 @@ namespace Player
 		/// <summary>The list's row template and the format texts it holds.</summary>
 		static void Row(string screen)
 		{
-			var item = Add<FriendItem>(screen + "/ItemList/Item").transform;
+			var row = Add<FriendItem>(screen + "/ItemList/Item");
+			var item = row.transform;
 			item.Find("PlayerName").GetComponent<Text>().text = "{0}";
 			item.Find("PlayerLv").GetComponent<Text>().text = "Lv.{0}";
 			item.Find("Comment").GetComponent<Text>().text = "{0}";
-			Sprites(item.GetComponent<FriendItem>(), "Frames");
-			Sprites(item.GetComponent<FriendItem>(), "BtnImages");
+			Sprites(row, "Frames");
+			Sprites(row, "BtnImages");
 		}
 
 		/// <summary>The dialogs' titles hold the player's name as their format; the FriendStatus of the others holds its texts' formats and its frames.</summary>
@@ -75,8 +76,12 @@ namespace Player
 		{
 			foreach (var d in dialogs.Dialogs)
 			{
-				d.transform.Find(d.name == "FriendExpelDialog" ? "PlayerName" : "Title").GetComponent<Text>().text = "{0}";
-				if (d.name == "FriendExpelDialog") continue;
+				if (d.name == "FriendExpelDialog")
+				{
+					d.transform.Find("PlayerName").GetComponent<Text>().text = "{0}";
+					continue;
+				}
+				d.transform.Find("Title").GetComponent<Text>().text = "{0}";
 				var status = d.transform.Find("Status");
 				foreach (var (text, format) in new[] { ("PlayerName", "{0}"), ("PlayerLv", "Lv.{0}"), ("StarCount", "{0}"), ("ChangeCount", "{0}") })
 					status.Find(text).GetComponent<Text>().text = format;
