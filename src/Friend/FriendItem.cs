@@ -37,6 +37,9 @@ namespace Friend
         [UnityEngine.SerializeField]
         private Sprite[] BtnImages = new Sprite[3];
 
+        // The labels' first texts, kept as the format strings for every later assignment.
+        private string nameFormat, lvFormat, commentFormat;
+
         /// <summary>
         /// アイテムボタンを押した時のイベント
         /// </summary>
@@ -67,11 +70,13 @@ namespace Friend
             if (!Inited && Data != null)
             {   
                 // A missing master entry or sprite hides the icon by making it fully transparent,
-                // so the previous friend's icon never stays visible on a reused row.
+                // so the previous friend's icon never stays visible on a reused row; a found one
+                // makes it opaque again.
                 Sprite icon = GetHenshinIcon(Data.henshinId);
                 if (icon != null)
                 {
                     Icon.sprite = icon;
+                    Icon.color = Color.white;
                 }
                 else
                 {
@@ -85,6 +90,7 @@ namespace Friend
                 if (attr >= 0)
                 {
                     Frame.sprite = Frames[attr];
+                    Frame.color = Color.white;
                 }
                 else
                 {
@@ -92,10 +98,16 @@ namespace Friend
                     Frame.color = Color.clear;
                 }
 
-                // The label's current text is used as the format string, so it must contain {0};
-                // once formatted, the placeholder is gone, and a second pass keeps the first text.
-                PlayerName.text = string.Format(PlayerName.text, Data.playerName);
-                PlayerLv.text = string.Format(PlayerLv.text, Data.playerLv);
+                // The label's first text is kept as the format string, so it must contain {0}; a
+                // reused row formats the new data from it again.
+                if (nameFormat == null)
+                {
+                    nameFormat = PlayerName.text;
+                    lvFormat = PlayerLv.text;
+                    commentFormat = Comment.text;
+                }
+                PlayerName.text = string.Format(nameFormat, Data.playerName);
+                PlayerLv.text = string.Format(lvFormat, Data.playerLv);
                 string comment = Data.comment;
                 // Comments longer than 15 characters are cut to 14 plus "...", e.g. a 20-character
                 // comment shows as 17 characters.
@@ -104,7 +116,7 @@ namespace Friend
                     comment = comment.Substring(0, 14) + "...";
                 }
 
-                Comment.text = string.Format(Comment.text, comment);
+                Comment.text = string.Format(commentFormat, comment);
                 LastPlayTime.text = Data.lastLoginDate;
 
                 // Removing before adding keeps exactly one listener on both buttons even after
@@ -119,13 +131,15 @@ namespace Friend
                 // stay within 0..2.
                 BtnCommon.image.sprite = BtnImages[(int)Data.itemType];
                 BtnCommon.image.SetNativeSize();
+                // A reused row starts enabled; the check below disables it again if already sent.
+                BtnCommon.interactable = true;
 
                 Inited = true;
             }
 
-            // Checked every frame so a row whose gift has already been sent stays disabled;
-            // nothing here re-enables it, even if the row is reused for a friend with sent == 0.
-            if (Data.itemType == FriendItemType.FRIEND_LIST)
+            // Checked every frame so a row whose gift has already been sent stays disabled; a row
+            // reused for a friend with sent == 0 was enabled again above.
+            if (Data != null && Data.itemType == FriendItemType.FRIEND_LIST)
             {
                 if (Data.sent > 0)
                 {

@@ -126,8 +126,7 @@ namespace Friend
 		/// <returns>The in friend search item.</returns>
 		/// <param name="data">Data.</param>
 		public static FriendItemData Convert4Search (DataFriendSearch data) {
-			// The list only wraps one item; First() throws on an empty list, so a null data or
-			// response raises an exception here instead of returning null.
+			// The list only wraps one item; a null data or response leaves it empty and gives null.
 			List<FriendItemData> list = new List<FriendItemData>();
 			if (data != null && data.response != null) {
 				DataFriendSearch_Response res = data.response;
@@ -147,7 +146,7 @@ namespace Friend
 				item.lastLoginDate = res.login_time;
 				list.Add (item);
 			}
-			return list.First ();
+			return list.FirstOrDefault ();
 		}
 	}
 }

@@ -248,6 +248,7 @@ namespace Friend
                 // searches.
                 GameObject.DestroyImmediate(_item.gameObject);
             }
+            FriendCount.text = ItemList.transform.GetComponentsInChildren<FriendItem>().Length + " / " + DataManager.mDataFriend.response.max_friends;
 
             OkDialog.ShowDialog (DialogParent, "解除しました", ()=>{
 				ComUtil.SetBlur(false);

@@ -98,6 +98,11 @@ namespace Friend
 			// 閉じるボタン
 			modelItem.negativeClick.AddListener(() => {
 				ComUtil.SetBlur(false);
+				// The search result's clone has no parent; it is not needed once its dialog closes.
+				if (item.transform.parent == null)
+				{
+					Destroy(item.gameObject);
+				}
                 // Only the top dialog is closed here, unlike the friend list screen, which closes
                 // all dialogs.
                 DialogController.Instance.Dismiss ();
@@ -137,11 +142,14 @@ namespace Friend
             // 検索結果のダイアログを表示
             {
                 // The clone is never parented into a list; it only backs the dialog and is
-                // destroyed when the request succeeds.
+                // destroyed when the request succeeds or the dialog closes. No result shows no dialog.
                 Transform item = Instantiate(ItemBase as Transform);                
                 var f = item.GetComponent<FriendItem>();                
                 f.Data = FriendItemData.Convert4Search(DataManager.mDataFriendSearch);
-                ShowRequestDialog (f);
+                if (f.Data != null)
+                {
+                    ShowRequestDialog (f);
+                }
             }
         }
 		/// <summary>

@@ -122,6 +122,28 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void RefreshedRowsShowTheirNewFriend()
+		{
+			DataManager.mDataChange = new DataChange { response = new System.Collections.Generic.List<DataChange_Response> { new DataChange_Response { id = 2, element_id = 1, thumbnail_path = "a/2.png" } } };
+			Friends("{\"id\":1,\"name\":\"A\",\"level\":3,\"change_id\":9,\"comment\":\"\",\"sent\":1}", Player(2, "B"));
+			Open("BtnFriendList", "FriendList");
+			Friends(Player(3, "C"), Player(1, "A", 1), Player(2, "B", 1));
+			Tap("BtnSendAll");
+			Tap("BtnOk");
+			Assert.Equal(new[] { "C", "A", "B" }, Names());
+			var row = Rows()[0].transform;
+			Assert.Equal(new[] { Color.white, Color.white }, new[] { "Icon", "Frame" }.Select(i => row.Find(i).GetComponent<Image>().color));
+			Assert.True(row.Find("BtnCommon").GetComponent<Button>().interactable);
+		}
+
+		[Fact]
+		public void SearchWithoutAResultGivesNoItem()
+		{
+			Assert.Null(FriendItemData.Convert4Search(null));
+			Assert.Null(FriendItemData.Convert4Search(new DataFriendSearch()));
+		}
+
+		[Fact]
 		public void ExpelAfterConfirmRemovesTheRow()
 		{
 			Friends(Player(1, "A"), Player(2, "B"));
