@@ -482,8 +482,9 @@ public void UpdateVersionCheck(DataCommon data)
             string takeover = AESUtil.Decrypt(json);
             LitJson.JsonData jd = LitJson.JsonMapper.ToObject(takeover);
             data_takeover_code = jd["code"].ToString();
-            // ParseExact throws if the stored date does not match this format.
-            data_takeover_time = DateTime.ParseExact(jd["expire"].ToString(), "yyyy/MM/dd HH:mm:ss", null);
+            // ParseExact throws if the stored date does not match this format; it is read in the
+            // invariant culture, whatever the device's calendar and separators.
+            data_takeover_time = DateTime.ParseExact(jd["expire"].ToString(), "yyyy/MM/dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
         }
     }
 

@@ -58,10 +58,10 @@ public class DialogDownloading : MenuBase
                               group data by new { data.illust_path, data.thumbnail_path } into sad
                               select new { illust = sad.Key.illust_path, thumb = sad.Key.thumbnail_path }).ToList();
 
-            // Dictionary.Add throws on a repeated key, so a path appearing as both a thumb and an
-            // illust, or in two sets, stops the request build.
-            changeList.ForEach(path => dict.Add(path.thumb, new Dictionary<string, string> { { "img", path.thumb } }));
-            changeList.ForEach(path => dict.Add(path.illust, new Dictionary<string, string> { { "img", path.illust } }));
+            // Keyed by path, so a path appearing as both a thumb and an illust, or in two sets, is
+            // requested once.
+            changeList.ForEach(path => dict[path.thumb] = new Dictionary<string, string> { { "img", path.thumb } });
+            changeList.ForEach(path => dict[path.illust] = new Dictionary<string, string> { { "img", path.illust } });
         }
         if ( DataManager.mDataCore.version_enemy_check )
         {
@@ -69,7 +69,7 @@ public class DialogDownloading : MenuBase
                               group data by new { data.path } into sad
                               select new { illust = sad.Key.path }).ToList();
 
-            changeList.ForEach(path => dict.Add(path.illust, new Dictionary<string, string> { { "img", path.illust } }));
+            changeList.ForEach(path => dict[path.illust] = new Dictionary<string, string> { { "img", path.illust } });
         }
         if ( DataManager.mDataCore.version_quest_check )
         {
@@ -81,7 +81,7 @@ public class DialogDownloading : MenuBase
                               group data by data.background_path into sad
                               select new { illust = sad.Key }).ToList();
 
-            changeList.ForEach(path => dict.Add(path.illust, new Dictionary<string, string> { { "img", path.illust } }));
+            changeList.ForEach(path => dict[path.illust] = new Dictionary<string, string> { { "img", path.illust } });
         }
 
         // With an empty dict DLMaxCount is 0, and Update then divides 0 by 0, giving NaN, so the
@@ -114,11 +114,12 @@ public class DialogDownloading : MenuBase
             // Example: 3 of 12 done gives 0.25, shown as 25%.
             float nowRate = (float)DLCount / (float)DLMaxCount;
 
-            // Only a rise animates; prevRate updates when the tween completes, so a new tween may
-            // start from the older value.
+            // Only a rise animates; prevRate takes the new rate as its tween starts, so one tween
+            // runs per rise.
             if ( prevRate < nowRate )
             {
                 AnimationProgress(nowRate);
+                prevRate = nowRate;
                 // DLEnd is set only here, when the last file is counted, so the final tween's
                 // completion triggers the scene change.
                 if ( DLCount == DLMaxCount ) DLEnd = true;
@@ -128,6 +129,8 @@ public class DialogDownloading : MenuBase
 
     void AnimationProgress(float rate)
     {
+        // A tween still running is replaced, so only the last one completes.
+        iTween.Stop(this.gameObject);
         iTween.ValueTo(this.gameObject, iTween.Hash("from", prevRate, "to", rate, "time",0.3f,
                                                     "onupdate", (System.Action<object>)((obj) =>
                                                     {
@@ -170,9 +173,6 @@ public class DialogDownloading : MenuBase
             // 落としてきたをファイルにして保存
             try
             {
-                // Counted before the write, so a failed file write still counts toward completion
-                // and its IOException is ignored.
-                DLCount++;
                 var yyy = Reque.GetWWW(key);
                 var urls = key.Split('/');
                 // Files are stored flat by the last path segment, so two URLs ending in the same
@@ -180,6 +180,8 @@ public class DialogDownloading : MenuBase
                 var filename = urls[urls.Length - 1];
                 File.Delete(Application.persistentDataPath + "/" + filename);
                 File.WriteAllBytes(Application.persistentDataPath + "/" + filename, yyy.bytes);
+                // Counted after the write, so a failed file write does not count toward completion.
+                DLCount++;
                 // Versions are saved only after every download succeeded, so an interrupted run
                 // downloads again next time.
                 if (DLCount == DLMaxCount)
@@ -191,6 +193,8 @@ public class DialogDownloading : MenuBase
             }
             catch( IOException )
             {
+                // A failed write ends the downloads as a failed request does.
+                OnRequestFinished(key, false);
             }
         }
         else

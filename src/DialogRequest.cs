@@ -235,15 +235,19 @@ public class DialogRequest : MenuBase
 									DataManager.Reload(Api.API.QUEST_GET_LIST);
 								}
 
-								// With nothing to fetch, the scene loads directly; the banner is
-								// closed only when a scene name was given.
+								// With nothing to fetch, a given scene loads directly and the
+								// banner closes; without a scene name the dialog just closes.
 								if (reqs.Count == 0)
 								{
 									if (scene_name != string.Empty)
 									{
 										NoahManager.Instance.CloseBanner();
+										SceneManager.LoadScene(scene_name);
 									}
-									SceneManager.LoadScene(scene_name);
+									else
+									{
+										Close();
+									}
 								}
 								else
 								{

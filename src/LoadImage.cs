@@ -36,6 +36,7 @@ public class LoadImage : MonoBehaviour {
 			// fit within the downloaded image.
 			sprite = Sprite.Create(texture, new Rect(0, 0, Width, Height), new Vector2(0.5f, 0.5f));
 		}
+		www.Dispose();
 
 		if(Progress) {
 			Progress.SetBool(SlideUi.IS_APPEARING, true);

@@ -115,9 +115,9 @@ public sealed class SoundManager : MonoBehaviour
         AudioSource src = sm.BGMsource;
 
 		if (index < 0 || clipArray.Length <= index) { return; }
-		// Asking for the clip already set does nothing, so it keeps playing from where it is and
+		// Asking for the clip already playing does nothing, so it keeps playing from where it is and
 		// loop is left unchanged.
-		if (src.clip == clipArray[index]) { return; }
+		if (src.clip == clipArray[index] && src.isPlaying) { return; }
 
 		src.Stop();
 		src.clip = clipArray[index];

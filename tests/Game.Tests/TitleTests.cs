@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -62,6 +63,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AStartWithNoSceneNameAndCurrentMastersClosesTheDialogOnTitle()
+		{
+			foreach (var key in new[] { "VER_CHANGE", "VER_ENEMY", "VER_QUEST" }) PlayerPrefs.SetString(key, "1");
+			Load("Title");
+			DialogRequest.instance.LoadTitle();
+			Assert.True(Until(() => Active("DialogRequest") == null));
+			Assert.Contains("/mission/", Paths);
+			Assert.Equal("Title", Scene);
+		}
+
+		[Fact]
 		public void ALoginErrorShowsTheServersMessage()
 		{
 			Respond(Api.API.LOGIN, "{\"status\":\"error\",\"response\":{\"title\":\"ログインできません\",\"message\":\"しばらくお待ちください\"}}");
@@ -113,6 +125,17 @@ namespace Game.Tests
 			Assert.Contains("XYZ98765", AESUtil.Decrypt(saved));
 			Tap("BtnOk");
 			Assert.True(Until(() => Active("Code") == null));
+
+			// A device whose locale has another calendar still reads the saved code's expiry.
+			var culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("ar-SA");
+			try
+			{
+				DataManager.mDataCore = null;
+				Load("Title");
+				Assert.Equal(new System.DateTime(2030, 5, 6, 7, 8, 9), DataManager.mDataCore.data_takeover_time);
+			}
+			finally { CultureInfo.CurrentCulture = culture; }
 		}
 
 		[Fact]
@@ -143,6 +166,21 @@ namespace Game.Tests
 			Assert.True(Until(() => Active("DialogDownloading") == null));
 			Assert.Equal(images.Select(p => "/" + p).OrderBy(p => p), Paths.Where(p => p.EndsWith(".png")).OrderBy(p => p));
 			Assert.Equal("Title", Scene);
+		}
+
+		[Fact]
+		public void ImagesSharedBetweenCharactersAreDownloadedOnce()
+		{
+			Respond(Api.API.CHANGE_GET_LIST, "{" + Common + ",\"change_version\":\"1\",\"response\":[{\"id\":1,\"illust_path\":\"change/a.png\",\"thumbnail_path\":\"change/t.png\"},"
+				+ "{\"id\":2,\"illust_path\":\"change/b.png\",\"thumbnail_path\":\"change/t.png\"},{\"id\":3,\"illust_path\":\"change/t.png\",\"thumbnail_path\":\"change/a.png\"}]}");
+			Load("Title");
+			Tap("ButtonCache");
+			Tap("ButtonOk");
+			Assert.True(Until(() => Active("DialogNewDownload") != null));
+			Tap("ButtonClose");
+			Assert.True(Until(() => Active("DialogDownloading") == null));
+			Assert.Single(Paths, "/change/t.png");
+			Assert.True(File.Exists(Path.Combine(DataPath, "b.png")));
 		}
 
 		[Fact]
