@@ -19,7 +19,7 @@ namespace Change
 		private const string FORMAT_STATUS = "(<color=green>×{0:0.000}</color>)";
 
 		public SelectedChangeData Selected;
-        public Texture2D TextureChange;
+        public static Texture2D TextureChange;
 		public Home.RankSprites SprRanks;
 		public Home.ElementSprites SprElements;
 

@@ -63,8 +63,9 @@ namespace Change
 					DialogError.Show("ハッパー枚数未入力", "稽古に使うハッパーの枚数を入力してください", true);
 					return;
 				}
-				// int.Parse throws on non-numeric text or overflow.
-				int happer = int.Parse(strHapper);
+				// Non-numeric text or overflow reads as 0 and gets the same dialog below.
+				int happer;
+				int.TryParse(strHapper, out happer);
 				if (happer<=0) {
 					DialogError.Show("ハッパー枚数未入力", "稽古に使うハッパーの枚数を入力してください", true);
 					return;

@@ -78,14 +78,16 @@ namespace Change
                         break;
                     case BtnType.BTN_SET:
                         StartCoroutine(Dismiss());
-                        // An empty field behaves like First, because 0 is clamped to page 1.
+                        // An empty field, or one that is no int (a lone sign, too many digits),
+                        // behaves like First, because 0 is clamped to page 1.
                         if (string.IsNullOrEmpty(InputNum.text))
                         {
                             Act(0);
                         }
                         else
                         {
-                            Act(int.Parse(InputNum.text));
+                            int page;
+                            Act(int.TryParse(InputNum.text, out page) ? page : 0);
                         }
                         break;
                     case BtnType.BTN_CLOSE:

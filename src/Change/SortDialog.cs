@@ -67,9 +67,9 @@ namespace Change
             {
                 StartCoroutine(Dismiss());
                 // Close passes SortType.NONE, which must convert to a negative int to take the
-                // blur-only path. Any sort type at 0 or above reaches the callback, and that
-                // callback clears the blur.
-                if ((int)sType > -1) Act(sType);
+                // blur-only path. Any sort type at 0 or above reaches the callback, when there is
+                // one, and that callback clears the blur.
+                if ((int)sType > -1 && Act != null) Act(sType);
                 else ComUtil.SetBlur(false);
             }
         }

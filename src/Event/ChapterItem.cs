@@ -74,6 +74,7 @@ namespace Event {
 		private void SetTopic(DataQuest_Response chapterData, DateTime now)
 		{
 			Topic.text = string.Empty;
+			this.IsStaminaHalf = false;
 
 			if (chapterData.bonus_time != null && chapterData.bonus_time.Count > 0) 
 			{

@@ -77,9 +77,8 @@ namespace Ranking
             rankPos = -1;
 
             var result = new LinkedList<RankingItemData>();
-            // rankPos is the index in the unfiltered Data.ranking. Players whose change_id
-            // HenshinMaster lacks are skipped, so rankPos can differ from the row number in
-            // result.
+            // rankPos is the player's row number in result. Players whose change_id
+            // HenshinMaster lacks are skipped and take no row.
             foreach (var model in Data.ranking.Select((player, index) => new { player, index }))
             {
                 var player = model.player;
@@ -92,7 +91,7 @@ namespace Ranking
                     if (mine)
                     {
                         isMine = true;
-                        rankPos = model.index;
+                        rankPos = result.Count - 1;
                     }
                 }
             }

@@ -197,8 +197,8 @@ namespace Shop
 
             bool isError = false;
             AndroidBillingHelper.Init(this);
-            // Yields only one frame, so IsConnectError is read even if init is still running.
-            if (!AndroidBillingHelper.Inited) { yield return null; }
+            // Waits until init has finished, so IsConnectError is read only once it is known.
+            while (!AndroidBillingHelper.Inited) { yield return null; }
 
             isError |= AndroidBillingHelper.IsConnectError;
 			if (isError) { this.ShowConnectErrorDialog(); }

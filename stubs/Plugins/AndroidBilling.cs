@@ -1,6 +1,7 @@
 // Stand-in for the Google Play billing bridge (AndroidBillingHelper) and its purchase record
 // (GooglePurchaseTemplate). Billing is not rebuilt: every purchase answers unpaid (user cancelled)
 // unless a test's own call sets TestPurchase.
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
@@ -24,6 +25,8 @@ public static class AndroidBillingHelper
 
 	/// <summary>Whether the billing service can be reached (tests may turn it off).</summary>
 	public static bool Connectable = true;
+	/// <summary>Seconds the billing service takes to set up (tests may set it); 0 sets it up at once.</summary>
+	public static float InitSeconds;
 	/// <summary>Set only by a test's own call: the next purchase is answered paid with this record.</summary>
 	public static GooglePurchaseTemplate TestPurchase;
 
@@ -31,6 +34,14 @@ public static class AndroidBillingHelper
 
 	public static void Init(MonoBehaviour behaviour)
 	{
+		if (InitSeconds > 0) { behaviour.StartCoroutine(InitLater()); return; }
+		IsConnectError = !Connectable;
+		Inited = true;
+	}
+
+	static IEnumerator InitLater()
+	{
+		yield return new WaitForSeconds(InitSeconds);
 		IsConnectError = !Connectable;
 		Inited = true;
 	}

@@ -93,6 +93,27 @@ namespace Game.Tests
 			Assert.Equal(1, UnityEngine.Object.FindObjectOfType<HorizontalScrollSnap>().CurrentScreen());
 		}
 
+		[Fact]
+		public void ARowReusedForAChapterWithoutBonusOpensItsStagesAtFullStamina()
+		{
+			string bonus = string.Join(",", Enumerable.Range(1, 7).Select(d => "{\"type\":3,\"day\":" + d + ",\"description\":\"half\"}"));
+			var ids = Enumerable.Range(1, 12);
+			Respond(Api.API.QUEST_GET_LIST, List(ids.Select(i => Chapter(i, 1, -1, "", i == 12 ? bonus : "", Stage(1000 + i))).ToArray()));
+			Respond(Api.API.USER_QUEST, List(ids.Select(i => "{\"" + i + "\":{\"" + (1000 + i) + "\":{\"is_new\":0,\"score_name\":\"\"}}}").ToArray()));
+			Enter(1);
+			var row = Rows<ChapterItem>()[0];
+			Assert.Equal("c12", Text(row, "Title"));
+			// Scrolls the list a row at a time until the half-stamina chapter's row is reused further down.
+			var content = (RectTransform)row.transform.parent;
+			for (int i = 0; i < 12 && Text(row, "Title") == "c12"; i++)
+			{
+				content.anchoredPosition += new Vector2(0, content.GetComponent<ScrollRectInfiniteSupport>().ItemScale);
+				Host.Frame();
+			}
+			Click(row);
+			Assert.Equal("スタミナ 5", Text(Rows<StageItem>()[0], "Stamina"));
+		}
+
 		/// <summary>Normal mode, chapter 1, its last stage 1001; the favourite dialog then holds change 2 and the current change 1.</summary>
 		void OpenFavorites()
 		{

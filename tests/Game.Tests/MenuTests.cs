@@ -104,6 +104,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ANoticeTapTooSoonAfterClosingADetailIsIgnoredAndTheListStillCloses()
+		{
+			Respond(API.INFOM_GET_DETAIL, Info);
+			Load("Menu");
+			Tap("BtnINFO");
+			Assert.True(Until(() => Rows("ListItem(Clone)").Length == 2));
+			Click(Rows("ListItem(Clone)")[0]);
+			Assert.True(Until(() => Active("InfoDetailDialog(Clone)") != null));
+			Assert.Null(Player.Commands.Tap("BtnClose"));
+			Click(Rows("ListItem(Clone)")[1]);
+			Assert.Null(Active("InfoDetailDialog(Clone)"));
+			Tap("BtnClose");
+			Assert.Null(Active("InfoDialog(Clone)"));
+		}
+
+		[Fact]
 		public void MenuDialogsShowTermsGemsEditTheNameAndRegisterAndReleaseThePontaId()
 		{
 			DataManager.LoadJsonToData(API.LOGIN, Shipped(API.LOGIN));

@@ -54,6 +54,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ASlowBillingSetUpIsAwaitedBeforeItsConnectErrorIsRead()
+		{
+			AndroidBillingHelper.InitSeconds = 1f;
+			AndroidBillingHelper.Connectable = false;
+			Tap("ButtonShopGem");
+			Assert.Equal("GooglePlayへ接続できませんでした\nしばらく経ってから再接続お願いします\n", Message());
+			Assert.False(Rows().Any(r => Buy(r).interactable));
+		}
+
+		[Fact]
 		public void UnpaidPurchaseIsCancelledAndAPaidOneIsSentRetriedAndCredited()
 		{
 			OpenGemShop();
