@@ -379,9 +379,10 @@ namespace Home
 		{
 			goPanelQc.SetActive(true);
 
-			// Listeners are added on every success and never removed, so opening the panel again
-			// stacks more handlers on these buttons.
+			// Listeners are replaced on every success, so opening the panel again does not stack
+			// more handlers on these buttons.
 			Button btnEvent = GameObject.Find("ButtonQcEvent").GetComponent<Button>();
+			btnEvent.onClick.RemoveAllListeners();
 			btnEvent.onClick.AddListener(() => {
 				SoundManager.PlaySE(SE.UI_TAP);
 				// Tells the Event scene which tab to open: 1 for normal, 2 for event, 3 for
@@ -391,6 +392,7 @@ namespace Home
 			});
 
 			Button btnNormal = GameObject.Find("ButtonQcNormal").GetComponent<Button>();
+			btnNormal.onClick.RemoveAllListeners();
 			btnNormal.onClick.AddListener(() => {
 				SoundManager.PlaySE(SE.UI_TAP);
 				PlayerPrefs.SetInt("event_param", 1);
@@ -398,6 +400,7 @@ namespace Home
 			});
 
 			Button btnRanking = GameObject.Find("ButtonQcRanking").GetComponent<Button>();
+			btnRanking.onClick.RemoveAllListeners();
 			btnRanking.onClick.AddListener(() => {
 				SoundManager.PlaySE(SE.UI_TAP);
 				PlayerPrefs.SetInt("event_param", 3);

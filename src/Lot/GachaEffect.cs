@@ -163,6 +163,7 @@ namespace Lot
         /// </summary>
         private IEnumerator StartEffect (){
             animFinish = false;
+            animSkip = false;
             anim.speed = 1;
             anim.Play("Happer", 0, 0);
             SoundManager.PlaySE(SE.UI_HAPPER_FALL);

@@ -12,12 +12,20 @@ namespace Lot
 
 		private Text HaveCountGem;
 
+		private string HaveCountHapperFormat;
+
+		private string HaveCountGemFormat;
+
 		protected override void OnCreate ()
 		{
 			this.BtnPlay = base.transform.FindChild ("BtnPlay").GetComponent<Button> ();
 			this.BtnClose = base.transform.FindChild ("BtnClose").GetComponent<Button> ();
 			this.HaveCountHapper = base.transform.FindChild ("HaveCountHapper").GetComponent<Text> ();
 			this.HaveCountGem = base.transform.FindChild ("HaveCountGem").GetComponent<Text> ();
+			// Each text holds its format until the first update fills it, so a reused dialog keeps
+			// the format it read first.
+			this.HaveCountHapperFormat = this.HaveCountHapperFormat ?? this.HaveCountHapper.text;
+			this.HaveCountGemFormat = this.HaveCountGemFormat ?? this.HaveCountGem.text;
 		}
 
 		/// <summary>
@@ -39,7 +47,7 @@ namespace Lot
 				desc.text = textTamplate.desc;
 				count.text = textTamplate.count;
 
-				// Only the counter for the currency being spent stays enabled; a free draw hides
+				// Only the counter for the currency being spent is enabled; a free draw hides
 				// both.
 				switch (model.lotType) {
 				case LotDialogModel.TYPE_LOT.FREE:
@@ -50,27 +58,29 @@ namespace Lot
 					}
 				case LotDialogModel.TYPE_LOT.GEM1:
 					{
-						// HaveCountGem.text is used as a format string and overwritten with the
-						// result, so a second update has no placeholders left to fill.
-						HaveCountGem.text = string.Format (HaveCountGem.text, "ほうせき", model.haveCount.ToString ("N0"), "個");
+						HaveCountGem.text = string.Format (HaveCountGemFormat, "ほうせき", model.haveCount.ToString ("N0"), "個");
+						HaveCountGem.enabled = true;
 						HaveCountHapper.enabled = false;
 						break;
 					}
 				case LotDialogModel.TYPE_LOT.GEM10:
 					{
-						HaveCountGem.text = string.Format (HaveCountGem.text, "ほうせき", model.haveCount.ToString ("N0"), "個");
+						HaveCountGem.text = string.Format (HaveCountGemFormat, "ほうせき", model.haveCount.ToString ("N0"), "個");
+						HaveCountGem.enabled = true;
 						HaveCountHapper.enabled = false;
 						break;
 					}
 				case LotDialogModel.TYPE_LOT.HAPPAR1:
 					{
-						HaveCountHapper.text = string.Format (HaveCountHapper.text, "ハッパー", model.haveCount.ToString ("N0"), "枚");
+						HaveCountHapper.text = string.Format (HaveCountHapperFormat, "ハッパー", model.haveCount.ToString ("N0"), "枚");
+						HaveCountHapper.enabled = true;
 						HaveCountGem.enabled = false;
 						break;
 					}
 				case LotDialogModel.TYPE_LOT.HAPPAR10:
 					{
-						HaveCountHapper.text = string.Format (HaveCountHapper.text, "ハッパー", model.haveCount.ToString ("N0"), "枚");
+						HaveCountHapper.text = string.Format (HaveCountHapperFormat, "ハッパー", model.haveCount.ToString ("N0"), "枚");
+						HaveCountHapper.enabled = true;
 						HaveCountGem.enabled = false;
 						break;
 					}

@@ -223,7 +223,7 @@ namespace Lot
 		    }
 		    
             BtnOk.gameObject.SetActive(true);
-		    if(BtnSkip.gameObject != null)Destroy(BtnSkip.gameObject);
+		    if(BtnSkip != null)Destroy(BtnSkip.gameObject);
 
             Navi.Interactable(true);
 		    HenshinList.ForEach(henshin =>

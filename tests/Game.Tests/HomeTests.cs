@@ -4,6 +4,7 @@ using System.Linq;
 using Home;
 using UnityEngine;
 using UnityEngine.UI;
+using UnityStandardAssets.ImageEffects;
 using Xunit;
 using static Api;
 
@@ -144,6 +145,7 @@ namespace Game.Tests
 			Assert.Empty(lists[1].GetComponentsInChildren<Menu.InfoDialogItem>());
 			Tap("BtnClose");
 			Assert.Single(Rows("InfoDialog(Clone)"));
+			Assert.False(Camera.main.GetComponent<Blur>().enabled);
 		}
 
 		[Fact]

@@ -92,6 +92,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AReusedConfirmationShowsTheNewHeldCountOfTheCurrencySpent()
+		{
+			OpenList();
+			Click(Items()[1].BtnOne);
+			Assert.Equal("ほうせき：50個", TextOf("HaveCountGem"));
+			var dialog = Object.FindObjectOfType<LotDialog>();
+			foreach (var (type, held, shown, text) in new[] { (LotDialogModel.TYPE_LOT.HAPPAR10, 900, "HaveCountHapper", "ハッパー：900枚"), (LotDialogModel.TYPE_LOT.GEM1, 40, "HaveCountGem", "ほうせき：40個") })
+			{
+				dialog.Data = new LotDialogModel { lotType = type, haveCount = held };
+				dialog.StartCoroutine(dialog.Show());
+				Host.Frame();
+				Assert.Equal(text, TextOf(shown));
+				Assert.True(Active(shown).GetComponent<Text>().enabled);
+			}
+		}
+
+		[Fact]
 		public void AFailedDrawShowsTheErrorAndReenablesTheList()
 		{
 			Respond(Api.API.LOT_NM_1, "{\"status\":\"error\",\"response\":{\"title\":\"T\",\"message\":\"M\"}}");
@@ -122,6 +139,23 @@ namespace Game.Tests
 			Tap("TapTree");
 			Assert.True(Until(() => Scene == "LotResult"));
 			Assert.Equal(new[] { "Happer" }, played);
+		}
+
+		[Fact]
+		public void AnEffectStartedAgainAfterASkipPlaysItsFallingSequence()
+		{
+			Drawn((1, 13, 0), (2, 14, 0));
+			Load("LotPlay");
+			var gacha = Object.FindObjectOfType<GachaEffect>();
+			var anim = gacha.GetComponent<Animator>();
+			Assert.Null(Player.Commands.Tap("TapTree"));
+			Assert.Null(Player.Commands.Tap("BtnSkip"));
+			Host.Frame();
+			Assert.Equal(0f, anim.speed);
+			gacha.StartGacha(0, false, false, false);
+			gacha.OnTap();
+			Host.Frames(2);
+			Assert.Equal(1f, anim.speed);
 		}
 
 		[Fact]
