@@ -85,7 +85,7 @@ namespace PuzzleGame
                     this.BattleCountArray[index].color = Color.gray;
                 }
             }
-            this.IsBattleEnd = false;
+            this.IsBattleEnd = (this.FinishCount == this.BattleCount);
         }
 
         /// <summary>

@@ -169,9 +169,10 @@ namespace PuzzleGame {
 			if(ratioData != null){
 				// 色の選択深度の指定
 				int roop = 0;
-				int selectRatioIndex = 0;
+				int selectRatioIndex = index;
 				// Each try draws 1 to 100 and maps it to a colour, and the last matching try wins.
-				// A colour that is not a candidate leaves the previous pick, which starts at 0.
+				// A colour that is not a candidate leaves the previous pick, which starts at the
+				// random index.
 				while (roop < ratioData.attemptLimit) {
 					// 出力の比率の指定
 					int ratio = rand.NextInt(100) + 1;
@@ -188,7 +189,7 @@ namespace PuzzleGame {
 					roop  ++;
 				}
 				// Always ends as selectRatioIndex, so with ratio data the random first index is
-				// never used.
+				// used only when no try matched a candidate.
 				index = index != selectRatioIndex ? selectRatioIndex : index ;
 			}
 			return index;

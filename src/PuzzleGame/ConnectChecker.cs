@@ -37,6 +37,8 @@ namespace PuzzleGame
 	    {
 			// The block array is read again on each call, so a swapped-in array is picked up.
 			blocks = this.ctrl.blocks;
+			// Only this group's cells are kept, so the visited check and the marking below read them.
+			ConnectPuzzle.Clear();
 
 	        // NONE as the previous colour marks the start cell, which takes on its own colour.
 	        int connectcount = CheckConnect(x, y, BlockColor.NONE, 0);

@@ -147,7 +147,7 @@ namespace PuzzleGame
             this.Msg = GameObject.Find("Game").transform.FindChild("PuzzleArea").FindChild("PuzzleMsg").GetComponent<PuzzleMsg>();
 
             // 背景
-            this.BackGround = GameObject.Find("Game").GetComponent<Sprite>();
+            this.BackGround = GameObject.Find("Game").GetComponent<SpriteRenderer>().sprite;
 
             // アクティブ状態に
             this.IsActive = true;
@@ -177,7 +177,7 @@ namespace PuzzleGame
             {
                 IsEndAction = true;
                 this.CanTouch = false;
-                this.manager.CanSkill = true;
+                this.manager.CanSkill = false;
                 for (int x = 0; x < PuzzleController.PuzzleX; x++)
                 {
                     // Only the visible rows (StockLine and below on screen) stop accepting touch.

@@ -51,11 +51,13 @@ namespace PuzzleGame
 
 		public void Reset(float maxTime, float addTime, int turn)
 		{
-			Max = maxTime;
-			Now = Max;
-			// The fill uses Max before Add is replaced, so the gauge always starts full.
-			Gauge.fillAmount = Now / Max;
+			// maxTime comes from SaveTime and already holds the extension; it is taken off, as Add
+			// adds it back.
+			Max = maxTime - addTime;
+			// Add is replaced before Now is set, so the gauge starts full at base plus extension.
 			Add = addTime;
+			Now = Max;
+			Gauge.fillAmount = Now / Max;
 			Turn = turn;
 			IsTimeUp = false;
 			IsActive = false;

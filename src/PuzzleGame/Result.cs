@@ -208,7 +208,8 @@ namespace PuzzleGame
         {
             // Only a failed finish request opens the retry dialog, which resends the whole request
             // list.
-            if (key.Equals(Api.GetApiKey(Api.API.GAME_FINISH)))
+            if (key.Equals(Api.GetApiKey(Api.API.GAME_FINISH)) || key.Equals(Api.GetApiKey(Api.API.RANKING_BATTLE_FINISH_SUCCESS))
+                || key.Equals(Api.GetApiKey(Api.API.RANKING_BATTLE_FINISH_FAILED)))
             {
                 RetryDialog.ShowDialog(DialogParent, string.Empty, Webs, true);
             }

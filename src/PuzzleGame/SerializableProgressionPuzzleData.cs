@@ -81,8 +81,8 @@ public class SerializableProgressionPuzzleData
         }
         instance.enemies = enemyDatas;
 
-        var puzzle = SerializablePuzzleData.ConvertFrom(data.puzzleData);
-        var result = SerializablePuzzleResultData.ConvertFrom(data.result);
+        instance.puzzleData = SerializablePuzzleData.ConvertFrom(data.puzzleData);
+        instance.result = SerializablePuzzleResultData.ConvertFrom(data.result);
         instance.isDrop = data.isDrop;
         instance.dropType = data.dropType;
         instance.isEvent = data.isEvent;

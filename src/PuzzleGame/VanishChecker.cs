@@ -154,7 +154,7 @@ namespace PuzzleGame
 			// horizontally to extend the group.
 			if (2 < localMatches.Count) {
 				localMatches.ForEach(c => {
-					matches.Add(c);
+					if (!matches.Contains(c)) matches.Add(c);
 					ScanH(c, matches);
 				});
 			}
@@ -187,7 +187,7 @@ namespace PuzzleGame
 			// Same rule for horizontal runs, with each member checked vertically.
 			if (2 < localMatches.Count) {
 				localMatches.ForEach(c => {
-					matches.Add(c);
+					if (!matches.Contains(c)) matches.Add(c);
 					ScanV(c, matches);
 				});
 			}

@@ -137,13 +137,16 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void LAndCrossShapesVanishAsOneGroupEach()
+		public void LAndCrossShapesVanishAndConnectAsOneGroupEach()
 		{
 			Start(Enemy(901, 1000, 50), 901);
 			Paint((0, 9, R), (0, 10, R), (0, 11, R), (1, 11, R), (2, 11, R), (4, 7, G), (3, 8, G), (4, 8, G), (5, 8, G), (4, 9, G));
 			Ctrl.vanishChecker.ClearAll();
 			Ctrl.vanishChecker.Check();
-			Assert.Equal(new[] { 5, 5 }, Ctrl.vanishChecker.VanishBlocks.Select(g => g.Distinct().Count()));
+			Assert.Equal(new[] { 5, 5 }, Ctrl.vanishChecker.VanishBlocks.Select(g => g.Count));
+			Ctrl.connectChecker.ClearAll();
+			Assert.Equal(new[] { 5, 5 }, new[] { Ctrl.connectChecker.CheckConnect(0, 11), Ctrl.connectChecker.CheckConnect(4, 8) });
+			Assert.Equal(ConnectCheckStatus.CONNECTED, Ctrl.connectChecker.checks[5, 8]);
 		}
 
 		[Fact]
@@ -190,12 +193,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AfterThePlayersTurnTheEnemyAttacks()
+		public void AfterThePlayersTurnTheEnemyAttacksWithSkillsBlockedTillTheTurnEnds()
 		{
 			Start(Enemy(901, 1000, 50), 901);
 			Paint();
 			Drag(0, 6, 1, 6);
-			Turn();
+			Assert.True(Until(() => Ctrl.IsEndAction));
+			Assert.False(Manager.CanSkill);
+			Assert.True(Until(() => !Ctrl.IsEndAction));
+			Assert.True(Manager.CanSkill);
 			Assert.Equal(120 - 30, Manager.Player.hp);
 		}
 
@@ -307,6 +313,7 @@ namespace Game.Tests
 			Drag(0, 6, 0, 6);
 			Turn();
 			Assert.True(Until(() => Manager.Enemy?.id == 902));
+			Manager.StartCoroutine(UI<PuzzleUIController>().PuzzleTimer.TimeExtention(3f, 3));
 			Drag(0, 6, 1, 6);
 			Turn();
 			var board = Colours();
@@ -324,7 +331,23 @@ namespace Game.Tests
 			Assert.Equal(1, UI<PuzzleUIController>().BattleCounter.FinishCount);
 			Assert.Equal(score, Manager.Result.baseScore);
 			UI<PuzzleUIController>().SaveTime(out float max, out float add, out int turns);
-			Assert.Equal(5f, max);
+			Assert.Equal((8f, 3f, 2), (max, add, turns));
+
+			// A save taken after the last battle restores a counter that counts no further.
+			var counter = UI<PuzzleUIController>().BattleCounter;
+			counter.Reset(2, 2);
+			counter.BattleFinish();
+			Assert.Equal(2, counter.FinishCount);
+		}
+
+		[Fact]
+		public void ASaveConvertsBackWithItsBoardAndResult()
+		{
+			var data = ScriptableObject.CreateInstance<ProgressionPuzzleData>();
+			data.puzzleData.blocksColor[2, 7] = G;
+			data.result.baseScore = 700;
+			var loaded = SerializableProgressionPuzzleData.ConvertFrom(SerializableProgressionPuzzleData.ConvertTo(data));
+			Assert.Equal((G, 700), (loaded.puzzleData.blocksColor[2, 7], loaded.result.baseScore));
 		}
 	}
 }

@@ -86,5 +86,20 @@ namespace Game.Tests
 			Assert.Contains("/ranking_game_finish_faild/", Paths);
 			Assert.Null(Active("StarAnim"));
 		}
+
+		[Fact]
+		public void AFailedRankingFinishOffersARetryThatSendsItAgain()
+		{
+			string server = Api.API_SERVER;
+			var stopped = new Server.GameServer();
+			stopped.Dispose();
+			Api.API_SERVER = stopped.Url;
+			Finish(Api.API.RANKING_BATTLE_FINISH_FAILED, "{\"score_name\":\"\"}", true, true);
+			Assert.True(Until(() => Active("BtnRetry") != null));
+			Api.API_SERVER = server;
+			Tap("BtnRetry");
+			Assert.True(Until(() => Active("Exp") != null));
+			Assert.Contains("/ranking_game_finish_faild/", Paths);
+		}
 	}
 }
