@@ -58,14 +58,14 @@ namespace PuzzleGame
 
         /// <summary>
         /// The three slots are checked in order, so if one enemy id is in more than one slot the
-        /// first slot's rate wins; with no match the rate is 1. float.Parse follows the current
-        /// culture and throws on text it cannot read.
+        /// first slot's rate wins; with no match the rate is 1. float.Parse reads the server's dot
+        /// decimal point in the invariant culture and throws on text it cannot read.
         /// </summary>
         private static float AdvantageDamageRate(PlayerStatusData player, int enemyId)
         {
-            if (player.advantageEnemy1 == enemyId) return float.Parse(player.rateAdvantage1);
-            if (player.advantageEnemy2 == enemyId) return float.Parse(player.rateAdvantage2);
-            if (player.advantageEnemy3 == enemyId) return float.Parse(player.rateAdvantage3);
+            if (player.advantageEnemy1 == enemyId) return float.Parse(player.rateAdvantage1, System.Globalization.CultureInfo.InvariantCulture);
+            if (player.advantageEnemy2 == enemyId) return float.Parse(player.rateAdvantage2, System.Globalization.CultureInfo.InvariantCulture);
+            if (player.advantageEnemy3 == enemyId) return float.Parse(player.rateAdvantage3, System.Globalization.CultureInfo.InvariantCulture);
             return 1.0f;
         }
 

@@ -143,7 +143,7 @@ namespace PuzzleGame
         private void SetValueImagePos(List<GameObject> goArray)
         {
             bool isEven = goArray.Count % 2 == 0;
-            int middle = Mathf.RoundToInt(goArray.Count / 2f);
+            int middle = Mathf.CeilToInt(goArray.Count / 2f);
             middle = middle < 1 ? 1 : middle;
             if (isEven)
             {
@@ -177,9 +177,8 @@ namespace PuzzleGame
                     pos = numImage.rectTransform.anchoredPosition.x + (numImage.rectTransform.sizeDelta.x / 2);
                 }
                 pos = image.rectTransform.anchoredPosition.x - (image.rectTransform.sizeDelta.x / 2);
-                // The left side is mirrored by its magnitude, so this only holds while the centre
-                // digit's left edge is at or right of 0.
-                pos = pos < 0 ? (-1f * pos) : pos;
+                // The left side is laid out mirrored, so the centre digit's left edge is negated.
+                pos = -1f * pos;
                 for (int i = middle; i < goArray.Count; i++)
                 {
                     var numImage = goArray[i].GetComponent<UnityEngine.UI.Image>();

@@ -206,13 +206,13 @@ namespace PuzzleGame
 		//文字列からfloatの値を取得
 		static float ConvertRate(string str)
 		{
-			// A null or empty string means 0. Any other text goes to float.Parse, which follows
-			// the current culture and throws on malformed input.
+			// A null or empty string means 0. Any other text goes to float.Parse, which reads the
+			// server's dot decimal point in the invariant culture and throws on malformed input.
 			if(string.IsNullOrEmpty(str))
 			{
 				return 0;
 			}
-			return float.Parse(str);
+			return float.Parse(str, System.Globalization.CultureInfo.InvariantCulture);
 		}
 	}
 }

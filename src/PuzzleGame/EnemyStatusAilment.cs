@@ -99,16 +99,16 @@ namespace PuzzleGame
 		}
 		
 		/// <summary>
-		/// The target scale is the same as ScaleIn. The visible effect is the hide step on
-		/// completion, which also lets the next activation scale in again.
+		/// Grows back to the starting scale 2, then hides the icon on completion, so the next
+		/// activation scales in again.
 		/// </summary>
 		private void ScaleOut(Image img){
 			iTween.ScaleTo (
 				img.gameObject,
 				iTween.Hash (
-					"x",1f,
-					"y",1f,
-					"z",1f,
+					"x",2f,
+					"y",2f,
+					"z",2f,
 					"time",0.5f,
 					"islocal",true,
 					"oncompleteparams", img,

@@ -147,12 +147,13 @@ namespace PuzzleGame
 		//文字列からfloatの値を取得
 		static float ConvertRate(string str)
 		{
-			// An empty or null value means 0. Malformed text throws from float.Parse.
+			// An empty or null value means 0. The server writes a dot as the decimal point, so the
+			// text is read in the invariant culture. Malformed text throws from float.Parse.
 			if(string.IsNullOrEmpty(str))
 			{
 				return 0;
 			}
-			return float.Parse(str);
+			return float.Parse(str, System.Globalization.CultureInfo.InvariantCulture);
 		}
 	}
 }

@@ -105,15 +105,16 @@ namespace PuzzleGame
 			Hp.SetUp( StatusData.hpMax, StatusData.hp );
 			SkillTrigger.SetUp( StatusData );
 
+			// The saved seal count already holds its extra count, so only the button is sealed.
 			if( StatusData.sealedSkillTurn > 0 ) {
-				SealedSkill( StatusData.sealedSkillTurn );
+				SkillTrigger.SealedSkill();
 			}
 		}
 
 		public void Cure()
 		{
 			// Starts from the asset as last written by SetUp or Reset, with HP refilled and the
-			// seal count taken from it.
+			// seal lifted.
 			var original = ( PlayerStatusData )Resources.Load( "Puzzle/Data/PlayerStatusData" );
 			original.hp = original.hpMax;
 			
@@ -125,6 +126,7 @@ namespace PuzzleGame
 			// SetUp with 0 leaves the counter at "Ok". CountDown then stays clamped at 0 and only
 			// adds the ready sound and pulse.
 			StatusData.skillTurn = 0;
+			StatusData.sealedSkillTurn = 0;
 			SkillTrigger.ReleaseSealed();
 			SkillTrigger.SetUp( StatusData );
 

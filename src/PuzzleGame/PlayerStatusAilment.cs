@@ -99,15 +99,15 @@ namespace PuzzleGame
 
 		void ScaleOut( Image img )
 		{
-			// Runs when the tween completes. It clears and hides the icon, so the next ScaleIn
-			// starts fresh.
+			// Grows back to the starting scale 2. The callback runs when the tween completes; it
+			// clears and hides the icon, so the next ScaleIn starts fresh.
 			System.Action<object> asm = ( obj ) => {
 				var y = obj as Image;
 				y.sprite = null;
 				y.color = Color.clear;
 				y.gameObject.SetActive(false);
 			};
-			var hash = iTween.Hash( "x", 1.0f, "y", 1.0f, "z", 1.0f, "time", 0.5f, "islocal", true, "oncompleteparams", img, "oncomplete", asm );
+			var hash = iTween.Hash( "x", 2.0f, "y", 2.0f, "z", 2.0f, "time", 0.5f, "islocal", true, "oncompleteparams", img, "oncomplete", asm );
 			iTween.ScaleTo( img.gameObject, hash );
 		}
 	}

@@ -78,9 +78,9 @@ namespace PuzzleGame
             // the one before. Even example, four sprites 1 wide: halfCount 2; index 1 sits at 0.5,
             // index 0 at 1.5, index 2 at -0.5 and index 3 at -1.5.
             bool isEven = SpriteArray.Count % 2 == 0;
-            // For one digit, 0.5 rounds to 0 and the clamp raises it to 1, so index 0 is the
-            // sprite at x 0. For three digits, 1.5 rounds to 2 and index 1 sits at x 0.
-            var halfCount = Mathf.RoundToInt(SpriteArray.Count / 2f);
+            // Odd counts round up: for one digit 0.5 gives 1, so index 0 is the sprite at x 0; for
+            // three digits 1.5 gives 2 and index 1 sits at x 0; for five, 2.5 gives 3.
+            var halfCount = Mathf.CeilToInt(SpriteArray.Count / 2f);
 
             // 1桁の場合、ActiveCountが少なくなりすぎるので、配列最大値を割るハーフまで補正
             halfCount = (halfCount < 1) ? 1 : halfCount;

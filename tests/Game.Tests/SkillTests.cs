@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using LitJson;
 using PuzzleGame;
@@ -216,6 +217,30 @@ namespace Game.Tests
 			Assert.Equal(2, Manager.Player.sealedSkillTurn);
 			Assert.True(Icon("StatusAilment/StatusIcon03").activeSelf);
 			Assert.False(Icon().GetComponent<Button>().enabled);
+
+			// The battle resumed from its save keeps the seal as it was.
+			Host.Reset();
+			PuzzleRestartDialog.ShowDialog(new GameObject("Home").transform, null);
+			Host.Seconds(1f);
+			Tap("BtnYes");
+			Assert.True(Until(() => Scene == "Puzzle" && Manager != null && Manager.IsAcive && Manager.Enemy != null));
+			Assert.Equal(2, Manager.Player.sealedSkillTurn);
+			Assert.False(Icon().GetComponent<Button>().enabled);
+		}
+
+		[Fact]
+		public void RatesWithADotReadTheSameOnADeviceThatWritesACommaDecimal()
+		{
+			var culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			try
+			{
+				var skill = PlayerSkillData.Convert(JsonMapper.ToObject<DataChange_Response_Skill>("{\"damage_value_rate\":\"1.5\",\"recovery_value_rate\":\"0.05\",\"over_time\":\"2.5\"}"));
+				Assert.Equal((150, 5, 2.5f), (skill.damageRate, skill.healRate, skill.over_time));
+				var enemy = EnemySkillData.Convert(JsonMapper.ToObject<List<DataEnemy_Response_Skills>>("[{\"attack_up\":\"1.5\",\"recovery_value\":\"0.1\"}]")).Single().abillity;
+				Assert.Equal((150, 10), (enemy.buff.atk, enemy.healRate));
+			}
+			finally { CultureInfo.CurrentCulture = culture; }
 		}
 	}
 }
