@@ -142,13 +142,18 @@ namespace Friend
             // 検索結果のダイアログを表示
             {
                 // The clone is never parented into a list; it only backs the dialog and is
-                // destroyed when the request succeeds or the dialog closes. No result shows no dialog.
+                // destroyed when the request succeeds or the dialog closes. No result shows no dialog
+                // and destroys it at once.
                 Transform item = Instantiate(ItemBase as Transform);                
                 var f = item.GetComponent<FriendItem>();                
                 f.Data = FriendItemData.Convert4Search(DataManager.mDataFriendSearch);
                 if (f.Data != null)
                 {
                     ShowRequestDialog (f);
+                }
+                else
+                {
+                    Destroy(item.gameObject);
                 }
             }
         }
