@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Runtime.CompilerServices;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -113,6 +114,14 @@ namespace Game.Tests
 			var go = Host.FindActive(name);
 			Assert.True(go != null, "no active object " + name);
 			return go.GetComponent<Text>().text;
+		}
+		/// <summary>Runs the action with the device's culture set to the one named, then puts it back.</summary>
+		protected static void InCulture(string name, Action action)
+		{
+			var culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo(name);
+			try { action(); }
+			finally { CultureInfo.CurrentCulture = culture; }
 		}
 		protected static bool Until(Func<bool> condition, float seconds = 30f)
 		{

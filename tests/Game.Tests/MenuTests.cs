@@ -24,6 +24,18 @@ namespace Game.Tests
 		static string RowText(GameObject row, string child) { return row.transform.Find(child).GetComponent<Text>().text; }
 		static string OkText() { return UnityEngine.Object.FindObjectOfType<OkDialog>().transform.Find("Msg").GetComponent<Text>().text; }
 		static void Click(GameObject go) { go.GetComponent<Button>().onClick.Invoke(); Host.Seconds(0.5f); }
+		/// <summary>Opens Menu's notice list and its first notice, whose detail the server answers with this body; returns the list's two rows.</summary>
+		static GameObject[] OpenFirstNotice(string detail)
+		{
+			Respond(API.INFOM_GET_DETAIL, detail);
+			Load("Menu");
+			Tap("BtnINFO");
+			Assert.True(Until(() => Rows("ListItem(Clone)").Length == 2));
+			var rows = Rows("ListItem(Clone)");
+			Click(rows[0]);
+			Assert.True(Until(() => Active("InfoDetailDialog(Clone)") != null));
+			return rows;
+		}
 
 		[Fact]
 		public void OptionsSaveTheVolumesAndSendThePushSettingWithoutRecording()
@@ -63,15 +75,8 @@ namespace Game.Tests
 		[Fact]
 		public void NoticesListOpensADetailThatRaisesTheLatestIdAndOpensItsLinkThenBothClose()
 		{
-			Respond(API.INFOM_GET_DETAIL, Info);
-			Load("Menu");
-			Tap("BtnINFO");
-			Assert.True(Until(() => Rows("ListItem(Clone)").Length == 2));
-			var rows = Rows("ListItem(Clone)");
+			var rows = OpenFirstNotice(Info);
 			Assert.Equal(new[] { "イベント開催のお知らせ", "メンテナンスのお知らせ" }, rows.Select(r => RowText(r, "Title")));
-
-			Click(rows[0]);
-			Assert.True(Until(() => Active("InfoDetailDialog(Clone)") != null));
 			Assert.Equal("/infom_get_detail/2/", Requests.Last().Path);
 			Assert.Equal(("T", "M"), (TextOf("InfoTitle"), TextOf("Description")));
 			Assert.Equal(2, PlayerPrefs.GetInt("LATEST_INFO_ID"));
@@ -91,12 +96,7 @@ namespace Game.Tests
 		[Fact]
 		public void AFailedNoticeDetailShowsAnEmptyOneThatStillCloses()
 		{
-			Respond(API.INFOM_GET_DETAIL, "{\"status\":\"error\"}");
-			Load("Menu");
-			Tap("BtnINFO");
-			Assert.True(Until(() => Rows("ListItem(Clone)").Length == 2));
-			Click(Rows("ListItem(Clone)")[0]);
-			Assert.True(Until(() => Active("InfoDetailDialog(Clone)") != null));
+			OpenFirstNotice("{\"status\":\"error\"}");
 			Assert.Equal(0, PlayerPrefs.GetInt("LATEST_INFO_ID"));
 			Tap("BtnClose");
 			Tap("BtnClose");
@@ -106,14 +106,9 @@ namespace Game.Tests
 		[Fact]
 		public void ANoticeTapTooSoonAfterClosingADetailIsIgnoredAndTheListStillCloses()
 		{
-			Respond(API.INFOM_GET_DETAIL, Info);
-			Load("Menu");
-			Tap("BtnINFO");
-			Assert.True(Until(() => Rows("ListItem(Clone)").Length == 2));
-			Click(Rows("ListItem(Clone)")[0]);
-			Assert.True(Until(() => Active("InfoDetailDialog(Clone)") != null));
+			var rows = OpenFirstNotice(Info);
 			Assert.Null(Player.Commands.Tap("BtnClose"));
-			Click(Rows("ListItem(Clone)")[1]);
+			Click(rows[1]);
 			Assert.Null(Active("InfoDetailDialog(Clone)"));
 			Tap("BtnClose");
 			Assert.Null(Active("InfoDialog(Clone)"));

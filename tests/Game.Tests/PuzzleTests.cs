@@ -72,6 +72,16 @@ namespace Game.Tests
 		}
 
 		/// <summary>A drag on the touch area from one block to another, as the Player's drag command does it.</summary>
+		/// <summary>Starts the game afresh and resumes the saved battle through Home's restart dialog.</summary>
+		internal static void Resume()
+		{
+			Host.Reset();
+			PuzzleRestartDialog.ShowDialog(new GameObject("Home").transform, null);
+			Host.Seconds(1f);
+			Tap("BtnYes");
+			Assert.True(Until(() => Scene == "Puzzle" && Manager != null && Manager.IsAcive && Manager.Enemy != null));
+		}
+
 		internal static void Drag(int x1, int y1, int x2, int y2)
 		{
 			Vector2 At(int x, int y) { return Camera.main.WorldToScreenPoint(Ctrl.blocks[x, y].transform.position); }
@@ -320,11 +330,7 @@ namespace Game.Tests
 			int score = Manager.Result.baseScore;
 			Assert.True(score > 0);
 
-			Host.Reset();
-			PuzzleRestartDialog.ShowDialog(new GameObject("Home").transform, null);
-			Host.Seconds(1f);
-			Tap("BtnYes");
-			Assert.True(Until(() => Scene == "Puzzle" && Manager != null && Manager.IsAcive && Manager.Enemy != null));
+			Resume();
 			Assert.Equal(board, Colours());
 			Assert.Equal(120 - 30, Manager.Player.hp);
 			Assert.Equal(new[] { 902, 1000 }, new[] { Manager.Enemy.id, Manager.Enemy.hp });

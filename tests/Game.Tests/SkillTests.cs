@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using LitJson;
 using PuzzleGame;
@@ -219,11 +218,7 @@ namespace Game.Tests
 			Assert.False(Icon().GetComponent<Button>().enabled);
 
 			// The battle resumed from its save keeps the seal as it was.
-			Host.Reset();
-			PuzzleRestartDialog.ShowDialog(new GameObject("Home").transform, null);
-			Host.Seconds(1f);
-			Tap("BtnYes");
-			Assert.True(Until(() => Scene == "Puzzle" && Manager != null && Manager.IsAcive && Manager.Enemy != null));
+			Resume();
 			Assert.Equal(2, Manager.Player.sealedSkillTurn);
 			Assert.False(Icon().GetComponent<Button>().enabled);
 		}
@@ -231,16 +226,13 @@ namespace Game.Tests
 		[Fact]
 		public void RatesWithADotReadTheSameOnADeviceThatWritesACommaDecimal()
 		{
-			var culture = CultureInfo.CurrentCulture;
-			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-			try
+			InCulture("de-DE", () =>
 			{
 				var skill = PlayerSkillData.Convert(JsonMapper.ToObject<DataChange_Response_Skill>("{\"damage_value_rate\":\"1.5\",\"recovery_value_rate\":\"0.05\",\"over_time\":\"2.5\"}"));
 				Assert.Equal((150, 5, 2.5f), (skill.damageRate, skill.healRate, skill.over_time));
 				var enemy = EnemySkillData.Convert(JsonMapper.ToObject<List<DataEnemy_Response_Skills>>("[{\"attack_up\":\"1.5\",\"recovery_value\":\"0.1\"}]")).Single().abillity;
 				Assert.Equal((150, 10), (enemy.buff.atk, enemy.healRate));
-			}
-			finally { CultureInfo.CurrentCulture = culture; }
+			});
 		}
 	}
 }

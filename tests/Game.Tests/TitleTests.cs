@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -127,15 +126,12 @@ namespace Game.Tests
 			Assert.True(Until(() => Active("Code") == null));
 
 			// A device whose locale has another calendar still reads the saved code's expiry.
-			var culture = CultureInfo.CurrentCulture;
-			CultureInfo.CurrentCulture = new CultureInfo("ar-SA");
-			try
+			InCulture("ar-SA", () =>
 			{
 				DataManager.mDataCore = null;
 				Load("Title");
 				Assert.Equal(new System.DateTime(2030, 5, 6, 7, 8, 9), DataManager.mDataCore.data_takeover_time);
-			}
-			finally { CultureInfo.CurrentCulture = culture; }
+			});
 		}
 
 		[Fact]
