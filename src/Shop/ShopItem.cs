@@ -76,8 +76,7 @@ namespace Shop
                 desc.Append("価格：" + this.Data.price.ToString("N0") + "円");
                 desc.Append("</color>");
 
-                string message = desc.ToString();
-                this.TextDesc.text = message;
+                this.TextDesc.text = desc.ToString();
 
                 // A row without bonus clears both texts so no template text remains.
                 if (this.Data.bonus != null)
