@@ -58,11 +58,11 @@ namespace Ranking
             {
                 TextTime.text = string.Empty;
                 TextUpTime.text = "終了";
-                string mjKey2 = "次のランキングじゅぎょうが開催されるまでお待ち下さい";
+                string message = "次のランキングじゅぎょうが開催されるまでお待ち下さい";
                 ComUtil.SetBlur(true);
                 Transform bg = DialogParent.FindChild("PanelBackBlack");
                 bg.gameObject.SetActive(true);
-                OkDialog.ShowDialog(DialogParent, mjKey2.ToString(), () =>
+                OkDialog.ShowDialog(DialogParent, message.ToString(), () =>
                     {
                         ComUtil.SetBlur(false);
                         bg.gameObject.SetActive(false);
