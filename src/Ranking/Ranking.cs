@@ -62,7 +62,7 @@ namespace Ranking
                 ComUtil.SetBlur(true);
                 Transform bg = DialogParent.FindChild("PanelBackBlack");
                 bg.gameObject.SetActive(true);
-                OkDialog.ShowDialog(DialogParent, message.ToString(), () =>
+                OkDialog.ShowDialog(DialogParent, message, () =>
                     {
                         ComUtil.SetBlur(false);
                         bg.gameObject.SetActive(false);
