@@ -43,7 +43,7 @@ namespace Ranking
             {
                 float offset = 1f / dataList.Count;
                 position = rankPos > 0 ?
-                     1f - ((float)rankPos / (float)dataList.Count) + offset : 1f;
+                     1f - ((float)rankPos / dataList.Count) + offset : 1f;
             }
             else
             {
