@@ -16,7 +16,7 @@ public class DataManager
     private const string STATUS_ERROR = "error";
     private const string STATUS_CLOSED = "closed";
     /// <summary>
-    /// Unused by the shown code; error text is read from mDataError instead.
+    /// Unused; error text is read from mDataError instead.
     /// </summary>
     private const string ERROR_MESSAGE = "";
 

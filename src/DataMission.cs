@@ -15,7 +15,7 @@ public class DataMission : DataCommon {
 	}
 
 	/// <summary>
-	/// Progress is presumably count toward clear_count; end_at is kept as the server's string.
+	/// Progress is count toward clear_count; end_at is kept as the server's string.
 	/// </summary>
 	public class DataMission_Response_Rogress
 	{
