@@ -87,7 +87,7 @@ public class DataManager
     public static DataRankingList mDataRankingAll;
     #endregion
 
-    #region {fHv
+    #region ハッパー交換数
     public static DataGetHapperCount mDataGetHapperCount;
     #endregion
 
