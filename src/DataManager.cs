@@ -661,13 +661,13 @@ public class DataManager
         //データベースから取得したUserID=nullとかで終了orErrorテーブル取得できないとこういう状況
         catch (NullReferenceException ex)
         {
-            Debug.Log(ex.Message.ToString());
+            Debug.Log(ex.Message);
             result = false;
         }
         //ここまで来ているのに、何かエラーが出ている。
         catch (Exception ex)
         {
-            Debug.Log(ex.Message.ToString());
+            Debug.Log(ex.Message);
             result = false;
         }
 
