@@ -197,67 +197,67 @@ public void UpdateVersionCheck(DataCommon data)
         }
         // Unparseable version strings count as 0, so a bad server value never flags an update and
         // a bad local value always does when the server value is above 0.
-        double txt, txt2;
+        double serverVersion, localVersion;
         try
         {
-            txt = double.Parse(chanv);
+            serverVersion = double.Parse(chanv);
         }
         catch (System.Exception e)
         {
-            txt = 0;
+            serverVersion = 0;
         }
         try
         {
-            txt2 = double.Parse(change_version);
+            localVersion = double.Parse(change_version);
         }
         catch (System.Exception e)
         {
-            txt2 = 0;
+            localVersion = 0;
         }
         // The new version is kept so SaveVersion can store it once the download finishes.
-        if (txt2 < txt)
+        if (localVersion < serverVersion)
         {
             version_change_check = true;
             change_version_new = chanv;
         }
         try
         {
-            txt = double.Parse(enev);
+            serverVersion = double.Parse(enev);
         }
         catch (System.Exception e)
         {
-            txt = 0;
+            serverVersion = 0;
         }
         try
         {
-            txt2 = double.Parse(enemy_version);
+            localVersion = double.Parse(enemy_version);
         }
         catch (System.Exception e)
         {
-            txt2 = 0;
+            localVersion = 0;
         }
-        if (txt2 < txt)
+        if (localVersion < serverVersion)
         {
             version_enemy_check = true;
             enemy_version_new = enev;
         }
         try
         {
-            txt = double.Parse(quev);
+            serverVersion = double.Parse(quev);
         }
         catch (System.Exception e)
         {
-            txt = 0;
+            serverVersion = 0;
         }
         try
         {
-            txt2 = double.Parse(quest_version);
+            localVersion = double.Parse(quest_version);
         }
         catch (System.Exception e)
         {
-            txt2 = 0;
+            localVersion = 0;
         }
-        if (txt2 < txt)
+        if (localVersion < serverVersion)
         {
             version_quest_check = true;
             quest_version_new = quev;
