@@ -209,7 +209,7 @@ namespace Change
 
 			WebConnect web = WebConnect.Create(API.CHANGE_EQUIP, WebConnect.Type.POST);
 			// userChangeID is 0 for characters the player does not own.
-			web.AddParam("user_change_id", (int)record.userChangeID);
+			web.AddParam("user_change_id", record.userChangeID);
 			web.success.AddListener(OnSettingSuccess);
 			web.error.AddListener(OnSettingError);
 
