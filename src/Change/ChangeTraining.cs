@@ -37,7 +37,7 @@ namespace Change
 		/// This is the currency needed to reach the next level; quick training spends exactly this
 		/// amount.
 		/// </summary>
-		private int nextSkillLvHapper;
+		private int nextLvHapper;
 
 		private bool isHapperInput;
 
@@ -77,7 +77,7 @@ namespace Change
 			// 速習
 			GameObject.Find("ButtonNextLevel").GetComponent<Button>().onClick.AddListener(() => {
 				SoundManager.PlaySE(SE.UI_TAP);
-				Training(userChangeId, nextSkillLvHapper);
+				Training(userChangeId, nextLvHapper);
 			});
 
 			// 決定
@@ -216,7 +216,7 @@ namespace Change
 			// The values are taken from the user's first entry for this card; if there is no
 			// entry, ElementAt throws.
 			userChangeId = ct.ElementAt(0).id;
-			nextSkillLvHapper = ct.ElementAt(0).nextLvHapper;
+			nextLvHapper = ct.ElementAt(0).nextLvHapper;
 			oldRateAttack = ct.ElementAt(0).rateAttack;
 			oldRateDefense = ct.ElementAt(0).rateDefense;
 			oldRateHp = ct.ElementAt(0).rateHp;
