@@ -77,7 +77,7 @@ namespace Change
             var capacity = DataManager.mDataChange.response.Count / ChangePage.MAX_COLUMN;
             var remainder = DataManager.mDataChange.response.Count % ChangePage.MAX_COLUMN;
             capacity = remainder > 0 ? capacity + 1 : capacity;
-            var query = Table.Divide(capacity).Select(record => new List<ChangeRecord>(record));
+            var query = Table.Divide(capacity).Select(records => new List<ChangeRecord>(records));
             DivideTable.AddRange(query.ToList());
 
             yield return new WaitForEndOfFrame();
@@ -199,7 +199,7 @@ namespace Change
             var capacity = DataManager.mDataChange.response.Count / ChangePage.MAX_COLUMN;
             var remainder = DataManager.mDataChange.response.Count % ChangePage.MAX_COLUMN;
             capacity = remainder > 0 ? capacity + 1 : capacity;
-            var query = Table.Divide(capacity).Select(record => new List<ChangeRecord>(record));
+            var query = Table.Divide(capacity).Select(records => new List<ChangeRecord>(records));
             DivideTable.AddRange(query.ToList());
             yield return new WaitForEndOfFrame();
 
