@@ -66,10 +66,9 @@ namespace Change
             if (TapTimer.CanTap)
             {
                 StartCoroutine(Dismiss());
-                // Close passes SortType.NONE, which must convert to a negative int to take the
-                // blur-only path. Any sort type at 0 or above reaches the callback, when there is
-                // one, and that callback clears the blur.
-                if ((int)sType > -1 && Act != null) Act(sType);
+                // Close passes SortType.NONE, which takes the blur-only path. Any sort type above
+                // NONE reaches the callback, when there is one, and that callback clears the blur.
+                if (sType > SortType.NONE && Act != null) Act(sType);
                 else ComUtil.SetBlur(false);
             }
         }
