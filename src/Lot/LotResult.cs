@@ -84,7 +84,7 @@ namespace Lot
             var lotNewList = new List<LotHenshin>();
             var lotAlreadyList = new List<LotHenshin>();
 
-            var TempUserChangeID = 0;
+            var prevUserChangeID = 0;
 		    
 		    Slot.SetActive(false);
             
@@ -93,7 +93,7 @@ namespace Lot
 		    {
                 // A repeat of the previous user_change_id is never new, even if the character was
                 // not owned before.
-                var isNew = (TempUserChangeID != item.user_change_id) && IsNew(item);
+                var isNew = (prevUserChangeID != item.user_change_id) && IsNew(item);
 
                 var slotObject = Instantiate(Slot);
 		        var lot = slotObject.GetComponent<LotHenshin>();
@@ -109,7 +109,7 @@ namespace Lot
                     lotAlreadyList.Add(lot);
 		        }
 
-		        TempUserChangeID = item.user_change_id;
+		        prevUserChangeID = item.user_change_id;
 		    }
 
             // Shuffling happens within each group, so new results still come before already owned
