@@ -180,8 +180,8 @@ namespace Lot
             IsNewCharacter = isNew;
             Icon.sprite = DLImage.GetSprite(HenshinData.thumbnail_path, 512, 512);
             // Rarity 1 uses index 0; everything from rarity 6 up uses index 5.
-            var val = Mathf.Min(5, HenshinData.rarity - 1);
-            Slot.sprite = SpriteStarArray[val];
+            var starIndex = Mathf.Min(5, HenshinData.rarity - 1);
+            Slot.sprite = SpriteStarArray[starIndex];
             Frame.sprite = SpriteFrameArray[HenshinData.element_id];
             NextLv = drop.skill_lv;
             Happer = drop.happer;
