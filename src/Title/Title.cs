@@ -88,12 +88,12 @@ namespace Title
 		}
 
 		/// <summary>
-		/// Runs again on resume (flag false), so the banner is requested after every return to the
+		/// Runs again on resume (pause false), so the banner is requested after every return to the
 		/// foreground.
 		/// </summary>
-		void OnApplicationPause( bool flag )
+		void OnApplicationPause( bool pause )
 		{
-			if( flag == false )
+			if( pause == false )
 			{
 				StartCoroutine( RunNoahPass() );
 			}
