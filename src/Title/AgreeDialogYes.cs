@@ -37,7 +37,7 @@ namespace Title {
                 Hashtable reqs = new Hashtable() {
                     { Api.GetApiKey(Api.API.USER_NEW), new Dictionary<string, string>() {
                             { "api", Api.GetApiName(Api.API.USER_NEW) },
-                            { "data", data.ToString() },
+                            { "data", data },
                         }
                     }
                 };
