@@ -32,7 +32,7 @@ namespace Home
 		/// </summary>
 		public static void ShowDialog(Transform parent, HomeWorkItem data, Action<HomeWorkItem> callback)
 		{
-			GameObject objDialog = (GameObject)GameObject.Instantiate((GameObject)Resources.Load("Home/HWDetailDialog"));
+			GameObject objDialog = GameObject.Instantiate((GameObject)Resources.Load("Home/HWDetailDialog"));
 			objDialog.transform.SetParent(CreateModalBg(parent));
 			objDialog.transform.localPosition = Vector3.zero;
 			objDialog.transform.localScale = Vector3.one;
