@@ -273,8 +273,7 @@ namespace Home
 
 			// パズルリスタートのケース
 			bool isRestart = true;
-			var dialogWorksParent = DialogParent;
-			PuzzleRestartDialog.ShowDialog(dialogWorksParent, () => {
+			PuzzleRestartDialog.ShowDialog(DialogParent, () => {
 				isRestart = false;
 			});
 
