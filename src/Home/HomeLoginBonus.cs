@@ -70,7 +70,7 @@ namespace Home
                     instance.transform.FindChild("TextPointGet").gameObject.SetActive(true);
                     break;
                 case 3:
-                    var itemThings = from p in DataManager.mDataChange.response where p.id == id select p.illust_path;
+                    var illustPaths = from p in DataManager.mDataChange.response where p.id == id select p.illust_path;
                     // The texture is static and outlives each call, so the previous one is
                     // destroyed before a new one is loaded. Otherwise every repeated show would
                     // keep another texture in memory.
@@ -80,7 +80,7 @@ namespace Home
                     }
                     // The id must match an entry in DataManager.mDataChange.response, because
                     // ElementAt(0) throws when nothing matches.
-                    TextureChange = DataManager.LoadImage(ComUtil.filename(itemThings.ElementAt(0)));
+                    TextureChange = DataManager.LoadImage(ComUtil.filename(illustPaths.ElementAt(0)));
                     Sprite spr = Sprite.Create(TextureChange, new Rect(0, 0, TextureChange.width, TextureChange.height), new Vector2(0.5f, 0.5f));
                     instance.transform.FindChild("ImageChange").GetComponent<Image>().sprite = spr;
                     instance.transform.FindChild("ImageChange").GetComponent<Image>().SetNativeSize();
