@@ -438,7 +438,7 @@ namespace Home
 			var eventQuestList = DataManager.mDataQuest.response.Where(quest => {
 				// Group types 2 to 4 are event quests, and 5 is ranking, which IsNewRanking
 				// checks.
-				return (quest.quest_group_type > 1 && quest.quest_group_type < 5);
+				return (quest.quest_group_type > (int)Event.QuestType.Normal && quest.quest_group_type < (int)Event.QuestType.RankingHard);
 			}).ToList();
 			foreach ( var quest in eventQuestList ) {
 				var userQuestList = DataManager.mDataUserQuest.response.Where(uq => {
@@ -472,7 +472,7 @@ namespace Home
 
 			var eventQuestList = DataManager.mDataQuest.response.Where(quest => {
 				// Only ranking quests, group type 5, are checked here.
-				return quest.quest_group_type == 5;
+				return quest.quest_group_type == (int)Event.QuestType.RankingHard;
 			}).ToList();
 			foreach ( var quest in eventQuestList ) {
 				var userQuestList = DataManager.mDataUserQuest.response.Where(uq => {
