@@ -386,7 +386,7 @@ namespace Home
 				SoundManager.PlaySE(SE.UI_TAP);
 				// Tells the Event scene which tab to open: 1 for normal, 2 for event, 3 for
 				// ranking.
-				PlayerPrefs.SetInt("event_param", 2);
+				PlayerPrefs.SetInt("event_param", (int)EventParam.EventType.SPECIAL);
 				SceneManager.LoadScene("Event");
 			});
 
@@ -394,7 +394,7 @@ namespace Home
 			btnNormal.onClick.RemoveAllListeners();
 			btnNormal.onClick.AddListener(() => {
 				SoundManager.PlaySE(SE.UI_TAP);
-				PlayerPrefs.SetInt("event_param", 1);
+				PlayerPrefs.SetInt("event_param", (int)EventParam.EventType.NORMAL);
 				SceneManager.LoadScene("Event");
 			});
 
@@ -402,7 +402,7 @@ namespace Home
 			btnRanking.onClick.RemoveAllListeners();
 			btnRanking.onClick.AddListener(() => {
 				SoundManager.PlaySE(SE.UI_TAP);
-				PlayerPrefs.SetInt("event_param", 3);
+				PlayerPrefs.SetInt("event_param", (int)EventParam.EventType.RANKING);
 				SceneManager.LoadScene("Event");
 			});
 
