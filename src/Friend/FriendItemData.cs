@@ -41,7 +41,7 @@ namespace Friend
 			if (data != null && data.response != null && data.response.friends != null) {
 
                 data.response.friends.ForEach (res => {
-					FriendItemData item = GameObject.Instantiate(Resources.Load ("Friend/FriendItemData") as FriendItemData) as FriendItemData;
+					FriendItemData item = GameObject.Instantiate(Resources.Load ("Friend/FriendItemData") as FriendItemData);
 					item.itemType = FriendItemType.FRIEND_LIST;
 					// Server numbers are narrowed with int casts; values outside int range wrap.
 					item.friendId = (int)res.id;
@@ -71,7 +71,7 @@ namespace Friend
 			List<FriendItemData> list = new List<FriendItemData>();
 			if (data != null && data.response != null) {
 				data.response.ForEach(res => {
-					FriendItemData item = GameObject.Instantiate(Resources.Load ("Friend/FriendItemData") as FriendItemData) as FriendItemData;
+					FriendItemData item = GameObject.Instantiate(Resources.Load ("Friend/FriendItemData") as FriendItemData);
 					// Recommended players share the approve-list type, which also chooses their
 					// button sprite.
 					item.itemType = FriendItemType.FRIEND_APPROVE_LIST;
@@ -101,7 +101,7 @@ namespace Friend
 			List<FriendItemData> list = new List<FriendItemData>();
 			if (data != null && data.response != null ) {
 				data.response.ForEach (res => {
-					FriendItemData item = GameObject.Instantiate(Resources.Load ("Friend/FriendItemData") as FriendItemData) as FriendItemData;
+					FriendItemData item = GameObject.Instantiate(Resources.Load ("Friend/FriendItemData") as FriendItemData);
 					item.itemType = FriendItemType.FRIEND_APPROVE_LIST;
 					item.friendId = (int)res.id;
 					item.appID = res.app_id;
@@ -131,7 +131,7 @@ namespace Friend
 			if (data != null && data.response != null) {
 				DataFriendSearch_Response res = data.response;
 				
-				FriendItemData item = GameObject.Instantiate (Resources.Load ("Friend/FriendItemData") as FriendItemData) as FriendItemData;
+				FriendItemData item = GameObject.Instantiate (Resources.Load ("Friend/FriendItemData") as FriendItemData);
 				item.itemType = FriendItemType.FRIEND_SEARCH_LIST;
 				item.appID = res.app_id;
 				item.userId = res.user_id;

@@ -144,7 +144,7 @@ namespace Friend
                 // The clone is never parented into a list; it only backs the dialog and is
                 // destroyed when the request succeeds or the dialog closes. No result shows no dialog
                 // and destroys it at once.
-                Transform item = Instantiate(ItemBase as Transform);                
+                Transform item = Instantiate(ItemBase);                
                 var f = item.GetComponent<FriendItem>();                
                 f.Data = FriendItemData.Convert4Search(DataManager.mDataFriendSearch);
                 if (f.Data != null)
