@@ -43,19 +43,18 @@ namespace Friend
                 data.response.friends.ForEach (res => {
 					FriendItemData item = GameObject.Instantiate(Resources.Load ("Friend/FriendItemData") as FriendItemData);
 					item.itemType = FriendItemType.FRIEND_LIST;
-					// Server numbers are narrowed with int casts; values outside int range wrap.
-					item.friendId = (int)res.id;
+					item.friendId = res.id;
 					item.userId = res.user_id;
 					item.playerName = res.name;
-					item.playerLv = (int)res.level;
-					item.henshinId = (int)res.change_id;
-					item.starCount = (int)res.star;
-					item.henshinCount = (int)res.chenge_count;
+					item.playerLv = res.level;
+					item.henshinId = res.change_id;
+					item.starCount = res.star;
+					item.henshinCount = res.chenge_count;
 					item.equipHenshinLv = res.change_lv;
                     item.equipHenshinSkillLv = res.change_skill_lv;
 					item.comment = res.comment;
 					item.lastLoginDate = res.login_time;
-					item.sent = (int)res.sent;
+					item.sent = res.sent;
 					list.Add(item);
 				});
 			}
@@ -78,10 +77,10 @@ namespace Friend
 					item.appID = res.app_id;
 					item.userId = res.user_id;
 					item.playerName = res.name;
-					item.playerLv = (int)res.level;
-					item.henshinId = (int)res.change_id;
-					item.starCount = (int)res.star;
-					item.henshinCount = (int)res.chenge_count;
+					item.playerLv = res.level;
+					item.henshinId = res.change_id;
+					item.starCount = res.star;
+					item.henshinCount = res.chenge_count;
 					item.equipHenshinLv = res.change_lv;
                     item.equipHenshinSkillLv = res.change_skill_lv;
 					item.comment = res.comment;
@@ -103,14 +102,14 @@ namespace Friend
 				data.response.ForEach (res => {
 					FriendItemData item = GameObject.Instantiate(Resources.Load ("Friend/FriendItemData") as FriendItemData);
 					item.itemType = FriendItemType.FRIEND_APPROVE_LIST;
-					item.friendId = (int)res.id;
+					item.friendId = res.id;
 					item.appID = res.app_id;
 					item.userId = res.user_id;
 					item.playerName = res.name;
-					item.playerLv = (int)res.level;
-					item.henshinId = (int)res.change_id;
-					item.starCount = (int)res.star;
-					item.henshinCount = (int)res.chenge_count;
+					item.playerLv = res.level;
+					item.henshinId = res.change_id;
+					item.starCount = res.star;
+					item.henshinCount = res.chenge_count;
 					item.equipHenshinLv = res.change_lv;
                     item.equipHenshinSkillLv = res.change_skill_lv;
 					item.comment = res.comment;
@@ -136,10 +135,10 @@ namespace Friend
 				item.appID = res.app_id;
 				item.userId = res.user_id;
 				item.playerName = res.name;
-				item.playerLv = (int)res.level;
-				item.henshinId = (int)res.change_id;
-				item.starCount = (int)res.star;
-				item.henshinCount = (int)res.chenge_count;
+				item.playerLv = res.level;
+				item.henshinId = res.change_id;
+				item.starCount = res.star;
+				item.henshinCount = res.chenge_count;
 				item.equipHenshinLv = res.change_lv;
                 item.equipHenshinSkillLv = res.change_skill_lv;
 				item.comment = res.comment;
