@@ -50,7 +50,7 @@ namespace Friend
             });
             model.approve.AddListener(Approve);
             model.reject.AddListener(Reject);
-            DialogController.Instance.ShowModal<FriendApproveDialogModel>(0,DialogParent,model);
+            DialogController.Instance.ShowModal<FriendApproveDialogModel>(DialogType.TopPanel,DialogParent,model);
         }
 
         private void Approve(FriendItem Item)
