@@ -228,9 +228,9 @@ namespace Event {
 				if (PuzzleData.isDrop) 
 				{
 					PuzzleData.dropType = 0;
-					// _isOrb is true when any reward is not of type ORB.
-					bool _isOrb = _reward.Exists(dropData => dropData.type != (int)DataGamestart_Response_Battles_Reward.RewardType.ORB);
-					if (_isOrb) 
+					// _hasNonOrb is true when any reward is not of type ORB.
+					bool _hasNonOrb = _reward.Exists(dropData => dropData.type != (int)DataGamestart_Response_Battles_Reward.RewardType.ORB);
+					if (_hasNonOrb) 
 					{
 						bool _isGuildOrb = _reward.Exists(dropData => dropData.type == (int)DataGamestart_Response_Battles_Reward.RewardType.GUILD_ORB);
 						PuzzleData.dropType = _isGuildOrb ? 2 : 1;
