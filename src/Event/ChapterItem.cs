@@ -99,11 +99,10 @@ namespace Event {
 					DateTime tomorrow = now.AddDays(1);
 					// Writes into the shared chapter data. Month and day are unpadded, which the
 					// yyyy/M/d HH:mm format in SetEndDate parses.
-					string _t = tomorrow.Year
+					chapterData.end_at_text = tomorrow.Year
 						+ "/" + tomorrow.Month
 						+ "/" + tomorrow.Day
 						+ " 00:00";
-					chapterData.end_at_text = _t;
 				}
 			}
 		}
