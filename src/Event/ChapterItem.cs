@@ -87,11 +87,11 @@ namespace Event {
 				}
 				
 				var list = chapterData.bonus_time.Where(d => d.day == week).ToList();
-				DataQuest_Response_Bonus_time _d = list.Count > 0 ? list.First() : null;
+				DataQuest_Response_Bonus_time todayBonus = list.Count > 0 ? list.First() : null;
 				// Only bonus type 3 sets IsStaminaHalf, which is passed on with the click.
-				this.IsStaminaHalf = _d != null && _d.type == 3;
+				this.IsStaminaHalf = todayBonus != null && todayBonus.type == 3;
 				
-				Topic.text = _d != null ? _d.description : string.Empty;
+				Topic.text = todayBonus != null ? todayBonus.description : string.Empty;
 				
 				//トピックがあれば終了日時を翌日の00:00にする
 				if (!string.IsNullOrEmpty(Topic.text))

@@ -87,7 +87,7 @@ namespace Event
         /// </summary>
         List<ChapterData> ConvertCapter(List<DataQuest_Response> dataList)
         {
-            var dataList2 = new List<ChapterData>();
+            var chapters = new List<ChapterData>();
             var now = System.DateTime.Now;
             dataList.ForEach(data =>
             {
@@ -104,13 +104,13 @@ namespace Event
                         {
                             var uQuest = userQ.First()[data.id.ToString()];
                             var chapter = ChapterData.Create(data, uQuest);
-                            dataList2.Add(chapter);
+                            chapters.Add(chapter);
                         }
                     }
                 }
             });
 
-            return dataList2;
+            return chapters;
         }
 
         /// <summary>

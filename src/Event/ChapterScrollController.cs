@@ -21,11 +21,11 @@ namespace Event{
 			else
 			{
 				obj.SetActive(true);
-				ChapterItem n = obj.GetComponent<ChapterItem>();
+				ChapterItem item = obj.GetComponent<ChapterItem>();
 				// Clearing first keeps a recycled item from forwarding one click several times.
-				n.click.RemoveAllListeners();
-				n.click.AddListener(click.Invoke);
-				n.UpdateItem(this.list[itemCount]);
+				item.click.RemoveAllListeners();
+				item.click.AddListener(click.Invoke);
+				item.UpdateItem(this.list[itemCount]);
 			}
 		}
 

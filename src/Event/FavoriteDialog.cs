@@ -31,9 +31,9 @@ namespace Event {
 			obj.transform.SetParent(CreateModalBg(parent), false);
 			((RectTransform)obj.transform).anchoredPosition = Vector2.zero;
 
-			FavoriteDialog _d = obj.GetComponent<FavoriteDialog>();
-			_d.Act = callback;
-			_d.StartCoroutine(_d.Show());
+			FavoriteDialog dialog = obj.GetComponent<FavoriteDialog>();
+			dialog.Act = callback;
+			dialog.StartCoroutine(dialog.Show());
 		}
 
 		protected override void OnCreate()
