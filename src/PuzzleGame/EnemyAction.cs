@@ -8,9 +8,9 @@ namespace PuzzleGame
     /// </summary>
     public class EnemyAction : MonoBehaviour
     {
-        private Animator anim; // 0x14
-        public EnemyAction.Callback callback = new EnemyAction.Callback(); // 0x18
-        public EnemyAction.DropCheck drop = new EnemyAction.DropCheck(); // 0x1C
+        private Animator anim;
+        public EnemyAction.Callback callback = new EnemyAction.Callback();
+        public EnemyAction.DropCheck drop = new EnemyAction.DropCheck();
 
         void Awake()
         {

@@ -9,11 +9,11 @@ namespace PuzzleGame
     /// </summary>
     public class EnemyHp : MonoBehaviour
     {
-        private EnemyHpGauge gauge; // 0x1C
-        private Sprite[] SpriteNum; // 0x20
-        private Sprite[] SpriteMinus; // 0x24
-        private RalrilioAttr Attr; // 0x28
-        private Transform NumberArea; // 0x2C
+        private EnemyHpGauge gauge;
+        private Sprite[] SpriteNum;
+        private Sprite[] SpriteMinus;
+        private RalrilioAttr Attr;
+        private Transform NumberArea;
 
         public bool IsDead
         {
