@@ -178,7 +178,7 @@ namespace PuzzleGame
 			
 			yield return new WaitForEndOfFrame();
 			
-			GameObject go = Instantiate(this.EnemyPrefab) as GameObject;
+			GameObject go = Instantiate(this.EnemyPrefab);
 			
 			go.transform.SetParent(EnemyArea);
 			go.transform.localPosition = new Vector3(4.5f, 2f, 0f);

@@ -245,7 +245,7 @@ namespace PuzzleGame
 			int effect = (int)med.GetEffectType ();
 			// Player effect types are used 1-based: type 1 selects effects[0]. A type of 0, or one
 			// above the array length, throws.
-			GameObject go = Instantiate (effects [effect - 1]) as GameObject;
+			GameObject go = Instantiate (effects [effect - 1]);
 			SkillEffect skilleffect = go.GetComponent<SkillEffect> ();
 			// The effect removes its own object when it reports finishing.
 			skilleffect.onFinish.AddListener (Destroy);
@@ -261,7 +261,7 @@ namespace PuzzleGame
 			int effect = (int)med.GetEffectType();
 			// Enemy effect types index enemyEffects directly from 0, unlike the player table
 			// above.
-			GameObject go = Instantiate(enemyEffects[effect]) as GameObject;
+			GameObject go = Instantiate(enemyEffects[effect]);
 			SkillEffect skilleffect = go.GetComponent<SkillEffect>();
 			skilleffect.onFinish.AddListener(Destroy);
 			Transform parent = SelectParent(med.GetLayerType());
