@@ -10,8 +10,7 @@ namespace PuzzleGame
 		}
 
 		public override void CountDown(int value){
-			int num = -1 * value;
-			anim.UpdateGauge(num);
+			anim.UpdateGauge(-1 * value);
 		}
 	}
 }

@@ -57,8 +57,7 @@ namespace PuzzleGame
 				TargetBlockArray = searchList.GetRange(0, changeCount);
 			}
 
-			var result = TargetBlockArray.Select(block => block.transform.position).ToList();
-			return result;
+			return TargetBlockArray.Select(block => block.transform.position).ToList();
 		}
 
 		protected override IEnumerator Ability()

@@ -79,11 +79,9 @@ namespace PuzzleGame
 
             // Positions are taken now, before Ability runs, so the effect lands where the blocks
             // stood at cast time.
-            List<Vector3> positions = this.TargetBlockArray.Select ((StackBlock block) => {
+            return this.TargetBlockArray.Select ((StackBlock block) => {
                 return block.gameObject.transform.position;
             }).ToList ();
-
-            return positions;
         }
 
         /// <summary>

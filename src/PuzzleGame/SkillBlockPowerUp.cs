@@ -15,8 +15,7 @@ namespace PuzzleGame
 
 		protected override List<Vector3> SearchTarget()
 		{
-			var result = new List<Vector3> { Vector3.zero };
-			return result;
+			return new List<Vector3> { Vector3.zero };
 		}
 
 		protected override IEnumerator Ability()

@@ -46,8 +46,7 @@ namespace PuzzleGame
 		{
 
 			// Unlike PlayEffect, any int is cast and passed straight to the manager.
-			EnemySkillType str = (EnemySkillType)type;
-			MonoSingleton<PuzzleManager>.Instance.StartSkillEnemy4Debug (str);
+			MonoSingleton<PuzzleManager>.Instance.StartSkillEnemy4Debug ((EnemySkillType)type);
 		}
 	}
 }
