@@ -79,7 +79,7 @@ namespace PuzzleGame
 			skill.blockCount = data.coma_value_number;
 			
 			// Skill group 16 marks a seal skill.
-			skill.isSeal = (data.skill_group_id == 16);	//スキル封印したら16が渡ってくる
+			skill.isSeal = (data.skill_group_id == (int)SkillType.SEAL);	//スキル封印したら16が渡ってくる
 			return skill;
 		}
 		

@@ -24,9 +24,9 @@ namespace PuzzleGame
 			var blocks = PuzzleCtrl.blocks;
 			// Scans only columns 0-5 and rows 6-11 of the grid, and only NORMAL blocks of the
 			// target colour.
-			for (var x = 0; x < 6; ++x)
+			for (var x = 0; x < PuzzleController.PuzzleX; ++x)
 			{
-				for (var y = 6; y < 12; ++y)
+				for (var y = PuzzleController.StockLine; y < PuzzleController.PuzzleY; ++y)
 				{
 					var block = blocks[x, y];
 					if ( block.color == color && block.status == BlockStatus.NORMAL)

@@ -48,8 +48,8 @@ namespace PuzzleGame
             StackBlock[,] stackBlocks = this.PuzzleCtrl.blocks;
             // Only columns 0-5 and rows 6-11 are scanned, a 6 by 6 area of 36 cells; every cell
             // there must hold a block or the colour check throws.
-            for (int x = 0; x < 6; x++) {
-                for (int y = 6; y < 12; y++) {
+            for (int x = 0; x < PuzzleController.PuzzleX; x++) {
+                for (int y = PuzzleController.StockLine; y < PuzzleController.PuzzleY; y++) {
                     StackBlock block = stackBlocks[x, y];
                     if (block.color == color) {
                         blocks.Add (block);

@@ -53,8 +53,8 @@ namespace PuzzleGame
 
             List<BlockColor> colors = new List<BlockColor>();
             // Scans the same 6 by 6 area, columns 0-5 and rows 6-11.
-            for(int x = 0; x < 6; x++) {
-                for(int y = 6; y < 12; y++) {
+            for(int x = 0; x < PuzzleController.PuzzleX; x++) {
+                for(int y = PuzzleController.StockLine; y < PuzzleController.PuzzleY; y++) {
                     StackBlock block = blocks [x, y];
                     blockList.Add (block);
                     colors.Add (block.color);

@@ -58,9 +58,9 @@ namespace PuzzleGame
                 List<BlockStatus> statusList = new List<BlockStatus>();
                 // Every cell of the 6 by 6 area is recorded: its colour, any non-NORMAL status,
                 // and a covering copy sprite.
-                for (int x = 0; x < 6; x++)
+                for (int x = 0; x < PuzzleController.PuzzleX; x++)
                 {
-                    for (int y = 6; y < 12; y++)
+                    for (int y = PuzzleController.StockLine; y < PuzzleController.PuzzleY; y++)
                     {
                         StackBlock block = blocks[x, y];
                         targetBlockArray.Add(block);

@@ -22,9 +22,9 @@ namespace PuzzleGame
 			var color = skill.targetColor;
 			var searchList = new List<StackBlock>();
 			var blocks = PuzzleCtrl.blocks;
-			for (var x = 0; x < 6; ++x)
+			for (var x = 0; x < PuzzleController.PuzzleX; ++x)
 			{
-				for (var y = 6; y < 12; ++y)
+				for (var y = PuzzleController.StockLine; y < PuzzleController.PuzzleY; ++y)
 				{
 					var block = blocks[x, y];
 					if ( block.color == color && block.status == BlockStatus.NORMAL)
