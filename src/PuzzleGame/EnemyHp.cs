@@ -131,8 +131,8 @@ namespace PuzzleGame
                 img.SetNativeSize();
                 var target = numberImageArray[numberImageArray.Count - 1].GetComponent<RectTransform>();
                 // Puts the minus sign just past the last image, the highest digit.
-                var posY = target.anchoredPosition.x - (target.sizeDelta.x / 2 + img.rectTransform.sizeDelta.x / 2);
-                img.rectTransform.anchoredPosition = new Vector2(posY, 0);
+                var posX = target.anchoredPosition.x - (target.sizeDelta.x / 2 + img.rectTransform.sizeDelta.x / 2);
+                img.rectTransform.anchoredPosition = new Vector2(posX, 0);
             }
         }
 

@@ -101,13 +101,13 @@ namespace PuzzleGame
 		{
 			// Grows back to the starting scale 2. The callback runs when the tween completes; it
 			// clears and hides the icon, so the next ScaleIn starts fresh.
-			System.Action<object> asm = ( obj ) => {
-				var y = obj as Image;
-				y.sprite = null;
-				y.color = Color.clear;
-				y.gameObject.SetActive(false);
+			System.Action<object> onComplete = ( obj ) => {
+				var icon = obj as Image;
+				icon.sprite = null;
+				icon.color = Color.clear;
+				icon.gameObject.SetActive(false);
 			};
-			var hash = iTween.Hash( "x", 2.0f, "y", 2.0f, "z", 2.0f, "time", 0.5f, "islocal", true, "oncompleteparams", img, "oncomplete", asm );
+			var hash = iTween.Hash( "x", 2.0f, "y", 2.0f, "z", 2.0f, "time", 0.5f, "islocal", true, "oncompleteparams", img, "oncomplete", onComplete );
 			iTween.ScaleTo( img.gameObject, hash );
 		}
 	}

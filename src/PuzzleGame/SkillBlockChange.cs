@@ -80,10 +80,10 @@ namespace PuzzleGame
 				yield return new WaitForSeconds(0.1f);
 			}
 
-			var copyColor = Player.Skill.changeColor;
+			var changeColor = Player.Skill.changeColor;
 			TargetBlockArray.ForEach(block => {
 				// Keeps the block's current status and changes only its colour.
-				block.SetColorAndStatus(copyColor, block.status);
+				block.SetColorAndStatus(changeColor, block.status);
 			});
 
 			// Fades the copies out over 1 s (20 steps of 0.05) so the new colour shows through.

@@ -64,8 +64,8 @@ namespace PuzzleGame
             if (data.modifyCount > 0) {
                 targetCount = Mathf.Min (blocks.Count, data.modifyCount);
             } else {
-                float tmp = blocks.Count * data.comaValueRate / 100.0f;
-                targetCount = PuzzleRound.ToInt (tmp);
+                float count = blocks.Count * data.comaValueRate / 100.0f;
+                targetCount = PuzzleRound.ToInt (count);
             }
 
             // With no target the list keeps its previous contents, so a reused instance would

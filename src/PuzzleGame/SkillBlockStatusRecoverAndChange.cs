@@ -78,10 +78,10 @@ namespace PuzzleGame
 				yield return new WaitForSeconds(0.1f);
 			}
 
-			var copyColor = Player.Skill.changeColor;
+			var changeColor = Player.Skill.changeColor;
 			TargetBlockArray.ForEach(block => {
 				// SetColor is used here, while SkillBlockChange calls SetColorAndStatus.
-				block.SetColor(copyColor);
+				block.SetColor(changeColor);
 			});
 
 			for (int i = 1; i <= 20; ++i)

@@ -49,9 +49,9 @@ namespace PuzzleGame
         /// <returns></returns>
         override protected IEnumerator Ability()
         {
-            float skillAtk = this.Enemy.Skill.abillity.damageRate / 100.0f;
+            float rate = this.Enemy.Skill.abillity.damageRate / 100.0f;
             // Damage is a share of the player's current hp, rounded up: hp 99 at rate 50 gives 50.
-            int damage = Mathf.CeilToInt (Player.StatusData.hp * skillAtk);
+            int damage = Mathf.CeilToInt (Player.StatusData.hp * rate);
             Player.Damage (damage);
             yield return new WaitForSeconds (1.0f);
         }
