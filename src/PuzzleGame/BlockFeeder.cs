@@ -21,7 +21,7 @@ namespace PuzzleGame {
 		public BlockFeeder(PuzzleController ctrl) {
 			this.ctrl = ctrl;
 			// The width is fixed at 6, matching ConnectChecker.
-			this.SizeX = 6;
+			this.SizeX = PuzzleController.PuzzleX;
 		
 			connectNum = new List<int>();
 			candidates = new List<BlockColor>();
@@ -41,7 +41,7 @@ namespace PuzzleGame {
 			InitCandidates();
 
 			//連結数が２以下の色を排除
-			for(int i=0; i<6; i++) {
+			for(int i=0; i<Block.NormalColorNum; i++) {
 				//選出中の色を配置し仮想的に判定を行う
 				blocks[x, y].SetColor((BlockColor)i);
 				checker.ClearAll();
@@ -108,13 +108,13 @@ namespace PuzzleGame {
 			connectNum.Clear();
 
 			// Always 6 colours, taken to be the enum values 0 to 5.
-			for(int i=0; i<6; i++) {//Block.NormalColorNum
+			for(int i=0; i<Block.NormalColorNum; i++) {
 				connectNum.Add(0);
 			}
 		
 			candidates.Clear();
 
-			for(int i=0; i<6; i++) {
+			for(int i=0; i<Block.NormalColorNum; i++) {
 				candidates.Add((BlockColor)i);
 			}
 		}

@@ -21,9 +21,9 @@ namespace PuzzleGame
 			this.blocks = this.ctrl.blocks;
 		
 			// Rows below 6 are the stock area; the search never moves up into them.
-			StockLine = 6;
-			SizeX = 6;
-			SizeY = 12;
+			StockLine = PuzzleController.StockLine;
+			SizeX = PuzzleController.PuzzleX;
+			SizeY = PuzzleController.PuzzleY;
 
 			this.checks = new ConnectCheckStatus[SizeX, SizeY];
 			this.ConnectPuzzle = new List<StackBlock.PlaceIndex>();

@@ -23,7 +23,7 @@ namespace PuzzleGame
 
 		public FallPathDirector (PuzzleController ctrl) {
 			this.ctrl = ctrl;
-			this.SizeY = 12;
+			this.SizeY = PuzzleController.PuzzleY;
 		}
 
 	    /// <param name="x">The x coordinate.</param>

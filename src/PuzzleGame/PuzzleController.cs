@@ -541,8 +541,8 @@ namespace PuzzleGame
         {
             // The column step is 1.05 and the row step is 0.9, and y grows downward. For example,
             // place (2,3) maps to (-0.51, 4.8).
-            float x = this.BasePosition.x + (place.x * 1.05f);
-            float y = this.BasePosition.y - (place.y * 0.9f);
+            float x = this.BasePosition.x + (place.x * Block.BlockSizeX);
+            float y = this.BasePosition.y - (place.y * Block.BlockSizeY);
             return new Vector3(x, y, 0);
         }
 
@@ -642,26 +642,26 @@ namespace PuzzleGame
         {
             // 0 or 1 group gives no message (-1). 2–3 give 3, 4–5 give 4, 6–7 give 2, 8–9 give 1,
             // and 10 or more give 0.
-            var num = -1;
+            var num = (int)PuzzleMsgTexType.NONE;
             if (count > 1 && count < 4)
             {
-                num = 3;
+                num = (int)PuzzleMsgTexType.GOOD;
             }
             if (count > 3 && count < 6)
             {
-                num = 4;
+                num = (int)PuzzleMsgTexType.GREAT;
             }
             if (count > 5 && count < 8)
             {
-                num = 2;
+                num = (int)PuzzleMsgTexType.EXCELLENT;
             }
             if (count > 7 && count < 10)
             {
-                num = 1;
+                num = (int)PuzzleMsgTexType.BRILLIANT;
             }
             if (count > 9)
             {
-                num = 0;
+                num = (int)PuzzleMsgTexType.AWESOME;
             }
             return num;
         }

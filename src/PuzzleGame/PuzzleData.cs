@@ -44,22 +44,22 @@ public class PuzzleData : ScriptableObject
     /// <summary>
     /// 初期配置ブロック数
     /// </summary>
-    public int[] firstAppear = new int[6];
+    public int[] firstAppear = new int[Block.NormalColorNum];
 
     /// <summary>
     /// 配置ブロック数
     /// </summary>
-    public int[] appear = new int[6];
+    public int[] appear = new int[Block.NormalColorNum];
 
     /// <summary>
     /// 色ブロック
     /// </summary>
-    public BlockColor[,] blocksColor = new BlockColor[6, 12];
+    public BlockColor[,] blocksColor = new BlockColor[PuzzleController.PuzzleX, PuzzleController.PuzzleY];
 
     /// <summary>
     /// 状態ブロック
     /// </summary>
-    public BlockStatus[,] blocksStatus = new BlockStatus[6, 12];
+    public BlockStatus[,] blocksStatus = new BlockStatus[PuzzleController.PuzzleX, PuzzleController.PuzzleY];
 
     /// <summary>
     /// 毒のダメージ

@@ -592,9 +592,9 @@ namespace PuzzleGame
         {
             // The bounds are fixed at 6 and 12, so PuzzleCtr.blocks and both save arrays must be
             // at least that size.
-            for (int i = 0; i < 6; i++)
+            for (int i = 0; i < PuzzleController.PuzzleX; i++)
             {
-                for (int j = 0; j < 12; j++)
+                for (int j = 0; j < PuzzleController.PuzzleY; j++)
                 {
                     PuzzleData.puzzleData.blocksColor[i, j] = PuzzleCtr.blocks[i, j].color;
                     PuzzleData.puzzleData.blocksStatus[i, j] = PuzzleCtr.blocks[i, j].status;

@@ -145,7 +145,7 @@ namespace PuzzleGame
                 {
 				DialogCreator.DialogController.Instance.Dismiss();
                 });
-			DialogCreator.DialogController.Instance.ShowModal<ContinueRetireDialogModel>(1, MonoSingleton<PuzzleManager>.Instance.DialogParent, dialog_model);
+			DialogCreator.DialogController.Instance.ShowModal<ContinueRetireDialogModel>(DialogCreator.ExDialogModel.GameDialog.ContinueRetire, MonoSingleton<PuzzleManager>.Instance.DialogParent, dialog_model);
 		}
 
 		/// <summary>

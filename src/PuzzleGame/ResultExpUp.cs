@@ -219,7 +219,7 @@ namespace PuzzleGame
             if (DataManager.mDataGameFinish.response.first_clear_rewards != null)
             {
                 // Only reward type 3 is kept; other reward types are left to the reward dialog.
-                var result_first = DataManager.mDataGameFinish.response.first_clear_rewards.Where(rew => rew.type == 3);
+                var result_first = DataManager.mDataGameFinish.response.first_clear_rewards.Where(rew => rew.type == (int)DropType.HENSHIN);
                 if (result_first != null)
                 {
                     result.AddRange(result_first.ToList());
@@ -236,7 +236,7 @@ namespace PuzzleGame
             // 戦闘報酬
             if (DataManager.mDataGameFinish.response.battle_rewards != null)
             {
-                var result_first = DataManager.mDataGameFinish.response.battle_rewards.Where(rew => rew.type == 3);
+                var result_first = DataManager.mDataGameFinish.response.battle_rewards.Where(rew => rew.type == (int)DropType.HENSHIN);
                 if (result_first != null)
                 {
                     result.AddRange(result_first.ToList());

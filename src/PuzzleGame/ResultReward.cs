@@ -35,22 +35,22 @@ namespace PuzzleGame
                 if (DataManager.mDataGameFinish.response.battle_rewards != null)
                 {
 			        //戦場のキャラ報酬
-			        Data.battleHapperList = DataManager.mDataGameFinish.response.battle_rewards.Where(rew => rew.type == 1).ToList();
+			        Data.battleHapperList = DataManager.mDataGameFinish.response.battle_rewards.Where(rew => rew.type == (int)DropType.HAPPER).ToList();
 			        //戦場の石報酬
-			        Data.battleGemList = DataManager.mDataGameFinish.response.battle_rewards.Where(rew => rew.type == 2).ToList();
+			        Data.battleGemList = DataManager.mDataGameFinish.response.battle_rewards.Where(rew => rew.type == (int)DropType.GEM).ToList();
 			        //戦場のPP報酬
-			        Data.battlePPList = DataManager.mDataGameFinish.response.battle_rewards.Where( rew => rew.type == 4 ).ToList();
+			        Data.battlePPList = DataManager.mDataGameFinish.response.battle_rewards.Where( rew => rew.type == (int)DropType.RALRILIO_POINT ).ToList();
                 }
 
                 //ファースト報酬
                 if (DataManager.mDataGameFinish.response.first_clear_rewards != null)
                 {
                     //初のキャラ報酬
-                    Data.firstHapperList = DataManager.mDataGameFinish.response.first_clear_rewards.Where(rew => rew.type == 1).ToList();
+                    Data.firstHapperList = DataManager.mDataGameFinish.response.first_clear_rewards.Where(rew => rew.type == (int)DropType.HAPPER).ToList();
                     //初のジェム報酬
-                    Data.firstGemList = DataManager.mDataGameFinish.response.first_clear_rewards.Where(rew => rew.type == 2).ToList();
+                    Data.firstGemList = DataManager.mDataGameFinish.response.first_clear_rewards.Where(rew => rew.type == (int)DropType.GEM).ToList();
                     //初のPP報酬
-                    Data.firstPPList = DataManager.mDataGameFinish.response.first_clear_rewards.Where( rew => rew.type == 4 ).ToList();
+                    Data.firstPPList = DataManager.mDataGameFinish.response.first_clear_rewards.Where( rew => rew.type == (int)DropType.RALRILIO_POINT ).ToList();
                 }
 
                 //報酬なしフラグがでていたら
