@@ -7,24 +7,24 @@ namespace PuzzleGame
     /// </summary>
     public class BattleCounter : MonoBehaviour
     {
-        private UnityEngine.UI.Image[] BattleCountArray; // 0x20
+        private UnityEngine.UI.Image[] BattleCountArray;
 
         public bool IsBattleEnd
         {
-            get; // 0x0
-            set; // 0x0
+            get;
+            set;
         }
 
         public int BattleCount
         {
-            get; // 0x0
-            set; // 0x0
+            get;
+            set;
         }
 
         public int FinishCount
         {
-            get; // 0x0
-            set; // 0x0
+            get;
+            set;
         }
 
         /// <summary>

@@ -7,7 +7,7 @@ namespace PuzzleGame
     /// </summary>
     public class DropItemAnim : MonoBehaviour
     {
-        private Animator anim; // 0x14
+        private Animator anim;
 
         /// <summary>
         /// The animator is stopped and disabled so the clip does not play on spawn.
