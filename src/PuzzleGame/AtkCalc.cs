@@ -82,8 +82,7 @@ namespace PuzzleGame
                 // With one or more matching buffs the result is the sum of each buff's percentage
                 // of the damage, not a product, so two buffs of 100 double it. The integer
                 // division truncates: 7 damage at 150 gives 1050 / 100 = 10.
-                var tmpdamage = targets.Sum(buff => (damage * buff.blockPower) / 100);
-                return tmpdamage;
+                return targets.Sum(buff => (damage * buff.blockPower) / 100);
             }
             return damage;
         }

@@ -160,9 +160,7 @@ namespace PuzzleGame
 
 		protected static string Dir {
 			get { 
-				string Dir = Application.persistentDataPath;
-				Dir = Application.persistentDataPath;
-				return Dir;
+				return Application.persistentDataPath;
 			}
 		}
 

@@ -114,11 +114,9 @@ namespace PuzzleGame
             blocks = new StackBlock[PuzzleX, PuzzleY];
             this.reservation = new bool[PuzzleX, PuzzleY];
 
-            int templateX = 0, templateY = 0;
-            int puzzleX = PuzzleX, puzzleY = PuzzleY;
-            for (int y = templateY; y < puzzleY; y++)
+            for (int y = 0; y < PuzzleY; y++)
             {
-                for (int x = templateX; x < puzzleX; x++)
+                for (int x = 0; x < PuzzleX; x++)
                 {
                     GameObject obj = GameObject.Instantiate(this.manager.puzzleBlock);
                     var block = obj.GetComponent<StackBlock>();
@@ -579,11 +577,9 @@ namespace PuzzleGame
 
                 // 色アロケーション順リスト作成
                 var places = new List<StackBlock.PlaceIndex>();
-                int templateX = 0, templateY = 0;
-                int puzzleX = PuzzleX, puzzleY = PuzzleY;
-                for (int y = templateY; y < puzzleY; y++)
+                for (int y = 0; y < PuzzleY; y++)
                 {
-                    for (int x = templateX; x < puzzleX; x++)
+                    for (int x = 0; x < PuzzleX; x++)
                     {
                         StackBlock.PlaceIndex place;
                         place.x = x;

@@ -196,8 +196,7 @@ namespace PuzzleGame
             }
             else
             {
-                int len = DataManager.mDataGameFinish.response.score_name.Length;
-                StarAnim.StarCount = len;
+                StarAnim.StarCount = DataManager.mDataGameFinish.response.score_name.Length;
             }
 
             Progress.SetUp();

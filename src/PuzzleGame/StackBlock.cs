@@ -337,8 +337,7 @@ namespace PuzzleGame
 		public virtual bool IsConnectable()
 		{
 			// Mid-animation blocks and NONE-coloured blocks never join a match.
-			bool res = step == Step.IDLE && color != BlockColor.NONE;
-			return res;
+			return step == Step.IDLE && color != BlockColor.NONE;
 		}
 
 		/// <summary>
@@ -372,7 +371,7 @@ namespace PuzzleGame
 		public SpriteRenderer CreateCopySprite()
 		{
 			// blankの複製
-			var go = GameObject.Instantiate (blank) as GameObject;
+			var go = GameObject.Instantiate (blank);
 			// 名前付けしとく
 			go.name = string.Format ("Copy_{0}_{1}", place.x, place.y);
 			// 親要素設定
