@@ -82,12 +82,12 @@ namespace PuzzleGame
 	                break;
 	            }
 
-	            List<StackBlock.PlaceIndex> path2 = new List<StackBlock.PlaceIndex>();
-	            path2.AddRange(overlookPath);
+	            List<StackBlock.PlaceIndex> blockPath = new List<StackBlock.PlaceIndex>();
+	            blockPath.AddRange(overlookPath);
 
 	            ctrl.reservation[currentPlace.x , currentPlace.y] = true;
 	            // The last argument is true only for the first block moved, the one at row y.
-	            StackBlock.Fall(block, path2, path.Count == deleteCount);
+	            StackBlock.Fall(block, blockPath, path.Count == deleteCount);
 			}
 		}
 

@@ -669,13 +669,13 @@ namespace PuzzleGame
         /// <returns></returns>
         private int GetBlockGroupCount(PlayerAtkCount counter)
         {
-            var blockCount = 0;
+            var groupCount = 0;
             foreach (var item in counter.Dict)
             {
-                blockCount += item.Value.Count;
+                groupCount += item.Value.Count;
             }
             
-            return blockCount;
+            return groupCount;
         }
 
         /// <summary>

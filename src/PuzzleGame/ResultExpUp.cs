@@ -115,14 +115,14 @@ namespace PuzzleGame
         void HapperUpdate(object val)
         {
             // The tween reports a boxed float, so it is unboxed to float before truncating to int.
-            int parse = (int)(float)val;
-            Happer.text = parse.ToString("N0");
+            int value = (int)(float)val;
+            Happer.text = value.ToString("N0");
         }
 
         void ExpUpdate(object val)
         {
-            int parse = (int)(float)val;
-            Exp.text = parse.ToString("N0");
+            int value = (int)(float)val;
+            Exp.text = value.ToString("N0");
         }
 
         /// <summary>
@@ -236,10 +236,10 @@ namespace PuzzleGame
             // 戦闘報酬
             if (DataManager.mDataGameFinish.response.battle_rewards != null)
             {
-                var result_first = DataManager.mDataGameFinish.response.battle_rewards.Where(rew => rew.type == (int)DropType.HENSHIN);
-                if (result_first != null)
+                var result_battle = DataManager.mDataGameFinish.response.battle_rewards.Where(rew => rew.type == (int)DropType.HENSHIN);
+                if (result_battle != null)
                 {
-                    result.AddRange(result_first.ToList());
+                    result.AddRange(result_battle.ToList());
                 }
             }
 
@@ -255,32 +255,32 @@ namespace PuzzleGame
             if (dropList.Count > 0)
             {
                 var orderByList = dropList.OrderBy(data => data.user_change_id);
-                var happerList = new List<DropItem>();
-                var noHapperList = new List<DropItem>();
+                var newList = new List<DropItem>();
+                var notNewList = new List<DropItem>();
                 int pastId = 0;
                 foreach (var item in orderByList)
                 {
                     bool isNew = pastId != item.user_change_id && IsNew(item, oldChangeList);
                     DropItem dropItem = new DropItem(item.change_id, item.user_change_id, item.change_skill_lv, isNew, item.happer);
                     if (isNew)
-                        happerList.Add(dropItem);
+                        newList.Add(dropItem);
                     else
-                        noHapperList.Add(dropItem);
+                        notNewList.Add(dropItem);
 
                     pastId = item.user_change_id;
                 }
 
                 // Each group is shuffled separately so all new characters still play before the
                 // repeats.
-                if (happerList.Count > 0)
-                    ShuffleList<DropItem>.Shuffle(happerList);
+                if (newList.Count > 0)
+                    ShuffleList<DropItem>.Shuffle(newList);
 
-                if (noHapperList.Count > 0)
-                    ShuffleList<DropItem>.Shuffle(noHapperList);
+                if (notNewList.Count > 0)
+                    ShuffleList<DropItem>.Shuffle(notNewList);
 
                 // 新たに獲得した者として反映
-                Data.dropList.AddRange(happerList);
-                Data.dropList.AddRange(noHapperList);
+                Data.dropList.AddRange(newList);
+                Data.dropList.AddRange(notNewList);
             }
         }
 

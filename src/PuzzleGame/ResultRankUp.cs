@@ -105,10 +105,10 @@ namespace PuzzleGame
                 ChangeCount.text      = string.Format(ChangeCount.text, Data.changeMaxCount);
                 ChangeScoreRate.text  = string.Format(ChangeScoreRate.text, Data.changeMaxBonus);
 
-                // The asset must exist at this path and be a PuzzleResultData, otherwise data2 is
+                // The asset must exist at this path and be a PuzzleResultData, otherwise resultData is
                 // null on the next line.
-                var data2 = Resources.Load( "Puzzle/Data/PuzzleResultData" ) as PuzzleResultData;
-                TurnCount.text        = string.Format( TurnCount.text, data2.atkTurn );
+                var resultData = Resources.Load( "Puzzle/Data/PuzzleResultData" ) as PuzzleResultData;
+                TurnCount.text        = string.Format( TurnCount.text, resultData.atkTurn );
                 SpeedScoreRate.text   = string.Format(SpeedScoreRate.text, Data.turnBonus);
             }
 		}

@@ -75,18 +75,18 @@ namespace PuzzleGame
 				Star02.gameObject.SetActive(true);
 				Star03.gameObject.SetActive(true);
 
-				var Star002 = Star02.GetComponent<Image>();
+				var star2 = Star02.GetComponent<Image>();
 				// All three stars stay active so the animation keeps its targets. Unearned stars
 				// only have their Image turned off. Star01 is always shown.
 				if (StarCount < 2)
 				{
-					Star002.enabled = false;
+					star2.enabled = false;
 				}
 
-				var Star003 = Star03.GetComponent<Image>();
+				var star3 = Star03.GetComponent<Image>();
 				if (StarCount < 3)
 				{
-					Star003.enabled = false;
+					star3.enabled = false;
 				}
 
 				anim.enabled = true;

@@ -33,8 +33,8 @@ public class RewardPPDialog : BaseDialog
         if (model != null)
         {
             TextTitle.text = model.title;
-            int count = model.count.ToString().Length;
-            if (count < 2)
+            int digits = model.count.ToString().Length;
+            if (digits < 2)
             {
                 //小数店２桁なので1が出たときにはこちらになる
                 Num0.gameObject.SetActive(false);

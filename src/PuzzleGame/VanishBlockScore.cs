@@ -23,9 +23,9 @@ namespace PuzzleGame
 			// for example 47 gives Num_1 = 7 and Num_0 = 4.
 			for (int i = 0; i < length; i++)
 			{
-				var spr = new GameObject("Num_" + (length - (1 + i)));
+				var obj = new GameObject("Num_" + (length - (1 + i)));
 				var val = int.Parse(str[(str.Length - 1) - i].ToString());
-				var component = spr.AddComponent<SpriteRenderer>();
+				var component = obj.AddComponent<SpriteRenderer>();
 				component.sprite = PuzzleResourceManager.Instance.GetNumberSprite4Atk (val);
 				list.Add(component);
 			}
@@ -46,19 +46,19 @@ namespace PuzzleGame
 				"time", 0.3f,
 				"oncompleteparams", go,
 				"oncomplete", new System.Action<object>((obj)=> {
-					var valF = obj as GameObject;
-					iTween.FadeTo(valF, iTween.Hash(
+					var popup = obj as GameObject;
+					iTween.FadeTo(popup, iTween.Hash(
 							"a", 0f,
 							"delay", 0.2f,
 							"time", 0.3f));
-					iTween.ScaleTo(valF, iTween.Hash(
+					iTween.ScaleTo(popup, iTween.Hash(
 							"x", 0,
 							"y", 0,
 							"time", 0.3f,
 							"delay", 0.2f,
 							"easetype", iTween.EaseType.easeInExpo,
 							"oncompletetarget", gameObject,
-							"oncompleteparams", valF,
+							"oncompleteparams", popup,
 							"oncomplete", "AnimationCallBack"));
 				})));
 		}
