@@ -67,7 +67,7 @@ public class Navigation : MonoBehaviour
 
         // ユーザが獲得している全て
         var query = DataManager.mDataChange.response
-            .Join(DataManager.mDataUserChange.response, mc => mc.id, uc => uc.change_id, (mc, uc) => new ky<string>(mc.id.ToString()));
+            .Join(DataManager.mDataUserChange.response, mc => mc.id, uc => uc.change_id, (mc, uc) => new IdHolder<string>(mc.id.ToString()));
 
         // 未確認数
         foreach (var pair in query)

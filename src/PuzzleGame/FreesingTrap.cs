@@ -29,8 +29,8 @@ namespace PuzzleGame
 			});
 			
 			// 同じポジションをまとめて重複したポジションを消す
-			var poses = freesList.GroupBy(data => new lu<int, int>(data.x, data.y))
-				                 .Select(data => new lu<int, int>(data.Key.X,data.Key.Y)).ToList();
+			var poses = freesList.GroupBy(data => new ValuePair<int, int>(data.x, data.y))
+				                 .Select(data => new ValuePair<int, int>(data.Key.X,data.Key.Y)).ToList();
 			// 各ポジションのフリーズブロックを取得
 			poses.ForEach(place => vanishFreezingList.Add(pCtrl.blocks[place.X,place.Y]));
 			

@@ -1,11 +1,11 @@
 /// <summary>
 /// ID を一つ持つ
 /// </summary>
-public class ky<T>
+public class IdHolder<T>
 {
 	public T ID { get; private set; }
 
-	public ky(T id)
+	public IdHolder(T id)
 	{
 		ID = id;
 	}

@@ -3,12 +3,12 @@ using System.Collections.Generic;
 /// <summary>
 /// X と Y の組（値が同じなら等しい）
 /// </summary>
-public class lu<T1, T2>
+public class ValuePair<T1, T2>
 {
 	public T1 X { get; private set; }
 	public T2 Y { get; private set; }
 
-	public lu(T1 x, T2 y)
+	public ValuePair(T1 x, T2 y)
 	{
 		X = x;
 		Y = y;
@@ -16,7 +16,7 @@ public class lu<T1, T2>
 
 	public override bool Equals(object obj)
 	{
-		var other = obj as lu<T1, T2>;
+		var other = obj as ValuePair<T1, T2>;
 		return other != null && EqualityComparer<T1>.Default.Equals(X, other.X) && EqualityComparer<T2>.Default.Equals(Y, other.Y);
 	}
 
