@@ -68,8 +68,8 @@ public class FadeCamera : MonoBehaviour
 	/// <param name="interval">時間間隔</param>
 	public static void LoadLevel(string scene, float interval)
 	{
-		FadeCamera func = Instance;
-		func.StartCoroutine(func.TransScene(scene, interval));
+		FadeCamera fade = Instance;
+		fade.StartCoroutine(fade.TransScene(scene, interval));
 	}
 	
 	public IEnumerator TransScene(string scene, float interval)

@@ -70,11 +70,11 @@ public class Navigation : MonoBehaviour
             .Join(DataManager.mDataUserChange.response, mc => mc.id, uc => uc.change_id, (mc, uc) => new IdHolder<string>(mc.id.ToString()));
 
         // 未確認数
-        foreach (var pair in query)
+        foreach (var change in query)
         {
-            // A stored count of 0, or no key at all, for pair.ID marks an unseen entry. The first
+            // A stored count of 0, or no key at all, for change.ID marks an unseen entry. The first
             // one found turns the badge on and ends the scan.
-            int cnt = PlayerPrefs.GetInt(pair.ID, 0);
+            int cnt = PlayerPrefs.GetInt(change.ID, 0);
             if (cnt == 0)
             {
                 alertChange = true;
