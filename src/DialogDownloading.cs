@@ -99,11 +99,11 @@ public class DialogDownloading : MenuBase
         {
             string url;
             string req;
-            bool hedder;
-            int memoryCache;
-            SystemDialogManager.CreateRequeParam(dict[a], out url, out req, out hedder, out memoryCache);
+            bool api;
+            int priority;
+            SystemDialogManager.CreateRequeParam(dict[a], out url, out req, out api, out priority);
             // All requests start at once; completion order is unspecified, only the count matters.
-            StartCoroutine(Reque.Request(a, url, req, hedder, 0));
+            StartCoroutine(Reque.Request(a, url, req, api, 0));
         }
     }
 

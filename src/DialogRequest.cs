@@ -108,14 +108,14 @@ public class DialogRequest : MenuBase
 		// リクエスト追加.
 		foreach (string key in reqs.Keys)
 		{
-			string api;
+			string url;
 			string param;
-			bool blocking;
-			int max_retry;
-			// Each entry becomes an API name, a body, a blocking flag and a retry count; every key
+			bool api;
+			int priority;
+			// Each entry becomes an address, a body, an api flag and a priority; every key
 			// then runs as its own coroutine at the same time.
-			SystemDialogManager.CreateRequeParam((Dictionary<string, string>)reqs[key], out api, out param, out blocking, out max_retry);
-			StartCoroutine(Reque.Request(key, api, param, blocking, max_retry));
+			SystemDialogManager.CreateRequeParam((Dictionary<string, string>)reqs[key], out url, out param, out api, out priority);
+			StartCoroutine(Reque.Request(key, url, param, api, priority));
 		}
 	}
 
