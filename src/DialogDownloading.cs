@@ -55,8 +55,8 @@ public class DialogDownloading : MenuBase
         if ( DataManager.mDataCore.version_change_check )
         {
             var changeList = (from data in DataManager.mDataChange.response
-                              group data by new { data.illust_path, data.thumbnail_path } into sad
-                              select new { illust = sad.Key.illust_path, thumb = sad.Key.thumbnail_path }).ToList();
+                              group data by new { data.illust_path, data.thumbnail_path } into g
+                              select new { illust = g.Key.illust_path, thumb = g.Key.thumbnail_path }).ToList();
 
             // Keyed by path, so a path appearing as both a thumb and an illust, or in two sets, is
             // requested once.
@@ -65,11 +65,11 @@ public class DialogDownloading : MenuBase
         }
         if ( DataManager.mDataCore.version_enemy_check )
         {
-            var changeList = (from data in DataManager.mDataEnemy.response
-                              group data by new { data.path } into sad
-                              select new { illust = sad.Key.path }).ToList();
+            var enemyPaths = (from data in DataManager.mDataEnemy.response
+                              group data by new { data.path } into g
+                              select new { illust = g.Key.path }).ToList();
 
-            changeList.ForEach(path => dict[path.illust] = new Dictionary<string, string> { { "img", path.illust } });
+            enemyPaths.ForEach(path => dict[path.illust] = new Dictionary<string, string> { { "img", path.illust } });
         }
         if ( DataManager.mDataCore.version_quest_check )
         {
@@ -77,11 +77,11 @@ public class DialogDownloading : MenuBase
             var quests = new List<DataQuest_Response_Quests>();
             tmpQuest.ForEach(quest => { var tmpquest = quest.quests; quests.AddRange(tmpquest); });
 
-            var changeList = (from data in quests
-                              group data by data.background_path into sad
-                              select new { illust = sad.Key }).ToList();
+            var questPaths = (from data in quests
+                              group data by data.background_path into g
+                              select new { illust = g.Key }).ToList();
 
-            changeList.ForEach(path => dict[path.illust] = new Dictionary<string, string> { { "img", path.illust } });
+            questPaths.ForEach(path => dict[path.illust] = new Dictionary<string, string> { { "img", path.illust } });
         }
 
         // With an empty dict DLMaxCount is 0, and Update then divides 0 by 0, giving NaN, so the
@@ -95,15 +95,15 @@ public class DialogDownloading : MenuBase
         var tmpList = new Hashtable(dict);
        
         DLStart = true;
-        foreach ( string a in tmpList.Keys )
+        foreach ( string key in tmpList.Keys )
         {
             string url;
             string req;
             bool api;
             int priority;
-            SystemDialogManager.CreateRequeParam(dict[a], out url, out req, out api, out priority);
+            SystemDialogManager.CreateRequeParam(dict[key], out url, out req, out api, out priority);
             // All requests start at once; completion order is unspecified, only the count matters.
-            StartCoroutine(Reque.Request(a, url, req, api, 0));
+            StartCoroutine(Reque.Request(key, url, req, api, 0));
         }
     }
 
@@ -173,13 +173,13 @@ public class DialogDownloading : MenuBase
             // 落としてきたをファイルにして保存
             try
             {
-                var yyy = Reque.GetWWW(key);
+                var www = Reque.GetWWW(key);
                 var urls = key.Split('/');
                 // Files are stored flat by the last path segment, so two URLs ending in the same
                 // name overwrite each other.
                 var filename = urls[urls.Length - 1];
                 File.Delete(Application.persistentDataPath + "/" + filename);
-                File.WriteAllBytes(Application.persistentDataPath + "/" + filename, yyy.bytes);
+                File.WriteAllBytes(Application.persistentDataPath + "/" + filename, www.bytes);
                 // Counted after the write, so a failed file write does not count toward completion.
                 DLCount++;
                 // Versions are saved only after every download succeeded, so an interrupted run
