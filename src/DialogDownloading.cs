@@ -73,9 +73,8 @@ public class DialogDownloading : MenuBase
         }
         if ( DataManager.mDataCore.version_quest_check )
         {
-            var tmpQuest = DataManager.mDataQuest.response;
             var quests = new List<DataQuest_Response_Quests>();
-            tmpQuest.ForEach(quest => { var tmpquest = quest.quests; quests.AddRange(tmpquest); });
+            DataManager.mDataQuest.response.ForEach(quest => quests.AddRange(quest.quests));
 
             var questPaths = (from data in quests
                               group data by data.background_path into g
