@@ -350,7 +350,7 @@ public class DialogRequest : MenuBase
 		}
 
 		// JSONエラー判定.
-		if (ecode == Reque.ErrorCode.ERROR_JSON && ((uint)eflag & 0x91000002u) > 0u && DataManager.mDataError != null)
+		if (ecode == Reque.ErrorCode.ERROR_JSON && (eflag & (Reque.ErrorCode.ERROR_JSON | Reque.ErrorCode.ERROR_JSON_VALIABLE)) > 0 && DataManager.mDataError != null)
 		{
 			// This needs the JSON category, a flag inside the fixed mask and a stored server
 			// error.

@@ -18,10 +18,10 @@ public sealed class SoundManager : MonoBehaviour
 	private AudioSource[] SEsources = new AudioSource[16];
 
     /// <summary>BGMのクリップ</summary>
-    public AudioClip[] BgmClip = new AudioClip[6];
+    public AudioClip[] BgmClip = new AudioClip[(int)BGM.NUN];
 
     /// <summary>SEのクリップ</summary>
-    public AudioClip[] SeClip = new AudioClip[45];
+    public AudioClip[] SeClip = new AudioClip[(int)SE.NUN];
 
     /// <summary>シーン内に同じタグのが複数生成されていたら、消去する</summary>
     private void Awake()

@@ -78,7 +78,7 @@ public class SystemDialogManager : MonoBehaviour {
             // keys must be integer strings.
             if (DataManager.LoadJsonToData((Api.API)int.Parse(key), www.text) == false) {
               // Fixed code shown when the response text fails to load into the data model.
-              ShowError(MakeErrorMessage("不正なデータです\n再度実行してみてください", 0x91000001));
+              ShowError(MakeErrorMessage("不正なデータです\n再度実行してみてください", (uint)(Reque.ErrorCode.ERROR_JSON | Reque.ErrorCode.ERROR_JSON_DATA_NULL)));
               Reque.Clear();
               OnFinish(false);
               return;
