@@ -70,7 +70,7 @@ namespace UnityEngine.UI.Extensions{
 
 			// Page text is written only after SetUp finishes, because CurrentPage needs
 			// ContentSize and Content.
-			if (Inited && (bool)Page) {
+			if (Inited && Page) {
 				Page.text = (CurrentPage + 1).ToString();
 			}
 
