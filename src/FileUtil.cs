@@ -38,8 +38,7 @@ public sealed class FileUtil
 			return null;
 		}
 
-		var bytes = File.ReadAllBytes (path);
-		return bytes;
+		return File.ReadAllBytes (path);
 	}
 
 	public static string Load(string filePath, string fileName)
@@ -49,8 +48,7 @@ public sealed class FileUtil
 			return null;
 		}
 
-		var str = UTF8Encoding.UTF8.GetString (bytes);
-		return str;
+		return UTF8Encoding.UTF8.GetString (bytes);
 	}
 
 	public static Texture2D Load(string filePath, string fileName, int width, int height)
